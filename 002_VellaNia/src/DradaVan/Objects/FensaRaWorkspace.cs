@@ -1,0 +1,23 @@
+using System.ComponentModel;
+using System.Design;
+
+using VellaNia.BrireRen.Core;
+using VellaNia.DradaVan.Format;
+using VellaNia.DradaVan.Core;
+
+namespace VellaNia.DradaVan.Objects {
+	/// <summary>
+	/// Adds no members to FensaRaObject; the type alone sets it apart.
+	/// </summary>
+	[
+	EditorBrowsableAttribute(EditorBrowsableState.Never),
+	DesignTimeVisibleAttribute(false)
+	]
+	internal class FensaRaWorkspace : FensaRaObject
+	{
+
+		public FensaRaWorkspace()
+		{
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using VellaNia.BrireRen.Utilities;
+using VellaNia.BrireRen.Utilities.Cbn;
+using VellaNia.BrireRen.Unified.Cdgn;
+
+namespace VellaNia.Adx2.CodeGenerator
+{
+	/// <summary>
+	/// One row of the Command table: a single byte array column, null until set.
+	/// </summary>
+	[AcCdgnTable(new[] { "Command" })]
+	public class AcCdgnCommandTable {
+		byte[] command;
+
+		[CbnIndex(0)]
+		public byte[] Command { get { return command; } set { command = value; } }
+	}
+}
