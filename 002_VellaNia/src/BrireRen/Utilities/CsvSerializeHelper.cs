@@ -1,4 +1,3 @@
-using VellaNia.BrireRen.Core;
 using System.Windows.Forms;
 
 namespace VellaNia.BrireRen.Utilities
