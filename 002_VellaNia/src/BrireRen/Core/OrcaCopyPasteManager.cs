@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VellaNia.BrireRen.Ast;
 using VellaNia.BrireRen.Core;
 
 namespace VellaNia.BrireRen.Core

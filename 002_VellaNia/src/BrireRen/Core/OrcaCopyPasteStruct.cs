@@ -1,9 +1,6 @@
 using System;
 
-using VellaNia.BrireRen.Ast;
-using VellaNia.BrireRen.Ast.Interfaces;
 using VellaNia.BrireRen.Core;
-using VellaNia.Interfaces.Utilities;
 
 namespace VellaNia.BrireRen.Core
 {

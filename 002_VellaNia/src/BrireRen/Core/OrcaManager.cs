@@ -1197,7 +1197,7 @@ namespace VellaNia.BrireRen.Core
 		public bool DeSerialize(string loadFname, Type[] types, DelegateSerializingProgress progressFunc, object userObject)
 		{
 
-			bool ret = false;
+			bool ret = true;
 			OrcaXmlDeSerializer dslzr = new OrcaXmlDeSerializer(this, this.excludedAssemblyRegexString);
 			dslzr.EnableDeSerializingRelativePath = EnableSerializingRelativePath;
 			dslzr.EnableResolveOrcaLink = EnableResolveOrcaLink;
@@ -1230,7 +1230,7 @@ namespace VellaNia.BrireRen.Core
 		/// <returns>成功可否</returns>
 		public bool DeSerialize(string loadFname, Assembly[] asms, DelegateSerializingProgress progressFunc, OrcaObject parentObject, object userObject)
 		{
-			bool ret = false;
+			bool ret = true;
 
 			// XMLファイルからオブジェクト構造を作る
 
@@ -1251,7 +1251,7 @@ namespace VellaNia.BrireRen.Core
 			}
 			else
 			{
-				this.Add(parentObject, root);
+				ret = this.Add(parentObject, root);
 			}
 
 			return ret;
@@ -1277,7 +1277,7 @@ namespace VellaNia.BrireRen.Core
 		/// <returns>成功可否</returns>
 		public bool DeSerialize(string loadFname, Assembly asm, DelegateSerializingProgress progressFunc, OrcaObject parentObject, object userObject)
 		{
-			bool ret = false;
+			bool ret = true;
 
 			// XMLファイルからオブジェクト構造を作る
 			OrcaXmlDeSerializer dslzr = new OrcaXmlDeSerializer(this, this.excludedAssemblyRegexString);
@@ -1296,7 +1296,7 @@ namespace VellaNia.BrireRen.Core
 			}
 			else
 			{
-				this.Add(parentObject, root);
+				ret = this.Add(parentObject, root);
 			}
 
 			return ret;

@@ -247,7 +247,7 @@ namespace VellaNia.BrireRen.Core
 			// GetRandomFileName returns a bare name, so the scratch file is created in the current
 			// working directory. With the path option on, that name is also written into the
 			// header attribute.
-			var randomFileName = Path.GetRandomFileName();
+			var randomFileName = System.IO.Path.GetRandomFileName();
 			var parentObj = rootObj.Parent;
 			long totalCount = GetObjectCount( rootObj );
 			SetProgressInfo( null, null, totalCount );
@@ -320,7 +320,7 @@ namespace VellaNia.BrireRen.Core
 		/// <param name="orcaTreeName">Orcaツリー名</param>
 		/// <returns>成功時はXmlDocument。／失敗時はnull。</returns>
 		public XmlDocument MakeXmlDocument( OrcaObject rootObj, string orcaTreeName ) {
-			string randomFileName = Path.GetRandomFileName();
+			string randomFileName = System.IO.Path.GetRandomFileName();
 			// Going through Serialize means the null and serializable checks on the root apply
 			// here. The result of the later delete is ignored.
 			bool  bResult = Serialize(randomFileName, rootObj, orcaTreeName);
@@ -346,8 +346,8 @@ namespace VellaNia.BrireRen.Core
 			}
 			xmlWriter.WriteAttributeString( "ObjectTypeExpression", "Full" );
 			xmlWriter.WriteAttributeString("BinaryEncodingType" , OrcaInternalUtilities.BinaryType.Base64.ToString());
-			xmlWriter.WriteAttributeString(ConstXmlFileVersion, FileFormatVersion.ToString());
-			xmlWriter.WriteAttributeString(ConstXmlFileRevision, FileFormatRevision.ToString());
+			xmlWriter.WriteAttributeString(ConstXmlFileVersion, ConstOrcaFileFormatVerion.ToString());
+			xmlWriter.WriteAttributeString(ConstXmlFileRevision, ConstOrcaFileFormatRevision.ToString());
 			xmlWriter.WriteStartElement(ConstXmlOrcaTree);
 			xmlWriter.WriteAttributeString(ConstXmlOrcaName, orcaTreeName);
 		}
