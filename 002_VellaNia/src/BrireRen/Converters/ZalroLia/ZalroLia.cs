@@ -1,6 +1,5 @@
 using System.Text;
 using System.Diagnostics;
-using VellaNia.BrireRen.DrawingUtilities;
 
 namespace VellaNia.BrireRen.Converters.ZalroLia
 {
