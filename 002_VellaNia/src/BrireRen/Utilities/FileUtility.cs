@@ -27,8 +27,8 @@ namespace VellaNia.BrireRen.Utilities
 			if (string.IsNullOrEmpty(path)) {
 				return "";
 			}
-			// The trailing separator makes the Uri treat the base as a folder.
-			Uri baseUri = new Uri(Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
+			// The trailing separator makes the Uri treat the base as a folder; an empty base is the current folder.
+			Uri baseUri = new Uri(Path.GetFullPath(Path.Combine(baseDir ?? "", ".")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
 			string ret = Uri.UnescapeDataString(baseUri.MakeRelativeUri(new Uri(Path.GetFullPath(path))).ToString());
 			return ret.Replace('/', Path.DirectorySeparatorChar);
 		}
