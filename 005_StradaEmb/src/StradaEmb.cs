@@ -82,12 +82,12 @@ namespace StradaEmb
         /// <summary>
         /// 変数
         /// </summary>
-        private string _host = "192.168.0.2";
-        private int _port = 7743;
+        private string _host = Properties.Settings.Default.Host;
+        private int _port = Properties.Settings.Default.Port;
         /// <summary>
-        /// Starts with a backslash because it is appended straight to the directory path.
+        /// Starts with the directory separator because it is appended straight to the directory path.
         /// </summary>
-        private string _sendfile = @"\send.cmd";
+        private string _sendfile = Path.DirectorySeparatorChar + "send.cmd";
         /// <summary>
         /// A non-null _client means a connection is in progress. ButtonConnect_Click,
         /// PannelMain_DragDrop and _TransferFile return early while it is set.
@@ -174,8 +174,8 @@ namespace StradaEmb
         private void AddLists(string page)
         {
             // Pages are 1-based text: callers pass SelectedIndex + 1, so "0" means no slide is
-            // selected. The i-th "standard" slide in TransNameList is expected to carry
-            // page="i+1".
+            // selected. It counts the "standard" slides in the order TransNameList lists them; a
+            // SLIDE's page attribute numbers every slide of the presentation, so it can differ.
             if (page == "0")
             {
                 return;
@@ -184,6 +184,7 @@ namespace StradaEmb
             XmlNode node, node2, node3, node4, top;
             bool exist;
             int exist_num;
+            int standard = 0;
 
             node = null;
             node2 = null;
@@ -220,7 +221,7 @@ namespace StradaEmb
             {
                 if (node4.Name == "SLIDE")
                 {
-                    if (((XmlElement)node4).GetAttribute("page") == page)
+                    if (((XmlElement)node4).GetAttribute("type") == "standard" && (++standard).ToString() == page)
                     {
                         node = node4.FirstChild;
 
@@ -470,19 +471,19 @@ namespace StradaEmb
             }
         }
         /// <summary>
-        /// Creates the Sellaza\StradaEmb folder under the user's Documents folder one level at a
+        /// Creates the Sellaza/StradaEmb folder under the user's Documents folder one level at a
         /// time if it is missing.
         /// </summary>
         public static string GetOutputDir()
         {
             string localdir;
-            localdir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\Sellaza";
+            localdir = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "Sellaza");
             if (!Directory.Exists(localdir))
             {
                 Directory.CreateDirectory(localdir);
             }
 
-            localdir += @"\StradaEmb";
+            localdir = Path.Combine(localdir, "StradaEmb");
             if (!Directory.Exists(localdir))
             {
                 Directory.CreateDirectory(localdir);
@@ -648,14 +649,14 @@ namespace StradaEmb
             // clock-based seed and repeat their values.
             rand = new Random();
 
-            // Byte 1 here is the list position i, not the document-wide count from GetParamNum.
+            // Byte 1 is the document-wide index from GetParamNum, as in ParamSet_Click.
             // Each entry costs its own save and connection, plus the 100 ms pause in
             // _TransferFile, so 5 entries take at least half a second.
             for (i = 0; i < ParamList.Items.Count; i++)
             {
                 _ClearCommand();
                 _command[0] = _CMD_PARAM_CTRL;
-                _command[1] = (byte)i;
+                _command[1] = (byte)GetParamNum(ParamList.Items[i].ToString());
                 // Random.Next excludes its upper bound, so the +1 makes p_max reachable. A range
                 // of 0–100 gives 101 possible values. The byte cast keeps only the low 8 bits.
                 _command[2] = (byte)(rand.Next(_parammin[i], _parammax[i] + 1));
@@ -785,7 +786,7 @@ namespace StradaEmb
             {
                 _ClearCommand();
                 _command[0] = _CMD_NUMBER;
-                _command[1] = (byte)i;
+                _command[1] = (byte)GetNumberNum(NumList.Items[i].ToString());
                 _command[2] = (byte)(rand.Next(_nummin[i], _nummax[i] + 1));
                 _SaveCommand();
                 _TransferFile(GetOutputDir() + _sendfile);

@@ -54,15 +54,27 @@ namespace StradaEmb
                 _tout.Dispose();
                 _tout = null;
             }
-            if( _socket != null )
+            // Under _lock, so a pending receive callback waits and then sees IsClosed instead of
+            // calling EndReceive on the closed socket.
+            bool lockTaken = false;
+            try
             {
-                if( _socket.Connected )
+                Monitor.Enter( _lock , ref lockTaken );
+                if( _socket != null )
                 {
-                    // Shutdown only applies to a connected socket.
-                    _socket.Shutdown( SocketShutdown.Both );
+                    Socket socket = _socket;
+                    _socket = null;
+                    if( socket.Connected )
+                    {
+                        // Shutdown only applies to a connected socket.
+                        socket.Shutdown( SocketShutdown.Both );
+                    }
+                    socket.Close();
                 }
-                _socket.Close();
-                _socket = null;
+            }
+            finally
+            {
+                if( lockTaken ) Monitor.Exit( _lock );
             }
             if( _stream != null )
             {
