@@ -1,10 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
-using VellaNia.BrireRen.Utilities.Validation;
-using Microsoft.Practices.EnterpriseLibrary.Validation.PolicyInjection;
-using VellaNia.BrireRen.Utilities.Validation.Validators;
-using VellaNia.BrireRen.Utilities.Cbn;
+using static VellaNia.BrireRen.Utilities.Cbn;
 
 namespace VellaNia.Adx2.CodeGenerator
 {

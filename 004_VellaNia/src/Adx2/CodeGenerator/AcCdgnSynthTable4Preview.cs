@@ -1,8 +1,7 @@
 using System;
 
 using VellaNia.BrireRen.Utilities;
-using VellaNia.BrireRen.Utilities.Cbn;
-using VellaNia.BrireRen.Unified.Cdgn;
+using static VellaNia.BrireRen.Utilities.Cbn;
 
 namespace VellaNia.Adx2.CodeGenerator
 {

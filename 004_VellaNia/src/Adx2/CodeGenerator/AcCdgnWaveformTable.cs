@@ -1,6 +1,5 @@
 using VellaNia.BrireRen.Utilities;
-using VellaNia.BrireRen.Utilities.Cbn;
-using VellaNia.BrireRen.Unified.Cdgn;
+using static VellaNia.BrireRen.Utilities.Cbn;
 
 namespace VellaNia.Adx2.CodeGenerator
 {

@@ -1,5 +1,5 @@
 using System;
-using VellaNia.BrireRen.Utilities.Cbn;
+using static VellaNia.BrireRen.Utilities.Cbn;
 
 namespace VellaNia.Adx2.CodeGenerator
 {

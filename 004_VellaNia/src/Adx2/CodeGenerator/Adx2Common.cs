@@ -119,7 +119,10 @@ namespace VellaNia.Adx2.CodeGenerator
 		final,
 		preview,
 		in_game_final,
-		in_game_preview
+		in_game_preview,
+		// Final builds use the plain tables (no preview Guid); both names select them.
+		evaluation = final,
+		object_code = final
 	}
 	
 	public enum enumReferenceType

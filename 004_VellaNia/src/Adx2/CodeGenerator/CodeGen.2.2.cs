@@ -21,31 +21,31 @@ namespace VellaNia.Adx2.CodeGenerator {
 			// Any other kind throws.
 			if (tomCue.ReferenceItem is AcTomWaveform) {
 				AcTomWaveform tomWaveform = tomCue.ReferenceItem as AcTomWaveform;
-				cdgnCueTable.ReferenceType = (byte)enumCueType.waveform;
+				cdgnCueTable.ReferenceType = (byte)enumReferenceType.waveform;
 				cdgnCueTable.ReferenceIndex
 					= (ushort)this.tomCueSheet.WaveformList.IndexOf (tomWaveform);
 
 			} else if (tomCue.ReferenceItem is AcTomSynth) {
 				AcTomSynth tomSynth = tomCue.ReferenceItem as AcTomSynth;
-				cdgnCueTable.ReferenceType = (byte)enumCueType.synth;
+				cdgnCueTable.ReferenceType = (byte)enumReferenceType.synth;
 				cdgnCueTable.ReferenceIndex
 					= (ushort)this.tomCueSheet.SynthList.IndexOf (tomSynth);
 
 			} else if (tomCue.ReferenceItem is AcTomSequence) {
 				AcTomSequence tomSequence = tomCue.ReferenceItem as AcTomSequence;
-				cdgnCueTable.ReferenceType = (byte)enumCueType.sequence;
+				cdgnCueTable.ReferenceType = (byte)enumReferenceType.sequence;
 				cdgnCueTable.ReferenceIndex
 					= (ushort)this.tomCueSheet.SequenceList.IndexOf (tomSequence);
 
 			} else if (tomCue.ReferenceItem is AcTomBlockSequence) {
 				AcTomBlockSequence tomBlkS = tomCue.ReferenceItem as AcTomBlockSequence;
-				cdgnCueTable.ReferenceType = (byte)enumCueType.blockSequence;
+				cdgnCueTable.ReferenceType = (byte)enumReferenceType.blockSequence;
 				cdgnCueTable.ReferenceIndex
 					= (ushort)this.tomCueSheet.BlockSequenceList.IndexOf (tomBlkS);
 
 			} else if (tomCue.ReferenceItem is AcTomOutsideLink) {
 				AcTomOutsideLink tomOutsideLink = tomCue.ReferenceItem as AcTomOutsideLink;
-				cdgnCueTable.ReferenceType = (byte)enumCueType.outsideLink;
+				cdgnCueTable.ReferenceType = (byte)enumReferenceType.outsideLink;
 				cdgnCueTable.ReferenceIndex
 					= (ushort)this.tomCueSheet.OutsideLinkList.IndexOf (tomOutsideLink);
 

@@ -25,7 +25,7 @@ public partial class CodeGen
 	public bool GenerateConfigBinary(AcTomConfig tomConfig, enumCodeGenType type, SendLogMessageFn func, ref string errorLog)
 	{
 		//出力イベント登録
-		this.c = func;	//コールバックを登録
+		this.SendLogMessage = func;	//コールバックを登録
 
 		// Held in a field because the table helpers read BusList, StringValueList and
 		// GameVariableList through it.
@@ -82,7 +82,7 @@ public partial class CodeGen
 		// The flag is written only when true; otherwise the header keeps its constructed value.
 		if (tomConfig.LinkedCueCategoryLimitFlag == true)
 		{
-			AcCdgnAcfHeader.LinkedCueCategoryLimitFlag = (uint)1;
+			AcCdgnAcfHeader.LinkedCueCategoryLimitFlag = (byte)1;
 		}
 		//VoiceLimitGroupリスト生成
 		ArrayList voiceLimitGroupList = new ArrayList();

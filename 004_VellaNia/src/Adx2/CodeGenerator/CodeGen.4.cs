@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using VellaNia.BrireRen.Utilities;
 using VellaNia.SolraTro.AcCore;
-using VellaNia.SolraTro.AcCore.Database.Xml;
 using VellaNia.SolraTro.AcCore.AcCoreTomObject;
 using System.ComponentModel;
 using System.Reflection;

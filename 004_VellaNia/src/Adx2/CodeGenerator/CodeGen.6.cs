@@ -60,10 +60,10 @@ namespace VellaNia.Adx2.CodeGenerator {
 					AcTomSynth tomSynth2 = tomSynth.ReferenceList [i] as AcTomSynth;
 					if (tomSynth2.IsCue) {
 						refTable [j++] = 0;
-						refTable [j++] = (byte)enumCueType.cue;
+						refTable [j++] = (byte)enumReferenceType.insideLinkSynth;
 					} else {
 						refTable [j++] = 0;
-						refTable [j++] = (byte)enumCueType.synth;
+						refTable [j++] = (byte)enumReferenceType.synth;
 					}
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.SynthList.IndexOf (tomSynth2) >> 8);
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.SynthList.IndexOf (tomSynth2) & 0xff);
@@ -71,10 +71,10 @@ namespace VellaNia.Adx2.CodeGenerator {
 					AcTomSequence tomSequence = tomSynth.ReferenceList [i] as AcTomSequence;
 					if (tomSequence.IsCue) {
 						refTable [j++] = 0;
-						refTable [j++] = (byte)enumCueType.cueSequence;
+						refTable [j++] = (byte)enumReferenceType.insideLinkSequence;
 					} else {
 						refTable [j++] = 0;
-						refTable [j++] = (byte)enumCueType.sequence;
+						refTable [j++] = (byte)enumReferenceType.sequence;
 					}
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.SequenceList.IndexOf (tomSequence) >> 8);
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.SequenceList.IndexOf (tomSequence) & 0xff);
@@ -82,17 +82,17 @@ namespace VellaNia.Adx2.CodeGenerator {
 					AcTomBlockSequence tomBlockSeq = tomSynth.ReferenceList [i] as AcTomBlockSequence;
 					if (tomBlockSeq.IsCue) {
 						refTable [j++] = 0;
-						refTable [j++] = (byte)enumCueType.cueBlockSequence;
+						refTable [j++] = (byte)enumReferenceType.insideLinkBlockSequence;
 					} else {
 						refTable [j++] = 0;
-						refTable [j++] = (byte)enumCueType.blockSequence;
+						refTable [j++] = (byte)enumReferenceType.blockSequence;
 					}
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.BlockSequenceList.IndexOf (tomBlockSeq) >> 8);
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.BlockSequenceList.IndexOf (tomBlockSeq) & 0xff);
 				} else if (tomSynth.ReferenceList [i] is AcTomOutsideLink) {
 					AcTomOutsideLink tomOutsideLink = tomSynth.ReferenceList [i] as AcTomOutsideLink;
 					refTable [j++] = 0;
-					refTable [j++] = (byte)enumCueType.outsideLink;
+					refTable [j++] = (byte)enumReferenceType.outsideLink;
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.OutsideLinkList.IndexOf (tomOutsideLink) >> 8);
 					refTable [j++] = (byte)((ushort)this.tomCueSheet.OutsideLinkList.IndexOf (tomOutsideLink) & 0xff);
 				} else if (tomSynth.ReferenceList [i] != null) {
@@ -148,8 +148,8 @@ namespace VellaNia.Adx2.CodeGenerator {
 			if (tomSynth.ParameterPallet != null && tomSynth.ParameterPallet.Count > 0) {
 				cdgnSynthTable.ParameterPallet
 					= MakeCommandTable (tomSynth.ParameterPallet,
-										commandLists [(int)enumCommandListType.parameterPallet],
-										commandHashTable [(int)enumCommandListType.parameterPallet]
+										commandLists [(int)enumCommandListType.synthParameterPallet],
+										commandHashTable [(int)enumCommandListType.synthParameterPallet]
 									   );
 			}
 

@@ -4,8 +4,6 @@ namespace VellaNia.Adx2.CodeGenerator {
     using System.IO;
     using System.Collections;
     using VellaNia.SolraTro.AcCore.AcCoreTomObject;
-    using VellaNia.SolraTro.AcCore.AcCoreManager;
-    using VellaNia.FensaRa;
     using System.Collections.Specialized;
     using System.Collections.Generic;
 

@@ -5,10 +5,10 @@ using System.Reflection;
 using System.Text;
 
 using VellaNia.Adx2;
-using VellaNia.SolraTro.AcCore.AcCoreTomObject.AcTomConfig;
 
 namespace VellaNia.DradaVan.AcbMaker
 {
+	using static VellaNia.SolraTro.AcCore.AcCoreTomObject.AcTomConfig;
 	public class Program
 	{
 		private const string AFS2 = "afs2";

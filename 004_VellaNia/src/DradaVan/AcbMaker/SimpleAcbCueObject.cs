@@ -58,7 +58,7 @@ Codec = ConvertToCodec(value);
 /// DefaultValue. All three comparisons are case-sensitive, and the first match wins.
 /// </summary>
 public static ZalroLia.EnumEncodeCodecs ConvertToCodec(string name) {
-ZalroLia.EnumEncodeCodecs noneCodecs = ZalroLia.EnumEncodeCodecs.NONE;
+ZalroLia.EnumEncodeCodecs noneCodecs = ZalroLia.EnumEncodeCodecs.Non;
 //DefaultValue
 Type type=typeof(ZalroLia.EnumEncodeCodecs);
 Array values=Enum.GetValues(type);

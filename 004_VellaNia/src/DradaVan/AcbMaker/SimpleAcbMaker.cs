@@ -6,14 +6,15 @@ using System.IO;
 using VellaNia.Adx2;
 using VellaNia.BrireRen;
 using VellaNia.BrireRen.Converters;
+using ZalroLia = VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.SolraTro.AcCore;
 using VellaNia.SolraTro.AcCore.AcCoreTomObject;
-using VellaNia.SolraTro.AcCore.AcCoreTomObject.AcTomConfig;
 using VellaNia.BrireRen.Utilities;
-using VellaNia.SolraTro.AcCore.AcCoreTomObject.AcTomWaveform;
+using static VellaNia.SolraTro.AcCore.AcCoreTomObject.AcTomWaveform;
 
 namespace VellaNia.DradaVan.AcbMaker
 {
+	using static VellaNia.SolraTro.AcCore.AcCoreTomObject.AcTomConfig;
 	/// <summary>
 	/// Reads the cue CSV once, in the constructor, and keeps the rows sorted by CueId. MakeAcb must
 	/// run before MakeAcbHeader, because the header reads the size and timestamp of the written ACB
@@ -331,38 +332,38 @@ namespace VellaNia.DradaVan.AcbMaker
 				case ZalroLia.EnumEncodeCodecs.DSADPCM:
 					encodeType = enumEncodeType.dsadpcm;
 					break;
-				case ZalroLia.EnumEncodeCodecs.WiiADPCM:
+				case ZalroLia.EnumEncodeCodecs.WIIADPCM:
 					encodeType = enumEncodeType.wiiadpcm;
 					break;
 				case ZalroLia.EnumEncodeCodecs.HCAMX:
 					encodeType = enumEncodeType.hca_mx;
 					break;
-				case ZalroLia.EnumEncodeCodecs.Vag:
+				case ZalroLia.EnumEncodeCodecs.VAG:
 					encodeType = enumEncodeType.psp_vag;
 					break;
-				case ZalroLia.EnumEncodeCodecs.Atrac3:
-				case ZalroLia.EnumEncodeCodecs.Atrac3Plus:
-				case ZalroLia.EnumEncodeCodecs.AtracAny:
+				case ZalroLia.EnumEncodeCodecs.PSPATRAC3:
+				case ZalroLia.EnumEncodeCodecs.PSPATRAC3PLUS:
+				case ZalroLia.EnumEncodeCodecs.ATRAC3:
 					encodeType = enumEncodeType.psp_atrac;
 					break;
-				case ZalroLia.EnumEncodeCodecs.ThreeDS_ADPCM:
+				case ZalroLia.EnumEncodeCodecs._3DSADPCM:
 					encodeType = enumEncodeType._3dsadpcm;
 					break;
-				case ZalroLia.EnumEncodeCodecs.HEVAG:
-				case ZalroLia.EnumEncodeCodecs.LEVAG:
+				case ZalroLia.EnumEncodeCodecs.VITAVAG:
+				case ZalroLia.EnumEncodeCodecs.PSP2VAG:
 					encodeType = enumEncodeType.psp2_hevag;
 					break;
-				case ZalroLia.EnumEncodeCodecs.AT9:
-				case ZalroLia.EnumEncodeCodecs.LAT9:
+				case ZalroLia.EnumEncodeCodecs.VITAATRAC9:
+				case ZalroLia.EnumEncodeCodecs.PSP2ATRAC9:
 					encodeType = enumEncodeType.psp2_atrac9;
 					break;
-				case ZalroLia.EnumEncodeCodecs.PS4_AT9:
+				case ZalroLia.EnumEncodeCodecs.PS4ATRAC9:
 					encodeType = enumEncodeType.ps4_atrac9;
 					break;
-				case ZalroLia.EnumEncodeCodecs.xma2:
+				case ZalroLia.EnumEncodeCodecs.XMA:
 					encodeType = enumEncodeType.xbox360_xma;
 					break;
-				case ZalroLia.EnumEncodeCodecs.WiiUADPCM:
+				case ZalroLia.EnumEncodeCodecs.WIIUADPCM:
 					encodeType = enumEncodeType.wiiuadpcm;
 					break;
 				default:

@@ -76,7 +76,7 @@ namespace VellaNia.SolraTro.AcCore
             tomRoot.Config.TargetType = GetEnumTomConfigTarget(target);
             // Only UTF8 selects utf-8 with type 0; every other character code type falls back to
             // Shift_Jis with type 1.
-            if (characterCodeType == AcTomConfig.CharacterCodeTypes.UTF8)
+            if (characterCodeType == AcTomConfig.CharacterCodeTypes.Utf8)
             {
                 tomRoot.Config.StringEncode = "utf-8";
                 tomRoot.Config.CharacterEncodingType = 0;
@@ -97,7 +97,7 @@ namespace VellaNia.SolraTro.AcCore
                 string errorLevel = string.Empty;
 
                 // A false result from GenerateBinary is the only path that returns false.
-                if (!codeGen.GenerateBinary(tomRoot, enumCodeGenType.final, Afs2Mode, null, out errorLevel))
+                if (!codeGen.GenerateBinary(tomRoot, enumCodeGenType.final, Afs2Mode, null, ref errorLevel))
                 {
                     return false;
                 }
