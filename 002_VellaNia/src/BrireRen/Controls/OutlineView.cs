@@ -810,7 +810,7 @@ namespace VellaNia.BrireRen.Controls
             // The horizontal scroll is subtracted only when no column is fixed, so a fixed column
             // keeps the box still.
             int expandButtonLeft = base.FixEvenAppointedColumnIndex == -1 ? rowBounds.X + indent + (int)((double)buffer * 0.5) - 8 - this.HScrollValue : rowBounds.X + indent + (int)((double)buffer * 0.5) - 8;
-            expandButtonLeft += this.RowHeaderStyle != ListControlHeaderStyle.None ? this.RowHeaderWidth : 0;
+            expandButtonLeft += this.RowHeaderStyle != ColumnHeaderStyle.None ? this.RowHeaderWidth : 0;
             for (int i = 0; i < list.Count; i++)
             {
                 OutlineViewRow row = list[i];
@@ -1372,7 +1372,7 @@ namespace VellaNia.BrireRen.Controls
                 TableColumnHeader header = Columns[revI];
                 if (header.Visible)
                 {
-                    if ((columnSizeRects[(this.columnSizeRects.Length - 1) - visibleIndex].Contains(e.Location) && header.WidthResizable) && (header.ScaleStyle == ScaleStyles.Individual))
+                    if ((columnSizeRects[(this.columnSizeRects.Length - 1) - visibleIndex].Contains(e.Location) && header.WidthResizable) && (header.ScaleStyle == EnumColumnScaleStyle.Slide))
                     {
                         if (((e.Clicks == 2) && (e.Button == MouseButtons.Left)))
                         {
@@ -1889,7 +1889,7 @@ namespace VellaNia.BrireRen.Controls
                 {
                     var rect = this.ClientRectangle;
                     this.allColsWidth = Math.Max(this.GetAllColumnWidth(), 0);
-                    if (this.RowHeaderStyle != ListControlHeaderStyle.None)
+                    if (this.RowHeaderStyle != ColumnHeaderStyle.None)
                     {
                         this.allColsWidth += this.RowHeaderWidth;
                     }
@@ -3194,7 +3194,7 @@ namespace VellaNia.BrireRen.Controls
                     }
                     else
                     {
-                        int width = (this.RowHeaderStyle != ListControlHeaderStyle.None) ? this.RowHeaderWidth : 0;
+                        int width = (this.RowHeaderStyle != ColumnHeaderStyle.None) ? this.RowHeaderWidth : 0;
                         if ((this.FixEvenAppointedColumnIndex >= 0) && (pt.X < (this.RowsRect.X + this.FixedColumnWidth) + width))
                         {
                             colIndex = this.GetLastColumnIndexAt(new Point((this.RowsRect.X + this.FixedColumnWidth) + width - 1, pt.Y));
@@ -3227,7 +3227,7 @@ namespace VellaNia.BrireRen.Controls
                             var Column = ((firstIndex >= 0)) && ((firstIndex) < Columns.Count) ? Columns[this.firstSelectedCell.Index] : null;
                             if (Column != null)
                             {
-                                int width = (this.RowHeaderStyle != ListControlHeaderStyle.None) ? this.RowHeaderWidth : 0;
+                                int width = (this.RowHeaderStyle != ColumnHeaderStyle.None) ? this.RowHeaderWidth : 0;
                                 if (Column.Index > this.FixEvenAppointedColumnIndex)//固定セルより右で選択開始した場合
                                 {
                                     if (pt.X <= this.FixedColumnWidth + width)//固定列内に入てきた場合
@@ -4105,7 +4105,7 @@ namespace VellaNia.BrireRen.Controls
             Rectangle rowBounds = this.GetRowBounds(outlineRow);
             if ((outlineRow != null) && !object.Equals(rowBounds, Rectangle.Empty))
             {
-                if (this.RowHeaderStyle != ListControlHeaderStyle.None)
+                if (this.RowHeaderStyle != ColumnHeaderStyle.None)
                 {
                     rowBounds.X += this.RowHeaderWidth;
                 }
@@ -4170,7 +4170,7 @@ namespace VellaNia.BrireRen.Controls
                 {
                     visibleRowBounds.X = 0;
                 }
-                if (RowHeaderStyle != ListControlHeaderStyle.None)
+                if (RowHeaderStyle != ColumnHeaderStyle.None)
                 {
                     visibleRowBounds.X += this.RowHeaderWidth;
                 }
@@ -4475,7 +4475,7 @@ namespace VellaNia.BrireRen.Controls
                     int x = -1;
                     int horiScroll = this.HScrollValue;
                     int lineX = 0;
-                    int width = (this.RowHeaderStyle != ListControlHeaderStyle.None) ? this.RowHeaderWidth : 0;
+                    int width = (this.RowHeaderStyle != ColumnHeaderStyle.None) ? this.RowHeaderWidth : 0;
                     for (int i = 0; i < Columns.Count; i++)
                     {
                         TableColumnHeader header = Columns[i];
@@ -4485,7 +4485,7 @@ namespace VellaNia.BrireRen.Controls
                                 lineX = rowsRect.X + x + header.Width;
                             else
                                 lineX = rowsRect.X + x + header.Width - horiScroll;
-                            lineX += this.RowHeaderStyle != ListControlHeaderStyle.None ? RowHeaderWidth : 0;
+                            lineX += this.RowHeaderStyle != ColumnHeaderStyle.None ? RowHeaderWidth : 0;
                             if (lineX >= clipRect.Right)
                             {
                                 break;
@@ -4594,7 +4594,7 @@ namespace VellaNia.BrireRen.Controls
                 // With grid lines on and branch lines off, the background stops 1 px short so the
                 // horizontal grid line is not painted over.
                 bounds.Height = (this.GridLines && !this.ShowLines) ? (rowHeight - 1) : rowHeight;
-                var width = ((this.RowHeaderStyle != ListControlHeaderStyle.None)) ? this.RowHeaderWidth : 0;
+                var width = ((this.RowHeaderStyle != ColumnHeaderStyle.None)) ? this.RowHeaderWidth : 0;
                 Rectangle r = new Rectangle(bounds.X + width, bounds.Y, bounds.Width - width, bounds.Height);
                 KeyValuePair<int, TableColumnHeader>[] sortDisplayIndexColumns = OutlineViewInternal.OutlineViewUtility.GetSortDisplayIndexColumns(this);
                 int index = (this.visibleRows.Count > 0) ? this.visibleRows[0].GetAllVisibleIndex() : 0;
@@ -4761,7 +4761,7 @@ namespace VellaNia.BrireRen.Controls
         /// </summary>
         protected override void DrawRowHeaders(Graphics g, Rectangle bounds)
         {
-            if (RowHeaderStyle != ListControlHeaderStyle.None)
+            if (RowHeaderStyle != ColumnHeaderStyle.None)
             {
                 int width = RowHeaderWidth;
                 int canDrawCount = RowsRect.Height / RowHeight;
@@ -4895,7 +4895,7 @@ namespace VellaNia.BrireRen.Controls
             int x = 0;
             int headerBuffer = base.headerBuffer;
             int borderWidth = base.borderWidth;
-            int rowHeaderW = (this.RowHeaderStyle != ListControlHeaderStyle.None) ? this.RowHeaderWidth : 0;
+            int rowHeaderW = (this.RowHeaderStyle != ColumnHeaderStyle.None) ? this.RowHeaderWidth : 0;
             TableColumnHeader headerFirst = Columns.GetVisibleColumn(0);
             if (headerFirst == null)
             {
@@ -5118,7 +5118,7 @@ namespace VellaNia.BrireRen.Controls
                     if ((this.visibleRows.Count > 0) && (firstColumn != null))
                     {
                         Region clip = g.Clip;
-                        int rowHeaderWidth = (base.RowHeaderStyle != ListControlHeaderStyle.None) ? base.RowHeaderWidth : 0;
+                        int rowHeaderWidth = (base.RowHeaderStyle != ColumnHeaderStyle.None) ? base.RowHeaderWidth : 0;
                         Rectangle rowsRect = base.RowsRect;
                         Region cellRegion = new Region(new Rectangle(rowsRect.X + rowHeaderWidth, clipRect.Y, firstColumn.Width, (clipRect.Bottom < base.RowsRect.Bottom ? clipRect.Bottom : base.RowsRect.Bottom) - clipRect.Y));
                         g.Clip = cellRegion;
@@ -5223,7 +5223,7 @@ namespace VellaNia.BrireRen.Controls
                 TableColumnHeader firstColumn = (this.Columns.Count > 0) ? this.Columns[0] : null;
                 if ((this.visibleRows.Count > 0) && (firstColumn != null))
                 {
-                    int rowHeaderWidth = (base.RowHeaderStyle != ListControlHeaderStyle.None) ? base.RowHeaderWidth : 0;
+                    int rowHeaderWidth = (base.RowHeaderStyle != ColumnHeaderStyle.None) ? base.RowHeaderWidth : 0;
                     Region clip = g.Clip;
                     Rectangle rowsRect = base.RowsRect;
                     Region cellRegion = new Region(new Rectangle(rowsRect.X + rowHeaderWidth, clipRect.Y, firstColumn.Width, (clipRect.Bottom < base.RowsRect.Bottom ? clipRect.Bottom : base.RowsRect.Bottom) - clipRect.Y));

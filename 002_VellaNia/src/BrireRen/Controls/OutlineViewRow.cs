@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using VellaNia.DradaVan.Objects;
 
 
 namespace VellaNia.BrireRen.Controls

@@ -96,7 +96,7 @@ namespace VellaNia.BrireRen.Controls
 				// RowsRect.X 0, scroll 30 and a row header 20 wide, a scrolled column after one
 				// visible 60-wide column starts at 0 - 30 + 20 + 60 = 50.
 				int left = this.Index > View.FixEvenAppointedColumnIndex? rowRect.X - HScrollValue : rowRect.X;
-				if( View.RowHeaderStyle != EnumRowHeaderStyle.None )
+				if( View.RowHeaderStyle != ColumnHeaderStyle.None )
 				{
 					left += View.RowHeaderWidth;
 				}
@@ -1036,7 +1036,7 @@ namespace VellaNia.BrireRen.Controls
 			// focus or is editing.
 			if( !cell.Owner.Selected || this.View.IsFocused == false )
 			{
-				if( !cell.Owner.Selected || this.View.Editing == EnumTableViewEditing.None )
+				if( !cell.Owner.Selected || this.View.Editing == EnumEditStatus.None )
 				{
 					return false;
 				}

@@ -276,7 +276,7 @@ namespace VellaNia.BrireRen.Controls
                     ix = -1;
                 }
 
-                if (OutlineViewUtility.GetFormatText(displayText, f, paramArray, ix, out valueIndex, out textIndex, out formatText))
+                if (OutlineViewUtility.GetFormatText(displayText, f, paramArray, ix, ref valueIndex, ref textIndex, ref formatText))
                 {
                     try
                     {
@@ -373,7 +373,7 @@ namespace VellaNia.BrireRen.Controls
                 valueIndex = 0;
             }
 
-            if (OutlineViewUtility.GetFormatText(displayText, f, paramArray, valueIndex, out textIndex, out formatText))
+            if (OutlineViewUtility.GetFormatText(displayText, f, paramArray, valueIndex, ref textIndex, ref formatText))
             {
                 int offset = GetAlignOffset(displayText, cell);
                 SizeF size = View.GetTextSize(displayText.Substring(0, textIndex), View.Font);

@@ -197,7 +197,7 @@ namespace VellaNia.BrireRen.Controls
 		{
 			// Each event is raised only when at least one handler is attached. With no handler,
 			// the call does nothing.
-			if ( this.BeginCellEdit != null ) this.BeginCellEdit( this, e );
+			if ( this.beginCellEditHandler != null ) this.beginCellEditHandler( this, e );
 		}
 
 		/// <summary>
@@ -205,7 +205,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected virtual void OnCellChanging( TableViewCellChangeEventArgs e )
 		{
-			if ( this.CellChanging != null ) this.CellChanging( this, e );
+			if ( this.cellChangingHandler != null ) this.cellChangingHandler( this, e );
 		}
 
 		/// <summary>
@@ -224,7 +224,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected virtual void OnCellChanged( TableViewCellChangedEventArgs e )
 		{
-			if ( this.CellChanged != null ) this.CellChanged( this, e );
+			if ( this.cellChangedHandler != null ) this.cellChangedHandler( this, e );
 		}
 
 		/// <summary>
@@ -256,7 +256,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected virtual void OnColumnClick( ColumnClickEventArgs e )
 		{
-			if ( this.ColumnClick != null ) this.ColumnClick( this, e );
+			if ( this.columnClickHandler != null ) this.columnClickHandler( this, e );
 		}
 
 		/// <summary>
@@ -264,7 +264,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected void OnItemActivate( EventArgs e )
 		{
-			if ( this.ItemActivate != null ) this.ItemActivate( this, e );
+			if ( this.itemActivateHandler != null ) this.itemActivateHandler( this, e );
 		}
 
 		/// <summary>
@@ -328,7 +328,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected void OnRowsAdded( EventArgs e )
 		{
-			if ( this.RowsAdded != null ) this.RowsAdded( this, e );
+			if ( this.rowsAddedHandler != null ) this.rowsAddedHandler( this, e );
 		}
 
 		/// <summary>
@@ -348,7 +348,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected virtual void OnRowsRemoved( EventArgs e )
 		{
-			if ( this.RowsRemoved != null ) this.RowsRemoved( this, e );
+			if ( this.rowsRemovedHandler != null ) this.rowsRemovedHandler( this, e );
 		}
 
 		/// <summary>
@@ -369,7 +369,7 @@ namespace VellaNia.BrireRen.Controls
 		/// <param name="e">ItemDragEventArgs</param>
 		protected virtual void OnItemDrag( ItemDragEventArgs e )
 		{
-			if ( this.ItemDrag != null ) this.ItemDrag( this, e );
+			if ( this.itemDragHandler != null ) this.itemDragHandler( this, e );
 		}
 
 		/// <summary>
@@ -377,7 +377,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected virtual void OnRowMouseHover( TableViewRowMouseHoverEventArgs e )
 		{
-			if ( this.RowMouseHover != null ) this.RowMouseHover( this, e );
+			if ( this.rowMouseHoverHandler != null ) this.rowMouseHoverHandler( this, e );
 		}
 
 		/// <summary>
@@ -385,7 +385,7 @@ namespace VellaNia.BrireRen.Controls
 		/// </summary>
 		protected void OnSelectedColumnHeadersChanged( EventArgs e )
 		{
-			if ( this.SelectedColumnHeadersChanged != null ) this.SelectedColumnHeadersChanged( this, e );
+			if ( this.selectedColumnHeadersChangedHandler != null ) this.selectedColumnHeadersChangedHandler( this, e );
 		}
 
 		/// <summary>

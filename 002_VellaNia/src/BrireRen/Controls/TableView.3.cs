@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 
 using VellaNia.BrireRen.Controls.OutlineViewInternal;
+using VellaNia.BrireRen.Win32;
 
 namespace VellaNia.BrireRen.Controls
 {
@@ -1308,7 +1309,7 @@ namespace VellaNia.BrireRen.Controls
 			}
 			lastColPressed = -1;
 			this.userMode = EnumTableViewUserMode.None;
-			columnMouseSelectOparation = MouseSelectOperation.Non;
+			columnMouseSelectOparation = MouseSelectOperation.None;
 			base.OnMouseUp(e);
 		}
 		/// <summary>

@@ -479,7 +479,7 @@ namespace VellaNia.BrireRen.Controls
         {
             int offset = borderWidth;
 
-            if (this.RowHeaderStyle != EnumTableRowHeaderStyle.NotVisible)
+            if (this.RowHeaderStyle != ColumnHeaderStyle.None)
             {
                 Rectangle r = ClientRectangle;
                 rowHeaderRect = new Rectangle(r.X + offset, r.Y + offset, RowHeaderWidth, r.Height - r.X + offset);
@@ -519,7 +519,7 @@ namespace VellaNia.BrireRen.Controls
             int top = clientRect.Top;
             int height = ClientRectangle.Height;
 
-            left += RowHeaderStyle != EnumTableRowHeaderStyle.NotVisible ? RowHeaderWidth : 0;
+            left += RowHeaderStyle != ColumnHeaderStyle.None ? RowHeaderWidth : 0;
 
             int maxX = 0;
             //列のループ
@@ -568,7 +568,7 @@ namespace VellaNia.BrireRen.Controls
 
                         // In HeaderClient mode the handle covers only the header height. Otherwise
                         // it spans the whole client height inside the borders.
-                        columnSizeRects[currentFixIndex] = (ColumnWidthEditMode == EnumColumnWidthEditMode.HeaderClient)
+                        columnSizeRects[currentFixIndex] = (ColumnWidthEditMode == ColumnWidthEditMode.HeaderClient)
                                                             ?
                                                             new Rectangle(handleX, top + borderWidth, handleWidth, headerBuffer)
                                                             :
@@ -577,7 +577,7 @@ namespace VellaNia.BrireRen.Controls
                     else
                     {
                         columnRects[currentFixIndex] = new Rectangle(left + hscroll, borderWidth, width, headerBuffer);
-                        columnSizeRects[currentFixIndex] = (ColumnWidthEditMode == EnumColumnWidthEditMode.HeaderClient)
+                        columnSizeRects[currentFixIndex] = (ColumnWidthEditMode == ColumnWidthEditMode.HeaderClient)
                                                             ?
                                                             new Rectangle(handleX + hscroll, top + borderWidth, handleWidth, headerBuffer)
                                                             :
@@ -614,9 +614,9 @@ namespace VellaNia.BrireRen.Controls
             // gives (1, 21, 198, 78).
             rowsRect = new Rectangle(
                 r.Left,
-                r.Top + ((this.headerStyle == EnumTableViewHeaderStyle.NotVisible) ? 0 : headerBuffer),
+                r.Top + ((this.headerStyle == ColumnHeaderStyle.None) ? 0 : headerBuffer),
                 r.Width,
-                r.Height - ((this.headerStyle == EnumTableViewHeaderStyle.NotVisible) ? 0 : headerBuffer)
+                r.Height - ((this.headerStyle == ColumnHeaderStyle.None) ? 0 : headerBuffer)
                 );
             rowsRect.Inflate(-borderWidth, -borderWidth);
         }
@@ -1022,7 +1022,7 @@ namespace VellaNia.BrireRen.Controls
                 if (this.rows.Count > 0 || ((this.columns.VisibleCount > 0) && ((this.userMode & VellaNia.BrireRen.Controls.OutlineViewInternal.EnumTableViewUserMode.ColumnScale) != VellaNia.BrireRen.Controls.OutlineViewInternal.EnumTableViewUserMode.ColumnScale)))
                 {
                     allColsWidth = GetAllColumnWidth();
-                    if (RowHeaderStyle != EnumTableRowHeaderStyle.NotVisible)
+                    if (RowHeaderStyle != ColumnHeaderStyle.None)
                     {
                         allColsWidth += RowHeaderWidth;
                     }
@@ -1502,7 +1502,7 @@ namespace VellaNia.BrireRen.Controls
             Rectangle cellBounds = this.GetRowBounds(row);
             if (!object.Equals(cellBounds, Rectangle.Empty))
             {
-                if (RowHeaderStyle != EnumTableRowHeaderStyle.NotVisible)
+                if (RowHeaderStyle != ColumnHeaderStyle.None)
                 {
                     cellBounds.X += RowHeaderWidth;
                 }

@@ -723,9 +723,9 @@ namespace VellaNia.BrireRen.Controls
 				TableColumnHeader column = Columns[i];
 				if (column.Visible)
 				{
-					// Only columns with ScaleStyle Variable react to their sizing strip.
+					// Only columns with ScaleStyle Slide react to their sizing strip.
 					if (columnSizeRects[visColIdx].Contains( e.Location) &&
-						columns[i].ScaleStyle == TableColumnScaleStyle.Variable)
+						columns[i].ScaleStyle == EnumColumnScaleStyle.Slide)
 					{
 						// A left double-click on the sizing strip fits the width via
 						// GetAdjustColumWidth. A single press starts a drag and stores the width
@@ -821,7 +821,7 @@ namespace VellaNia.BrireRen.Controls
 			editorBounds.X += offset;
 			editorBounds.Width -= offset;
 			
-			int rowHeaderWidth = RowHeaderStyle == RowHeaderStyle.None ? 0 : RowHeaderWidth;
+			int rowHeaderWidth = RowHeaderStyle == ColumnHeaderStyle.None ? 0 : RowHeaderWidth;
 
 			// Editors in scrolling columns are clipped so they do not cover the fixed columns and
 			// row header. Example: FixedColumnWidth 100, row header 20, editor X 90 gives a left
@@ -972,7 +972,7 @@ namespace VellaNia.BrireRen.Controls
 
 		protected virtual void OnEditorMove( TableViewEditorMoveEventArgs e)
 		{
-			if (ef != null) ef( this, e);
+			if (EditorMove != null) EditorMove( this, e);
 		}
 
 		internal virtual void OnEditorMoveInternal( TableViewEditorMoveEventArgs e)

@@ -712,7 +712,7 @@ namespace VellaNia.BrireRen.Controls
 				DrawTableColumnHeaderEventArgs args = null;
 				// When a handler is attached, every header is owner-drawn through
 				// OnDrawColumnHeader. A single args object is reused for all columns.
-				if (this.eh != null)
+				if (this.DrawColumnHeader != null)
 					args = new DrawTableColumnHeaderEventArgs(g, null, Rectangle.Empty, this, horzPos);
 				int x = 0;
 				int realRowsWidth = r.X - horzPos;

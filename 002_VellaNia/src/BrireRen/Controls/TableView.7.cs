@@ -961,13 +961,13 @@ namespace VellaNia.BrireRen.Controls
         {
             // When a handler is attached, it draws the check box in place of the default look, one
             // pixel higher.
-            if (ej != null)
+            if (DrawRowCheckBox != null)
             {
                 y--;
                 DrawTableViewRowCheckBoxEventArgs ce =
                     new DrawTableViewRowCheckBoxEventArgs(g, x, y, w, h, row);
 
-                this.ej(this, ce);
+                this.DrawRowCheckBox(this, ce);
             }
             else
             {

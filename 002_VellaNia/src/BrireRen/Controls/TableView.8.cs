@@ -7,12 +7,6 @@ namespace VellaNia.BrireRen.Controls
   public partial class TableView
       : System.Windows.Forms.Control, System.ComponentModel.INotifyPropertyChanged
   {
-    protected enum MouseSelectOperation
-    {
-      Non,
-      MouseDownSelect,
-      MouseUpSelect,
-    }
     [System.Security.Permissions.SecurityPermissionAttribute(System.Security.Permissions.SecurityAction.LinkDemand,
         Flags =
             System.Security.Permissions.SecurityPermissionFlag.UnmanagedCode
@@ -195,7 +189,9 @@ namespace VellaNia.BrireRen.Controls
     private void CreateThemeDataHandle()
     {
       // Each handle is opened only while it is zero, so repeated calls do not open a second one.
-      // Reading Handle creates the window if it does not exist yet.
+      // Reading Handle creates the window if it does not exist yet. Without visual styles (and
+      // where uxtheme.dll does not exist) no theme applies and the classic drawing is used.
+      if (!this.CanVisualStyle) return;
       if (this.headerThemeHandle == System.IntPtr.Zero)
       {
         this.headerThemeHandle = VellaNia.BrireRen.Win32.UxTheme.OpenThemeData(this.Handle, "HEADER");

@@ -169,6 +169,33 @@ namespace VellaNia.BrireRen.Controls
 		private TableViewGenerateCellsCallback generateCellsCallback;
 		private TableViewSetValueCallback setValueCallback;
 		private PropertyChangedEventHandler propertyChangedHandler;
+
+		// The names that the raising code in TableView3.cs uses for the events above and in TableView.2.cs.
+		private EventHandler SelectedCellsChangedEvent => selectedCellsChangedHandler;
+		private EventHandler SelectedIndexChangedEvent => selectedIndexChangedHandler;
+		private EventHandler<TableViewDataErrorEventArgs> DataErrorEvent => dataErrorHandler;
+		private ColumnWidthChangedEventHandler ColumnWidthChangedEvent => columnWidthChangedHandler;
+		private ColumnWidthChangingEventHandler ColumnWidthChangingEvent => columnWidthChangingHandler;
+		private EventHandler<RowCheckEventArgs> ItemCheckEvent => RowCheck;
+		private EventHandler<RowCheckedEventArgs> ItemCheckedEvent => RowChecked;
+		private RowsCheckedEventHandler RowsCheckedEvent => RowsChecked;
+		private EventHandler HScrolledEvent => HScroll;
+		private EventHandler VScrolledEvent => VScroll;
+		private EventHandler<DrawTableViewBackgroundEventArgs> DrawRowBackgroundEvent => DrawRowBackground;
+		private DrawTableColumnHeaderEventHandler DrawColumnHeaderEvent => DrawColumnHeader;
+		private DrawTableRowHeaderEventHandler DrawRowHeaderEvent => DrawRowHeader;
+		private TableViewMouseEventHandler StateImageMouseDownEvent => StateImageMouseDown;
+		private TableViewMouseEventHandler StateImageMouseUpEvent => StateImageMouseUp;
+		private TableViewMouseEventHandler CellImageMouseDownEvent => CellImageMouseDown;
+		private TableViewMouseEventHandler CellImageMouseUpEvent => CellImageMouseUp;
+		private TableViewImageClickEventHandler StateImageClickedEvent => StateImageClicked;
+		private TableViewImageClickEventHandler CellImageClickEvent => CellImageClick;
+		private TableViewImageClickEventHandler CellImageDoubleClickEvent => CellImageDoubleClick;
+		private TableViewEventHandler RowClickEvent => RowClick;
+		private TableViewEventHandler RowDoubleClickEvent => RowDoubleClick;
+		private EventHandler HoveredRowChangedEvent => HoveredRowChanged;
+		private TableViewCellEventHandler CellClickEvent => CellClick;
+		private TableViewCellEventHandler CellDoubleClickEvent => CellDoubleClick;
 		
 		
 		// プロパティを保存するフィールド

@@ -646,9 +646,9 @@ namespace VellaNia.BrireRen.Controls
                 // fits. The field is written directly, so the RowHeight setter's scrollbar and
                 // rectangle updates do not run. Turning check boxes off never shrinks the height
                 // back.
-                if (this.checkBoxes && rowHeight < this.CheckBoxesIconWidth)
+                if (this.checkBoxes && rowHeight < CheckBoxesIconWidth)
                 {
-                    this.rowHeight = this.CheckBoxesIconWidth;
+                    this.rowHeight = CheckBoxesIconWidth;
                 }
                 
             }

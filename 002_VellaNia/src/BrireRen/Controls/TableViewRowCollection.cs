@@ -388,7 +388,7 @@ namespace VellaNia.BrireRen.Controls
             // leaving.
             if (!Relationalable || row == null) return;
 
-            if (View != null && View.Editing != EditStatus.None)
+            if (View != null && View.Editing != OutlineViewInternal.EnumEditStatus.None)
             {
                 View.CancelEdit();
             }
@@ -403,7 +403,7 @@ namespace VellaNia.BrireRen.Controls
         {
             if (!Relationalable || row == null) return;
 
-            if (View.Editing != EditStatus.None)
+            if (View.Editing != OutlineViewInternal.EnumEditStatus.None)
             {
                 View.CancelEdit();
             }
@@ -418,7 +418,7 @@ namespace VellaNia.BrireRen.Controls
         {
             if (!Relationalable) return;
 
-            if (View.Editing != EditStatus.None)
+            if (View.Editing != OutlineViewInternal.EnumEditStatus.None)
             {
                 View.CancelEdit();
             }
