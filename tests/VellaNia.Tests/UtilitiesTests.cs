@@ -1,7 +1,9 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Threading;
+using VellaNia.BrireRen.DrawingUtilities;
 using VellaNia.BrireRen.Utilities;
 using Xunit;
 
@@ -97,6 +99,17 @@ namespace VellaNia.Tests
 			var names = new System.Collections.Generic.List<string> { "se10.wav", "SE2.wav", "se1.wav" };
 			names.Sort(FileUtility.FileNameCompare);
 			Assert.Equal(new[] { "se1.wav", "SE2.wav", "se10.wav" }, names);
+		}
+
+		[Fact]
+		public void ColourHelpers()
+		{
+			Assert.Equal(Color.FromArgb(127, 255, 0).ToArgb(), ColorConvertor.HSBToRGBColor(90, 1, 1).ToArgb());
+			Assert.Equal(Color.FromArgb(25, 127, 100, 50), ColorMaker.Multiply(Color.FromArgb(50, 255, 200, 100), 0.5f));
+			Color dark = ColorMaker.MultiplyLightness(Color.FromArgb(128, 255, 0, 0), 0.5f);
+			Assert.Equal(new[] { 128, 127, 0, 0 }, new int[] { dark.A, dark.R, dark.G, dark.B });
+			Color grey = ColorMaker.MultiplySaturation(Color.FromArgb(255, 0, 0), 0f);
+			Assert.True(grey.R == grey.G && grey.G == grey.B && grey.R > 120 && grey.R < 135);
 		}
 	}
 }
