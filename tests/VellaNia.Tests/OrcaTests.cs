@@ -82,7 +82,7 @@ namespace VellaNia.Tests
 			loaded.UpdateProperty += (s, e) => {
 				if (e.UpdateType == OrcaEventArgs.EnumUpdateType.Create) created.Add(e.UpdatedOrcaObject.OrcaName);
 			};
-			Assert.True(loaded.DeSerialize(path));
+			Assert.True(loaded.DeSerialize(path, typeof(OrcaTests).Assembly));
 			File.Delete(path);
 			var bank2 = loaded.SearchByName<OrcaBank>(loaded.RootObject, "bank", true);
 			Assert.Equal(100, bank2.Volume);
