@@ -471,7 +471,7 @@ namespace StradaEmb
             }
         }
         /// <summary>
-        /// Creates the Sellaza/StradaEmb folder under the user's Documents folder one level at a
+        /// Creates the Sellaza\StradaEmb folder under the user's Documents folder one level at a
         /// time if it is missing.
         /// </summary>
         public static string GetOutputDir()
