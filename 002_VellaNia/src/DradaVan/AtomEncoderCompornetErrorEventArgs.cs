@@ -1,4 +1,5 @@
 using System;
+using VellaNia.DradaVan.Core;
 
 namespace VellaNia.DradaVan
 {

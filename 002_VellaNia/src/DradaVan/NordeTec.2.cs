@@ -2,10 +2,8 @@ namespace VellaNia.DradaVan
 {
 	using System.Windows.Forms;
 	using System.IO;
-	using AudioStream;
 	using VellaNia.BrireRen.Utilities;
 	using System.Windows.Forms.Design;
-	using CpkMaker;
 
 	#region FensaRaBuildEvent
 
@@ -151,6 +149,100 @@ namespace VellaNia.DradaVan
 		Music16,
 		[LocalizeText("MC12:12 min(MusicC 12 kHz)", "ja-JP", "MC12: 12分 (音楽C, 12kHz)")]
 		Music12,
+		[LocalizeText("No resampling", "ja-JP", "リサンプルなし")]
+		NoResample
+	}
+
+	/// <summary>
+	/// ADXオーディオ:サンプリングレートの短い表示名
+	/// </summary>
+	public enum EnumShortAdxRsamplingTemprate {
+		[LocalizeText("MC30")]
+		Music30,
+		[LocalizeText("MC24")]
+		Music24,
+		[LocalizeText("MC20")]
+		Music20,
+		[LocalizeText("MC16")]
+		Music16,
+		[LocalizeText("MC12")]
+		Music12,
+		[LocalizeText("No resampling", "ja-JP", "リサンプルなし")]
+		NoResample
+	}
+
+	/// <summary>
+	/// AHXオーディオ:サンプリングレートとビット配分の定数
+	/// </summary>
+	public enum EnumAhxRsamplingTemprate {
+		[LocalizeText("FS2:Female voice S (24 kHz)", "ja-JP", "FS2: 女性音声S (24kHz)")]
+		VoiceFS2,
+		[LocalizeText("FA3:Female voice A (20 kHz)", "ja-JP", "FA3: 女性音声A (20kHz)")]
+		VoiceFA3,
+		[LocalizeText("FB3:Female voice B (16 kHz)", "ja-JP", "FB3: 女性音声B (16kHz)")]
+		VoiceFB3,
+		[LocalizeText("FC4:Female voice C (16 kHz)", "ja-JP", "FC4: 女性音声C (16kHz)")]
+		VoiceFC4,
+		[LocalizeText("FD5:Female voice D (16 kHz)", "ja-JP", "FD5: 女性音声D (16kHz)")]
+		VoiceFD5,
+		[LocalizeText("MA5:Male voice A (12 kHz)", "ja-JP", "MA5: 男性音声A (12kHz)")]
+		VoiceMA5,
+		[LocalizeText("MB6:Male voice B (12 kHz)", "ja-JP", "MB6: 男性音声B (12kHz)")]
+		VoiceMB6,
+		[LocalizeText("MC6:Male voice C (8 kHz)", "ja-JP", "MC6: 男性音声C (8kHz)")]
+		VoiceMC6,
+		[LocalizeText("GA7:Voice A (8 kHz)", "ja-JP", "GA7: 音声A (8kHz)")]
+		VoiceGA7,
+		[LocalizeText("GB8:Voice B (8 kHz)", "ja-JP", "GB8: 音声B (8kHz)")]
+		VoiceGB8,
+		[LocalizeText("GC9:Voice C (8 kHz)", "ja-JP", "GC9: 音声C (8kHz)")]
+		VoiceGC9,
+	}
+
+	/// <summary>
+	/// AHXオーディオ:短い表示名
+	/// </summary>
+	public enum EnumShortAhxRsamplingTemprate {
+		[LocalizeText("FS2")]
+		VoiceFS2,
+		[LocalizeText("FA3")]
+		VoiceFA3,
+		[LocalizeText("FB3")]
+		VoiceFB3,
+		[LocalizeText("FC4")]
+		VoiceFC4,
+		[LocalizeText("FD5")]
+		VoiceFD5,
+		[LocalizeText("MA5")]
+		VoiceMA5,
+		[LocalizeText("MB6")]
+		VoiceMB6,
+		[LocalizeText("MC6")]
+		VoiceMC6,
+		[LocalizeText("GA7")]
+		VoiceGA7,
+		[LocalizeText("GB8")]
+		VoiceGB8,
+		[LocalizeText("GC9")]
+		VoiceGC9,
+	}
+
+	/// <summary>
+	/// HCAオーディオ:サンプリングレートの定数
+	/// </summary>
+	public enum EnumHcaRsamplingTemprate {
+		[LocalizeText("24 kHz")]
+		Hca24KHz,
+		[LocalizeText("20 kHz")]
+		Hca20KHz,
+		[LocalizeText("16 kHz")]
+		Hca16KHz,
+		[LocalizeText("12 kHz")]
+		Hca12KHz,
+		[LocalizeText(" 8 kHz")]
+		Hca8KHz,
+		[LocalizeText("32 kHz")]
+		Hca32KHz,
 		[LocalizeText("No resampling", "ja-JP", "リサンプルなし")]
 		NoResample
 	}

@@ -6,13 +6,7 @@ using VellaNia.DradaVan.Objects;
 using System.Reflection;
 using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Converters.ZalroLia.Utility;
-using VellaNia.BrireRen.Controls.Editor;
-using VellaNia.BrireRen.Objects;
-using VellaNia.BrireRen.Types;
 using VellaNia.BrireRen.Utilities;
-using VellaNia.BrireRen.Resources.Unfinished;
-using VellaNia.BrireRen.Resources;
-using VellaNia.BrireRen.Utilities.Graphics;
 
 namespace VellaNia.DradaVan.Controls
 {

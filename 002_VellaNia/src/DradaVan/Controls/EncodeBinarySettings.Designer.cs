@@ -6,7 +6,6 @@ namespace VellaNia.DradaVan.Controls
     using System.Windows.Forms;
     using VellaNia.BrireRen.Converters.ZalroLia;
     using VellaNia.BrireRen.Utilities;
-    using VellaNia.DradaVan.Internal;
     using System.Reflection;
     using System.IO;
 

@@ -1,15 +1,14 @@
+using HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality;
 namespace VellaNia.DradaVan.Controls {
     using System;
     using System.ComponentModel;
     using System.Windows.Forms;
-    using VellaNia.BrireRen.Audio.Media.Properties;
     using VellaNia.BrireRen.Audio.Media.IO;
     using VellaNia.BrireRen.Controls;
     using VellaNia.BrireRen.Converters.ZalroLia;
     using VellaNia.BrireRen.Utilities;
     using VellaNia.DradaVan.Core;
     using VellaNia.DradaVan.Objects;
-    using VellaNia.NordeTec;
     using System.Collections.Generic;
     using System.Drawing;
     using VellaNia.DradaVan.Properties;
@@ -145,7 +144,7 @@ namespace VellaNia.DradaVan.Controls {
 
         [Category("プロパティ変更")]
         [Description("SelectedSoundBank プロパティが変更されたときに発生します。")]
-        public event CancelEventHandler SelectedSoundBankChanged {
+        public event EventHandler SelectedSoundBankChanged {
             add {
                 this.Events.AddHandler(EVENT_SELECTEDSOUNDBANK_CAHNGED, value);
             }
@@ -1491,7 +1490,7 @@ namespace VellaNia.DradaVan.Controls {
             // from the last row to Rows[0], and from the first row to the last visible row.
             if (e.NewColumnIndex != e.ColumnIndex) {
                 e.NewColumnIndex = e.ColumnIndex;
-                if (e.State == OutlineViewEditMoveState.Next) {
+                if (e.State == EditorMoveStates.Next) {
                     if (Object.Equals(e.Row, e.NewRow)) {
                         OutlineViewRow next = e.Row.NextVisibleRow;
                         if (next == null) {

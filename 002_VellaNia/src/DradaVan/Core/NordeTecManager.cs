@@ -1,3 +1,4 @@
+using HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality;
 #region using directives
 
 using System;
@@ -20,13 +21,9 @@ using VellaNia.DradaVan;
 using VellaNia.DradaVan.Encode;
 using VellaNia.BrireRen.Audio.Media.IO;
 
-using VellaNia.BrireRen.Converters.Common;
-using VellaNia.BrireRen.Converters.Common.OrcaFiles;
 using VellaNia.BrireRen.Audio.Media.IO.Atrac9;
 using VellaNia.BrireRen.Utilities;
 using VellaNia.BrireRen.Core;
-using VellaNia.BrireRen.Audio.Media.IO.Nintendo;
-using VellaNia.BrireRen.Audio.Media.IO.PlayStation;
 
 #endregion using directives
 
@@ -2564,7 +2561,7 @@ namespace VellaNia.DradaVan.Core
                                 // 切り出しを行う
                                 EncodeFileTrimmer.EnumTrimFileError err = EncodeFileTrimmer.Trim(evt.OutputFilePath, prefechOutputPath, (int)src.PrefetchTime);
 
-                                if (err == EncodeFileTrimmer.EnumTrimFileError.Successed)
+                                if (err == EncodeFileTrimmer.EnumTrimFileError.NoError)
                                 {
                                     evt.OutputFilePath = prefechOutputPath;
                                 }
@@ -3058,7 +3055,7 @@ namespace VellaNia.DradaVan.Core
 			exe = FileUtility.GetAbsolutePath(assemblyDir, exe);
  
 			ProcessEncoder encoder = new ProcessEncoder();
-			if (encoder.Encode(exe, args) != ProcessEncoder.ProcessEncoderResult.Successed)
+			if (encoder.Encode(exe, args) != ProcessEncoder.ProcessEncoderResult.Success)
 			{
 				retVal = false;
 			}
@@ -3251,7 +3248,7 @@ namespace VellaNia.DradaVan.Core
 
 
                         // Memoryって定義が無かったので、ストリームで読み込む。
-                        if (src.StreamType == FensaRaObject.EnumStreamType.NONE)
+                        if (src.StreamType == FensaRaObject.EnumStreamType.None)
                         {
                             src.StreamType = FensaRaObject.EnumStreamType.Stream; 
                         }
@@ -3516,7 +3513,8 @@ namespace VellaNia.DradaVan.Core
                 bool hasHeaders = NordeTecDefines.ValidCsvHeaders(csvHeader);
                 string[] atomHeaders = NordeTecDefines.GetPropertyListPairedWithHeaders(hasHeaders ? csvHeader: null, isCmmandLine);
 
-                sources = (FensaRaSoundSource[])this.LoadSoundSourceCSVFile(csvFile, hasHeaders, atomHeaders, isCmmandLine);
+                object[] loaded = this.LoadSoundSourceCSVFile(csvFile, hasHeaders, atomHeaders, isCmmandLine);
+                sources = loaded == null ? null : Array.ConvertAll(loaded, delegate(object o) { return (FensaRaSoundSource)o; });
 
             }
             if (sources != null)
@@ -3580,7 +3578,7 @@ namespace VellaNia.DradaVan.Core
                     }
 
                     // ストリームタイプがない場合は以前のファイルのストリームタイプを再利用する
-                    if (source.StreamType == FensaRaObject.EnumStreamType.NONE)
+                    if (source.StreamType == FensaRaObject.EnumStreamType.None)
                     {
                         source.StreamType = currentStreamType;
                     }
@@ -3626,7 +3624,7 @@ namespace VellaNia.DradaVan.Core
 
                    // 次回のコーデックを置き換える
                    currentCodec = source.Codec;
-                   if (source.StreamType != FensaRaObject.EnumStreamType.NONE)
+                   if (source.StreamType != FensaRaObject.EnumStreamType.None)
                    {
                        currentStreamType = source.StreamType;
                    }

@@ -73,7 +73,7 @@ namespace VellaNia.DradaVan.Encode
         private string awbFilePathForMemory = String.Empty;
 
         private string[] sourceFiles = null;
-        private EnumAwbFileMode fileMode = EnumAwbFileMode.VBR;
+        private EnumAwbFileMode fileMode = EnumAwbFileMode.IdOnly;
         private EnumQualityResampling quality = EnumQualityResampling.MinimumQuality;
         private bool isMakeHeaderFile = true;
         private bool makeAcbFile;

@@ -1,3 +1,4 @@
+using HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality;
 using System;
 using System.Diagnostics;
 using System.Text;
@@ -349,7 +350,7 @@ namespace VellaNia.DradaVan.Encode
         /// <summary>
         /// ダウンミックス タイプ
         /// </summary>
-        private DownMixMode downMixMode = DownMixMode.Non;
+        private DownMixMode downMixMode = DownMixMode.None;
 
         /// <summary>
         /// BUS の参照レベル定義
@@ -2442,7 +2443,7 @@ namespace VellaNia.DradaVan.Encode
             Console.Write("[{0}] ({1} %)\r", progressString, progress);
         }
 
-        private void encoder_EncodeCompleted(object sender, AtomEncodeCompletedEventArgs e)
+        private void encoder_EncodeCompleted(object sender, AtomEncoderBuildCompletedEventArgs e)
         {
             AtmEnc encoder = (AtmEnc)sender;
             // Completion always draws a full bar, whatever the last progress value was.

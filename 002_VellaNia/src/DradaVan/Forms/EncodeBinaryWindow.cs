@@ -945,17 +945,17 @@ namespace VellaNia.DradaVan.Forms
 		/// Log出力からファイルへのパスの作成方式
 		/// </summary>
 		/// <param name="pathType"></param>
-		public void ChangeEncodeLogPathType(Controls.EnumFilePathType pathType)
+		public void ChangeEncodeLogPathType(EnumFilePathType pathType)
 		{
 			switch (pathType)
 			{
-				case Controls.EnumFilePathType.Absolute:
+				case EnumFilePathType.Absolute:
 					if (!this.radioButton_absolutePath.Checked)
 					{
 						this.radioButton_absolutePath.Checked = true;
 					}
 					break;
-				case Controls.EnumFilePathType.Relative:
+				case EnumFilePathType.Relative:
 					if (!this.radioButton_relativePath.Checked)
 					{
 						this.radioButton_relativePath.Checked = true;

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using VellaNia.BrireRen.Utilities;
-using VellaNia.BrireRen.AsadoOption;
-using VellaNia.BrireRen.GearManagement;
 using VellaNia.DradaVan.Core;
 using VellaNia.DradaVan.Properties;
 

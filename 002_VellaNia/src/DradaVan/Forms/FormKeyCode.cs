@@ -85,7 +85,7 @@ namespace VellaNia.DradaVan.Forms
 			System.Windows.Forms.Control c = (Control)sender;
 
 			ulong key = 0;
-			if( Object.Equals( this.Text, string.Empty ) == false ) {
+			if( Object.Equals( c.Text, string.Empty ) == false ) {
 
 				// Text such as "-5", "abc" or a number beyond ulong range fails here.
 				if( ulong.TryParse( c.Text, out key ) == false ) {

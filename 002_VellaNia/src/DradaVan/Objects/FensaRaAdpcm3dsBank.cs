@@ -1,5 +1,6 @@
 using System;
 using VellaNia.DradaVan.Core;
+using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Converters.ZalroLia.Utility;
 using VellaNia.BrireRen.Core;
 

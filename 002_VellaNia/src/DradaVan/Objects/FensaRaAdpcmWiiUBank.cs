@@ -2,8 +2,6 @@ using System;
 
 using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Core;
-using VellaNia.BrireRen.Utility;
-using VellaNia.BrireRen.Exceptions;
 using VellaNia.BrireRen.Converters;
 
 namespace VellaNia.DradaVan.Objects

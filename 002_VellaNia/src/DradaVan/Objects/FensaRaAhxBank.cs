@@ -1,4 +1,5 @@
 using VellaNia.DradaVan.Core;
+using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Converters.ZalroLia.Utility;
 using VellaNia.BrireRen.Core;
 

@@ -45,7 +45,7 @@ namespace VellaNia.DradaVan.Objects
             // example, 88200 frames from 44100 Hz at 22050 give 44100.
             int sampleFrames = (int)(((double)soundSource.SampleFrames * soundSource.ReSamplingRate) / soundSource.SamplingRate);
             // HcaQuality is cast to Quality and the channel count to int for the size helper.
-            int fileSize = AtomEncoder.CalcAt3PlusEncodeSize((Quality)soundSource.HcaQuality, (int)soundSource.Channels, sampleFrames);
+            int fileSize = AtomEncoder.CalcAt3PlusEncodeSize((Quality)soundSource.HcaQuality, soundSource.Channels, sampleFrames);
             return fileSize;
         }
         #endregion

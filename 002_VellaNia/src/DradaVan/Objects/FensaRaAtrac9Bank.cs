@@ -61,7 +61,7 @@ namespace VellaNia.DradaVan.Objects
             // Frames are rescaled with ReSamplingRate in double and then truncated.
             int sampleFrames = (int)(((double)soundSource.SampleFrames * soundSource.ReSamplingRate) / soundSource.SamplingRate);
             // The size comes from CalcAt9EncodeSize, with the quality cast from HcaQuality.
-            int fileSize = AtomEncoder.CalcAt9EncodeSize((Quality)soundSource.HcaQuality, (int)soundSource.Channels, sampleFrames);
+            int fileSize = AtomEncoder.CalcAt9EncodeSize((Quality)soundSource.HcaQuality, soundSource.Channels, sampleFrames);
             return fileSize;
         }
         #endregion

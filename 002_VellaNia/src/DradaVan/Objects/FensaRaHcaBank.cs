@@ -8,9 +8,6 @@ using VellaNia.BrireRen.Converters.ZalroLia;
 using atomDef = VellaNia.DradaVan.Objects.FensaRaAttribDefines;
 using VellaNia.BrireRen.Core;
 using System.Xml.Serialization;
-using VellaNia.BrireRen.Windows.Serializer;
-using VellaNia.BrireRen.Services;
-using VellaNia.ObjectModel;
 using VellaNia.BrireRen.Utilities;
 
 namespace VellaNia.DradaVan.Objects

@@ -55,9 +55,7 @@ namespace VellaNia.DradaVan.Objects
 		/// </summary>
 		public enum EnumStreamType
 		{
-			/// <summary>
-			/// The only member without LocalizeText.
-			/// </summary>
+			[LocalizeText( "None", "ja-JP", "なし" )]
 			None,			// ファイルへ積ませる(パッケージ済み)
 			[LocalizeText( "Memory", "ja-JP", "メモリ" )]
 			Memory,			// メモリへ積ませる
@@ -65,6 +63,8 @@ namespace VellaNia.DradaVan.Objects
 			Stream,			// ストリーム再生
 			[LocalizeText( "Zero-Latency Stream", "ja-JP", "ゼロレイテンシーストリーム" )]
 			ZeroLatencyStream,	// ゼロレイテンシーストリーム再生
+			[LocalizeText( "Stream Buffer", "ja-JP", "ストリームバッファ" )]
+			StreamBuffer,		// 一覧には出さない
 		}
 		#endregion 内部列挙体
 	}

@@ -1,3 +1,4 @@
+using HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -12,10 +13,6 @@ using VellaNia.BrireRen.Audio.Media.IO;
 using VellaNia.BrireRen.Audio.Media.IO.ADX;
 using VellaNia.BrireRen.Audio.Media.IO.IMAADPCMencd;
 using VellaNia.BrireRen.Audio.Media.IO.Atrac9;
-using VellaNia.BrireRen.WaveUtility;
-using VellaNia.BrireRen.WaveUtility.Media;
-using VellaNia.BrireRen.WaveUtility.Media.IO;
-using VellaNia.BrireRen.WaveUtility.Media.IO.Task;
 using VellaNia.BrireRen.Utilities;
 using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Converters.ZalroLia.Utility;
@@ -120,7 +117,7 @@ namespace VellaNia.DradaVan.Objects
 			// Same layout as the AWB path, with the ".ateproj" extension.
 			string documentPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
 
-			return Path.Combine(documentPath, "FensaRa\\" + fileName + ".ateproj");
+			return Path.Combine(documentPath, "FensaRa", fileName + ".ateproj");
 		}
 
 		/// <summary>
@@ -137,7 +134,7 @@ namespace VellaNia.DradaVan.Objects
 				string awbExt = Path.GetExtension(streamAwbFilePath);
 
 				// For example, "out\bank.awb" gives "out\bank_memory.awb".
-				return awbDir + "\\" + awbName + "_memory" + awbExt;
+				return Path.Combine(awbDir, awbName + "_memory" + awbExt);
 			}
 			catch (Exception)
 			{
@@ -206,7 +203,7 @@ namespace VellaNia.DradaVan.Objects
 
 			// For example, "out\bgm.hca" with a PrefetchTime of 500 gives
 			// "out\prefetch\bgm_p(500).hca". This uses the same path rules as the stream file.
-			return string.Format(@"{0}\{1}\{2}{3}{4}", dir, PrefetchFolder, fname, prefechExtStr, ext);
+			return Path.Combine(dir, PrefetchFolder, fname + prefechExtStr + ext);
 		}
 
 		/// <summary>
@@ -561,9 +558,9 @@ namespace VellaNia.DradaVan.Objects
 					codec = EnumEncodeCodecs.WIIADPCM;
 				} else if (string.Equals(work, ".cwav") || string.Equals(work, ".bcwav")) {
 					codec = EnumEncodeCodecs._3DSADPCM;
-				} else if (string.Equals(work, ".at9")) {
+				} else if (string.Equals(work, ".at9") && !filePath.ToLower().EndsWith("_ps4at9.at9")) {
 					codec = EnumEncodeCodecs.VITAATRAC9;
-				} else if (string.Equals(work, "_ps4at9.at9")) {
+				} else if (filePath.ToLower().EndsWith("_ps4at9.at9")) {
 					codec = EnumEncodeCodecs.PS4ATRAC9;
 				} else if (string.Equals(work, ".xma")) {
 					codec = EnumEncodeCodecs.XMA;
@@ -595,7 +592,7 @@ namespace VellaNia.DradaVan.Objects
 			case EnumFileFormat.ADX:
 				codec = EnumEncodeCodecs.ADX;
 				break;
-			case EnumFileFormat.WAV:
+			case EnumFileFormat.WAVE:
 				// ADPCM変換出来ない
 				break;
 			case EnumFileFormat.AT3:
@@ -607,7 +604,7 @@ namespace VellaNia.DradaVan.Objects
 			case EnumFileFormat.WIIADPCM:
 				codec = EnumEncodeCodecs.WIIADPCM;
 				break;
-			case EnumFileFormat.WAV_ADPCM:
+			case EnumFileFormat.BWAV:
 				codec = EnumEncodeCodecs.DSADPCM;
 				break;
 			case EnumFileFormat.ADPCM3DS:
@@ -1037,16 +1034,16 @@ namespace VellaNia.DradaVan.Objects
 			soundSource.EncodeFilePath = GetEncodeFilePath(soundSource, project.AddExtensionToFileName);
 			encSrc.OutputFilePath = soundSource.EncodeFilePath;
 			encSrc.Codec = soundSource.Codec;
-			// A source with no bank is encoded with VeryHigh resampling quality.
-			encSrc.Quality = soundSource.BankObject == null ? VellaNia.BrireRen.Converters.ZalroLia.EnumQualityResampling.VeryHigh: soundSource.BankObject.Quality;
+			// A source with no bank is encoded with the maximum resampling quality.
+			encSrc.Quality = soundSource.BankObject == null ? VellaNia.BrireRen.Converters.ZalroLia.EnumQualityResampling.MaximumQuality: soundSource.BankObject.Quality;
 
 			// The mix mode must be set before the channel count below, because GetOutputChannels
 			// reads encSrc.ChannelMixMode rather than the project setting.
 			switch (project.DownMixMode) {
-			case DownMixMode.Mono:
+			case DownMixMode.DownMixMono:
 				encSrc.ChannelMixMode = EnumChannelMixMode.DownMixToMono;
 				break;
-			case DownMixMode.Stereo:
+			case DownMixMode.DownMix:
 				encSrc.ChannelMixMode = EnumChannelMixMode.DownMixToStereo;
 				break;
 			default:

@@ -6,13 +6,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.IO;
 
-using VellaNia.BrireRen.AudioImport;
 using VellaNia.BrireRen.Core;
-using VellaNia.BrireRen.Orca.DragDrop;
-using VellaNia.BrireRen.Orca.TreeViewExtend;
-using VellaNia.BrireRen.Orca.Utility;
-using VellaNia.BrireRen.Utility;
-using VellaNia.BrireRen.Utility.IO;
 using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Converters;
 

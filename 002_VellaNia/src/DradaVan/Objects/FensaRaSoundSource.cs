@@ -1,3 +1,4 @@
+using HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality;
 using System;
 using System.Collections.Generic;
 using VellaNia.BrireRen.Converters.ZalroLia;
@@ -353,7 +354,7 @@ namespace VellaNia.DradaVan.Objects
 			get
 			{
 				// ループ情報
-				int loopFlag = (this.LoopType == EnumLoopType.Play) ? 1 : 0;
+				int loopFlag = (this.LoopType == EnumLoopType.DoLooping) ? 1 : 0;
 				// The flag is 1 only for Play loops. For files not yet encoded, the loop
 				// interpretation and the AHX codec can clear it. Already-encoded files keep the
 				// flag read from the file.
@@ -720,7 +721,7 @@ namespace VellaNia.DradaVan.Objects
 				// ignored, or for Play loop points under UseLoopMarkers. Otherwise the encode
 				// stops after LoopEnd: a LoopEnd of 99999 gives 100000 frames.
 				uint encodeSampleFrames = ((this.LoopType == 0) || (this.LoopInterpretation == LoopInterpretation.IgnoreAllMarkers)
-					|| ((this.LoopType == EnumLoopType.Play)
+					|| ((this.LoopType == EnumLoopType.DoLooping)
 					&& (this.LoopMarkerType == LoopMarkerTypes.LoopPoints) && (this.LoopInterpretation == LoopInterpretation.UseLoopMarkers)))
 						? this.SampleFrames
 						: (uint)this.LoopEnd + 1;
@@ -1286,7 +1287,7 @@ namespace VellaNia.DradaVan.Objects
 				if (afi != null)
 				{
 					// WAVEかAIFFなら取得できる
-					if (afi.FileFormat == EnumFileFormat.Riff || afi.FileFormat == EnumFileFormat.AIFF)
+					if (afi.FileFormat == EnumFileFormat.WAVE || afi.FileFormat == EnumFileFormat.AIFF)
 					{
 						// Only WAVE and AIFF files with 1 to 8 channels, at least one frame and a
 						// rate above 1000 Hz are accepted.
@@ -1336,14 +1337,14 @@ namespace VellaNia.DradaVan.Objects
 							case EnumFileFormat.MHCA:
 							case EnumFileFormat.AXWav:
 							case EnumFileFormat.Atx:
-							case EnumFileFormat.At3:
+							case EnumFileFormat.AT3:
 							case EnumFileFormat.ADX:
-							case EnumFileFormat.ADPCMWAV:
+							case EnumFileFormat.BWAV:
 							case EnumFileFormat.DSPWAV:
 							case EnumFileFormat.VAG:
 							case EnumFileFormat.VAG_EXT:
 							case EnumFileFormat.VPK:
-							case EnumFileFormat.VITA_VAG:
+							case EnumFileFormat.VITAVAG:
 							case EnumFileFormat.VITA_EXT:
 							case EnumFileFormat.PS4_AT9:
 							case EnumFileFormat.XMA:
@@ -1375,7 +1376,7 @@ namespace VellaNia.DradaVan.Objects
 			}
 			catch (Exception)
 			{
-				this.SetWaveInfo(0, 0, 0, 0, EnumLoopType.Off, 0, 0, LoopMarkerTypes.None);
+				this.SetWaveInfo(0, 0, 0, 0, EnumLoopType.NoLooping, 0, 0, LoopMarkerTypes.None);
 				// どうも、WAVの形式ではないみたいです。
 			}
 			this.LastWritedSourceTime = lastWriteTime;

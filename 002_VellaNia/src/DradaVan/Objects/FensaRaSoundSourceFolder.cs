@@ -1,9 +1,9 @@
+using HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
-using System.Design;
 using System.IO;
 using System.Windows.Forms;
 
@@ -98,12 +98,12 @@ namespace VellaNia.DradaVan.Objects {
 			FensaRaSoundSource r = null;
 			if ( String.IsNullOrEmpty( sourceFilePath ) == false ) {
 				try {	
-					// Forward slashes are turned into backslashes before the name is taken. Any
-					// exception from the path API gives null rather than propagating.
-					sourceFilePath = sourceFilePath.Replace("/", "\\");
-					string filename = Path.GetFileNameWithoutExtension( sourceFilePath );
+					// Forward slashes are turned into the system's separator before the name is taken.
+					// Any exception from the path API gives null rather than propagating.
+					sourceFilePath = sourceFilePath.Replace('/', System.IO.Path.DirectorySeparatorChar);
+					string filename = System.IO.Path.GetFileNameWithoutExtension( sourceFilePath );
 					foreach(FensaRaSoundSource ss in this.ChildOrcaObjects) {
-						if (String.Equals(Path.GetFileNameWithoutExtension(ss.SourceFilePath), filename)) {
+						if (String.Equals(System.IO.Path.GetFileNameWithoutExtension(ss.SourceFilePath), filename)) {
 							r = ss;
 							break;
 						}
@@ -472,7 +472,7 @@ namespace VellaNia.DradaVan.Objects {
 			ref EnumAtomEncoderError error)
 		{
 			FensaRaSoundSource r = null;
-			string name = Path.GetFileNameWithoutExtension(soundSourceFilePath);
+			string name = System.IO.Path.GetFileNameWithoutExtension(soundSourceFilePath);
 			error = 
  				FensaRaObjectUtility.HasSameSourceNameObject(this, name, registeredSources)
 				? EnumAtomEncoderError.AlreadyAddedAudioFile

@@ -1,8 +1,6 @@
 using System.ComponentModel;
-using System.Design;
 
 using VellaNia.BrireRen.Core;
-using VellaNia.DradaVan.Format;
 using VellaNia.DradaVan.Core;
 
 namespace VellaNia.DradaVan.Objects {
