@@ -20,11 +20,11 @@ namespace Sellaza
             /// </summary>
             public NodeDataPack(Slide s)
             {
-                // The path is the output dir plus "\Name.png". For example, a slide named S1 maps
-                // to "<output dir>\S1.png".
+                // The file is Name.png in the output dir. For example, a slide named S1 maps to
+                // "<output dir>\S1.png".
                 mSlide = s;
                 //  プレビューファイル名を作成
-                mPrevFileName = Utility.GetOutputDir() + String.Format("\\{0}.png", mSlide.Name);
+                mPrevFileName = System.IO.Path.Combine(Utility.GetOutputDir(), String.Format("{0}.png", mSlide.Name));
             }
         }
 

@@ -144,7 +144,7 @@ namespace Sellaza
                         // With no tag the entry has no embedded data, so the stored file is
                         // resolved against the presentation's folder and shown as a full path. If
                         // that path differs from aDefaultFileName, OK treats the slot as changed.
-                        aFileName[i].Text = Sellaza.Utility.GetAbsolutePath(Globals.Main.Application.ActivePresentation.Path, file);
+                        aFileName[i].Text = Utility.GetAbsolutePath(Globals.Main.Application.ActivePresentation.Path, file);
                     }
                     // Clear becomes available once any slot has a stored file.
                     if (ClearButton.Enabled == false && string.IsNullOrEmpty(file) == false)
@@ -158,7 +158,7 @@ namespace Sellaza
             {
                 // An exception stops the loop. Slots before it are filled, and later slots keep
                 // their designer defaults.
-                Sellaza.Utility.DispCaution(ex);
+                Utility.DispCaution(ex);
             }
         }
 
@@ -209,7 +209,7 @@ namespace Sellaza
             // 処理例外処理
             catch (System.Exception e)
             {
-                Sellaza.Utility.DispCaution(e);
+                Utility.DispCaution(e);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Sellaza
             // 処理例外処理
             catch (System.Exception e)
             {
-                Sellaza.Utility.DispCaution(e);
+                Utility.DispCaution(e);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Sellaza
         {
             try
             {
-                ProgressDialog pd = new Sellaza.ProgressDialog();
+                ProgressDialog pd = new ProgressDialog();
                 pd.Show();
                 pd.InitBar(100, 1, "サウンドファイルのインポート");
                 pd.SetMessage("初期化中");
@@ -310,9 +310,9 @@ namespace Sellaza
                             // ファイルデータのインポート
                             Utility.ImportToCustomXML(Globals.Main.Application.ActivePresentation, aTag[i], "", aFileName[i].Text, pd);
                             //--ディレクトリ部除去処理
-                            string[] afile = aFileName[i].Text.Split('\\');
+                            string[] afile = aFileName[i].Text.Split('\\', '/');
                             // Only the file name is stored, so "C:\snd\bell.wav" becomes
-                            // "bell.wav". A path with no backslash is kept whole.
+                            // "bell.wav". A path with no backslash or slash is kept whole.
                             aDefaultFileName[i] = afile[afile.GetLength(0) - 1];
                         }
                     }
@@ -336,7 +336,7 @@ namespace Sellaza
             {
                 // On failure the dialog stays open, and parts handled before the error stay as
                 // written.
-                Sellaza.Utility.DispCaution(ex);
+                Utility.DispCaution(ex);
             }
         }
 
@@ -365,7 +365,7 @@ namespace Sellaza
             // 処理例外処理
             catch (System.Exception ex)
             {
-                Sellaza.Utility.DispCaution(ex);
+                Utility.DispCaution(ex);
             }
         }
 
@@ -380,7 +380,7 @@ namespace Sellaza
             // ファイルダイアログ値の受け取り
             Microsoft.Office.Core.FileDialog fd = null;
             // The picker comes from the host application rather than Windows Forms.
-            fd = Globals.Main.Application[Microsoft.Office.Core.MsoFileDialogType.msoFileDialogFilePicker];
+            fd = Globals.Main.Application.FileDialog[Microsoft.Office.Core.MsoFileDialogType.msoFileDialogFilePicker];
 
             fd.Title = "サウンドファイル選択";
             fd.Filters.Clear();

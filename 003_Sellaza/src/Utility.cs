@@ -24,7 +24,7 @@ namespace Sellaza
         /// </summary>
         public static string GetOutputDir()
         {
-            string strFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Sellaza";
+            string strFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Sellaza");
             if (!System.IO.Directory.Exists(strFolder))
             {
                 System.IO.Directory.CreateDirectory(strFolder);
@@ -416,7 +416,7 @@ namespace Sellaza
                     doc.LoadXml(part.XML);
                     if (doc.DocumentElement.Name == "SellazaData" && tag == doc.DocumentElement.Attributes.GetNamedItem("tag").Value)
                     {
-                        string strBasePath = path + "\\" + doc.DocumentElement.Attributes.GetNamedItem("tag").Value;
+                        string strBasePath = System.IO.Path.Combine(path, doc.DocumentElement.Attributes.GetNamedItem("tag").Value);
                         if (!System.IO.Directory.Exists(strBasePath))
                         {
                             System.IO.Directory.CreateDirectory(strBasePath);
@@ -425,7 +425,7 @@ namespace Sellaza
                         if (!String.IsNullOrEmpty(doc.DocumentElement.Attributes.GetNamedItem("folder").Value))
                         {
                             string strTagPath = strBasePath;
-                            strBasePath = strBasePath + "\\" + doc.DocumentElement.Attributes.GetNamedItem("folder").Value;
+                            strBasePath = System.IO.Path.Combine(strBasePath, doc.DocumentElement.Attributes.GetNamedItem("folder").Value);
                             // These checks keep the stored folder and file name from leading
                             // outside the tag folder, for example a folder of "..\x".
                             if (!IsWithinFolder(strTagPath, strBasePath))
@@ -439,9 +439,9 @@ namespace Sellaza
                         }
 
                         string strFilePath = doc.DocumentElement.Attributes.GetNamedItem("file").Value;
-                        string[] pathNameAry = strFilePath.Split('\\');
+                        string[] pathNameAry = strFilePath.Split('\\', '/');
                         strFilePath = pathNameAry[pathNameAry.GetLength(0) - 1];
-                        strFilePath = strBasePath + "\\" + strFilePath;
+                        strFilePath = System.IO.Path.Combine(strBasePath, strFilePath);
 
                         if (!IsWithinFolder(strBasePath, strFilePath))
                         {
@@ -510,7 +510,7 @@ namespace Sellaza
             string baseFull = System.IO.Path.GetFullPath(basePath).TrimEnd('\\', '/');
             string targetFull = System.IO.Path.GetFullPath(targetPath).TrimEnd('\\', '/');
             return String.Equals(targetFull, baseFull, StringComparison.OrdinalIgnoreCase)
-                || targetFull.StartsWith(baseFull + "\\", StringComparison.OrdinalIgnoreCase);
+                || targetFull.StartsWith(baseFull + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
