@@ -4254,7 +4254,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 
             // && binds tighter than ||. So the file's own loop flag is kept, with points clamped,
             // for IgnoreAllMarkers, or for UseLoopMarkers on a file whose marker type is NONE.
-            if (this.LoopInterpretation == LoopInterpretation.IgnoreAllMarkers || this.LoopInterpretation == LoopInterpretation.UseLoopMarkers && lpMrkTyp == LoopMarkerTypes.NONE)
+            if (this.LoopInterpretation == LoopInterpretation.IgnoreAllMarkers || this.LoopInterpretation == LoopInterpretation.UseLoopMarkers && lpMrkTyp == LoopMarkerTypes.None)
             {
                 //ループ指示値を先端終端に合わせる
                 lps = Math.Max(0, lps);

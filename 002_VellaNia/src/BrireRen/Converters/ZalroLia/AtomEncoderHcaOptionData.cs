@@ -10,7 +10,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia {
 		//---------------------------------------------
 
 		/// <summary>品質</summary>
-		public Quality Quality;
+		public VellaNia.BrireRen.Audio.Media.IO.HCA.Quality Quality;
 
 		/// <summary>カットオフ</summary>
 		public int Cutoff;
@@ -24,7 +24,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia {
 		/// <summary>
 		/// コンストラクタ
 		/// </summary>
-		public AtomEncoderHcaOptionData( Quality quality , int cutoff , bool qualityLimit ) {
+		public AtomEncoderHcaOptionData( VellaNia.BrireRen.Audio.Media.IO.HCA.Quality quality , int cutoff , bool qualityLimit ) {
 			// The fields are public, so a default instance with a zero Cutoff and a false
 			// QualityLimit is also possible. This constructor sets all three fields together.
 			Quality = quality;

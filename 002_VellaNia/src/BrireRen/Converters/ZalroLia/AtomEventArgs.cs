@@ -219,6 +219,11 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 		/// <param name="message">エラーに関するメッセージ</param>
 		/// <param name="tag">ユーザ定義のプロパティ</param>
 		/// <param name="exception">エンコードで発生した例外（エンコーダから通知された場合はnull）</param>
+		public AtomEncodeErrorEventArgs(EncodeState state, string sourceFilePath, string destFilePath, string message)
+			: this(state, sourceFilePath, destFilePath, message, null, null)
+		{
+		}
+
 		public AtomEncodeErrorEventArgs(EncodeState state, string sourceFilePath, string destFilePath, string message, object tag, Exception exception)
 			: base()
 		{
@@ -290,4 +295,22 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 		}
 	}
 
+	/// <summary>エンコード完了イベントの引数</summary>
+	public class AtomEncodeCompletedEventArgs : EventArgs
+	{
+	}
+
+	/// <summary>エンコード進捗イベントのデリゲート</summary>
+	public delegate void AtomEncodeProgressChangedEventHandler(object sender, AtomEncodeProgressChangedEventArgs e);
+
+	/// <summary>エンコードエラーイベントのデリゲート</summary>
+	public delegate void AtomEncodeErrorEventHandler(object sender, AtomEncodeErrorEventArgs e);
+
+	/// <summary>エンコード完了イベントのデリゲート</summary>
+	public delegate void AtomEncodeCompletedEventHandler(object sender, AtomEncodeCompletedEventArgs e);
+
+	/// <summary>コーデック別のエンコードオプションを表す目印のインターフェース</summary>
+	public interface IAtomEncoderOprionDataParam
+	{
+	}
 }

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using VstHost;
 using System.Diagnostics;
 using VellaNia.BrireRen.Converters.ZalroLia.Utility;
 

@@ -1,9 +1,7 @@
 using System.IO;
 using System.Windows.Forms;
 using System;
-using VellaNia.BrireRen.Ast.Material.Audio;
 using VellaNia.BrireRen.Audio.Media;
-using VellaNia.BrireRen.AudioStream.Media;
 using VellaNia.BrireRen.Core;
 using ConvertSample = VellaNia.BrireRen.Audio.Media.IO.ConvertSample;
 using VellaNia.BrireRen.Audio.Media.IO;
