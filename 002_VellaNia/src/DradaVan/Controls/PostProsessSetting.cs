@@ -162,14 +162,14 @@ namespace VellaNia.DradaVan.Controls {
 		#region メソッド
 
 		/// <summary>
-		/// /フォルダ区切り文字を\に直したオプション文字列を返す。
+		/// /フォルダ区切り文字をシステムの区切り文字に直したオプション文字列を返す。
 		/// </summary>
 		public string GetOptionString() {
 			// %AWBPATH% is replaced first, so a "%OUTPUT%" inside the AWB path is replaced too.
 			// Example: "out/a.awb" and "C:/dst" give "\"out\a.awb\" \"C:\dst\"". OutputAwbPath and
 			// OptionOutputPath must not be null.
-			string str = this.option.Replace("%AWBPATH%", this.OutputAwbPath.Replace("/", "\\"));
-			str = str.Replace("%OUTPUT%", OptionOutputPath.Replace("/", "\\"));
+			string str = this.option.Replace("%AWBPATH%", this.OutputAwbPath.Replace('/', Path.DirectorySeparatorChar));
+			str = str.Replace("%OUTPUT%", OptionOutputPath.Replace('/', Path.DirectorySeparatorChar));
 			return str;
 		}
 
@@ -181,7 +181,7 @@ namespace VellaNia.DradaVan.Controls {
 				//出力先フォルダの選択
 				System.Windows.Forms.FolderBrowserDialog dialog = new System.Windows.Forms.FolderBrowserDialog();
 				dialog.ShowNewFolderButton = true;
-				dialog.SelectedPath = OptionOutputPath.Replace("/", "\\");
+				dialog.SelectedPath = OptionOutputPath.Replace('/', Path.DirectorySeparatorChar);
 				dialog.Description = "Select the output File folder";
 
 				if (dialog.ShowDialog(this) == DialogResult.OK) {
@@ -192,7 +192,7 @@ namespace VellaNia.DradaVan.Controls {
 			} else if (sender == button_executePath) {
 				//実行ファイルの選択
 				System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-				dialog.FileName = this.ExecutePath.Replace("/", "\\");
+				dialog.FileName = this.ExecutePath.Replace('/', Path.DirectorySeparatorChar);
 				dialog.Title = "Select the Execute File";
 
 				if (dialog.ShowDialog(this) == DialogResult.OK) {

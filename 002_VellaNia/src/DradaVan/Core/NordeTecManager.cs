@@ -2708,10 +2708,10 @@ namespace VellaNia.DradaVan.Core
           start.UseShellExecute = false;
             start.RedirectStandardOutput = !isShowProcessWindow;
 
-          // %AWBPATH% and %OUTPUT% are replaced with their paths, using backslashes and no added
-          // quotes. For example, "-i %AWBPATH%" with "C:/out/a.awb" becomes "-i C:\out\a.awb".
-          start.Arguments = this.Project.PostProcessOption.Replace("%AWBPATH%", this.Project.AwbFilePath.Replace("/", @"\")).Replace("%OUTPUT%", 
-              this.project.PostProcessOptionOutputPath.Replace("/", @"\"));
+          // %AWBPATH% and %OUTPUT% are replaced with their paths, using the system's separator and
+          // no added quotes. For example, "-i %AWBPATH%" with "C:/out/a.awb" becomes "-i C:\out\a.awb".
+          start.Arguments = this.Project.PostProcessOption.Replace("%AWBPATH%", this.Project.AwbFilePath.Replace('/', Path.DirectorySeparatorChar)).Replace("%OUTPUT%", 
+              this.project.PostProcessOptionOutputPath.Replace('/', Path.DirectorySeparatorChar));
 
           postProcess = new Process();
             postProcess.StartInfo = start;
@@ -3049,9 +3049,9 @@ namespace VellaNia.DradaVan.Core
 
 			string assemblyDir = AtomEncoder.GetAssemblyDirectory();
 
-			exe = exe.Replace("/", @"\");
+			exe = exe.Replace('/', Path.DirectorySeparatorChar);
 			// The executable is resolved against the assembly folder after slashes are turned into
-			// backslashes.
+			// the system's separator.
 			exe = FileUtility.GetAbsolutePath(assemblyDir, exe);
  
 			ProcessEncoder encoder = new ProcessEncoder();

@@ -1063,6 +1063,8 @@ namespace VellaNia.DradaVan.Encode
             // again.
             encoderComponent.Project.MakeEncodeLog = true;
             encoderComponent.RootOutputDirectory = Path.GetDirectoryName(encoder.AwbFilePath);
+            // The ACB and its header are named after the project's AWB path, so it is the output AWB.
+            encoderComponent.Project.AwbFilePath = encoder.AwbFilePath;
             // The bank is chosen by the codec's name. It is null when no bank of that name exists,
             // which the fallback below handles.
             string codecText = FensaRaObjectUtility.GetCodecName(Codec);

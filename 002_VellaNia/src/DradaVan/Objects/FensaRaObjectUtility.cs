@@ -104,7 +104,7 @@ namespace VellaNia.DradaVan.Objects
 			// not created here.
 			string documentPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
 
-			return Path.Combine(documentPath, "FensaRa\\" + fileName + ".awb");
+			return Path.Combine(documentPath, "FensaRa", fileName + ".awb");
 		}
 
 		/// <summary>

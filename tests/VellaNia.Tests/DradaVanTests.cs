@@ -1,0 +1,263 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using VellaNia.BrireRen.Converters.ZalroLia;
+using VellaNia.BrireRen.Core;
+using VellaNia.DradaVan;
+using VellaNia.DradaVan.Controls;
+using VellaNia.DradaVan.Core;
+using VellaNia.DradaVan.Forms;
+using VellaNia.DradaVan.Objects;
+using Xunit;
+
+namespace VellaNia.Tests
+{
+	// The NordeTec component as a host program uses it: a workspace tree, a project in a
+	// temporary folder and WAV files the tests write. Run under xvfb (the component is a control).
+	public class DradaVanTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "dradavan-" + Guid.NewGuid().ToString("N"));
+		readonly OrcaManager orca = new OrcaManager(new OrcaObject()) { EnableRedo = true };
+		readonly NordeTec tec = new NordeTec();
+
+		NordeTecManager M { get { return this.tec.ComponentManager; } }
+
+		public DradaVanTests()
+		{
+			Directory.CreateDirectory(this.dir);
+			this.orca.Create(this.orca.RootObject, "Workspace", typeof(OrcaObject));
+			Assert.True(this.tec.NewProject(this.orca.RootObject.Child));
+			this.M.SelectedSoundBank = this.M.GetSoundBank("ADX");
+		}
+
+		public void Dispose()
+		{
+			this.tec.Dispose();
+			Directory.Delete(this.dir, true);
+		}
+
+		// 16-bit PCM; with loopEnd > 0 a smpl chunk holds one loop.
+		string Wav(string name, short channels, int rate, int frames, int loopStart = 0, int loopEnd = 0)
+		{
+			string path = Path.Combine(this.dir, name);
+			using (var w = new BinaryWriter(File.Create(path)))
+			{
+				int data = frames * channels * 2;
+				w.Write("RIFF".ToCharArray()); w.Write(36 + data + (loopEnd > 0 ? 68 : 0)); w.Write("WAVEfmt ".ToCharArray());
+				w.Write(16); w.Write((short)1); w.Write(channels); w.Write(rate); w.Write(rate * channels * 2); w.Write((short)(channels * 2)); w.Write((short)16);
+				w.Write("data".ToCharArray()); w.Write(data);
+				for (int i = 0; i < frames * channels; i++) w.Write((short)(Math.Sin(i * 0.05) * 8000));
+				if (loopEnd > 0)
+				{
+					w.Write("smpl".ToCharArray()); w.Write(60);
+					for (int i = 0; i < 7; i++) w.Write(0);
+					w.Write(1); w.Write(0); w.Write(0); w.Write(0); w.Write(loopStart); w.Write(loopEnd); w.Write(0); w.Write(0);
+				}
+			}
+			return path;
+		}
+
+		FensaRaSoundSource[] Sources()
+		{
+			return this.M.Project.SoundSourceFolder.ChildOrcaObjects.Cast<FensaRaSoundSource>().ToArray();
+		}
+
+		SoundSourceView View()
+		{
+			return (SoundSourceView)typeof(FensaRaControl).GetField("soundSourceView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.tec);
+		}
+
+		string Names()
+		{
+			return string.Join(",", Sources().Select(s => s.Id + ":" + s.OrcaName));
+		}
+
+		// Closes the message box that a refused edit shows and returns its text.
+		static string RunClosingMessageBox(Action action)
+		{
+			string text = null;
+			using (var timer = new Timer { Interval = 200 })
+			{
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+					{
+						FieldInfo field = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+						if (field != null)
+						{
+							text = (string)field.GetValue(f);
+							f.Close();
+						}
+					}
+				};
+				timer.Start();
+				action();
+			}
+			return text;
+		}
+
+		[Fact]
+		public void J2_11_ProjectNewSaveCloseOpen()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 4410), this.M.SelectedSoundBank);
+			string file = Path.Combine(this.dir, "p.ateproj");
+			Assert.True(this.M.SaveProject(file));
+			this.M.CloseProject();
+			Assert.Null(this.M.Project);
+
+			Assert.True(this.tec.LoadProject(this.orca.RootObject.Child, file));
+			Assert.Equal(file, this.M.Project.ProjectFilePath);
+			Assert.Equal("0:a", Names());
+			Assert.Equal(Path.Combine(this.dir, "a.wav"), Sources()[0].SourceFilePath);
+		}
+
+		[Fact]
+		public void J2_12_SourcesFromFilesAndFoldersShowTheirFormat()
+		{
+			string sub = Path.Combine(this.dir, "sub");
+			Directory.CreateDirectory(sub);
+			Wav(Path.Combine("sub", "b.wav"), 2, 48000, 24000, 100, 20000);
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 4410) }, this.M.SelectedSoundBank);
+			this.M.AddRangeSoundSource(FensaRaObjectUtility.SerchFiles(new[] { sub }).ToArray(), this.M.SelectedSoundBank);
+
+			// Files dropped on the list arrive as SoundSourceView.LocalFileAdded.
+			typeof(SoundSourceView).GetMethod("OnLocalFileAdded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(View(), new object[] { new LocalFileAddedEventArgs(new[] { Wav("c.wav", 1, 8000, 80) }) });
+
+			FensaRaSoundSource[] s = Sources();
+			Assert.Equal("0:a,1:b,2:c", Names());
+			Assert.Equal(new object[] { EnumEncodeCodecs.ADX, (ushort)1, 44100u, 4410L, 0 }, new object[] { s[0].Codec, s[0].Channels, s[0].SamplingRate, (long)s[0].SampleFrames, s[0].LoopFlag });
+			Assert.Equal(new object[] { (ushort)2, 48000u, 24000L, 1 }, new object[] { s[1].Channels, s[1].SamplingRate, (long)s[1].SampleFrames, s[1].LoopFlag });
+		}
+
+		[Fact]
+		public void J2_13_RemoveMoveRenumberAndSourceSettings()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441), Wav("c.wav", 1, 32000, 320) }, this.M.SelectedSoundBank);
+			string c = Path.Combine(this.dir, "c.wav");
+
+			Assert.True(this.tec.RemoveSoundSource(Path.Combine(this.dir, "a.wav")));
+			Assert.False(this.tec.RemoveSoundSource(Path.Combine(this.dir, "none.wav")));
+			Assert.Equal("0:b,1:c", Names());
+			this.M.MoveSoundSource(new[] { this.tec.GetSoundSource(c) }, this.M.GetSoundSourceAt(0), 0, null);
+			Assert.Equal("1:c,0:b", Names());
+			this.M.LineupSoundSource();
+			Assert.Equal("0:c,1:b", Names());
+
+			this.tec.SetResamplingRate(c, 24000);
+			Assert.Equal(24000, this.tec.GetSoundSource(c).ReSamplingRate);
+			int[] pattern = Enumerable.Range(0, 32).ToArray();
+			this.tec.SetAhxBitAllocationPattern(c, pattern);
+			Assert.Equal(pattern, this.tec.GetAhxBitAllocationPattern(c));
+		}
+
+		[Fact]
+		public void J2_14_EditIsUndoneAndRedone()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
+			FensaRaSoundSource a = Sources()[0];
+			var edit = new UpdatePropertyStruct { PropertyName = "Volume", Target = a, OldValue = a.Volume, NewValue = 0.5f, ReEncode = true };
+			this.M.AeItemPropertyChanged(new ItemPropertyChangedEventArgs(this, new[] { edit }));
+			Assert.Equal(0.5f, a.Volume);
+			this.M.Undo();
+			Assert.Equal(1f, a.Volume);
+			this.M.Redo();
+			Assert.Equal(0.5f, a.Volume);
+		}
+
+		[Fact]
+		public void J2_14_ValidationRefusesTakenNameAndIdWithItsMessage()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+			FensaRaSoundSource b = Sources()[1];
+			bool ok = true;
+			string message = RunClosingMessageBox(() => ok = this.M.AeValidate(new ItemPropertyChangedEventArgs(this, new[] { new UpdatePropertyStruct { PropertyName = "OrcaName", Target = b, OldValue = "b", NewValue = "a" } })));
+			Assert.False(ok);
+			Assert.Equal("This contents name is already used.", message);
+			message = RunClosingMessageBox(() => ok = this.M.AeValidate(new ItemPropertyChangedEventArgs(this, new[] { new UpdatePropertyStruct { PropertyName = "Id", Target = b, OldValue = 1, NewValue = 0 } })));
+			Assert.False(ok);
+			Assert.Equal("This ID is already used.", message);
+			Assert.True(this.M.AeValidate(new ItemPropertyChangedEventArgs(this, new[] { new UpdatePropertyStruct { PropertyName = "OrcaName", Target = b, OldValue = "b", NewValue = "c" } })));
+		}
+
+		[Fact]
+		public void J2_15_TargetDownMixAndFilter()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("s.wav", 2, 44100, 441), Wav("m.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+			this.M.TargetType = TargetType.PS4;
+			Assert.Equal(TargetType.PS4, this.M.Project.TargetType);
+			// A down-mix change marks the sources with two or more channels as edited.
+			Sources()[0].LastEditDateTime = Sources()[1].LastEditDateTime = DateTime.MinValue;
+			this.M.DownMixMode = DownMixMode.DownMixMono;
+			Assert.Equal(DownMixMode.DownMixMono, this.M.Project.DownMixMode);
+			Assert.NotEqual(DateTime.MinValue, Sources()[0].LastEditDateTime);
+			Assert.Equal(DateTime.MinValue, Sources()[1].LastEditDateTime);
+			this.M.FileListDisplayFilterType = FileListDisplayFilterTypes.ManualResampling;
+			Assert.Equal(FileListDisplayFilterTypes.ManualResampling, View().FileListDisplayFilterType);
+		}
+
+		[Fact]
+		public void J2_16_CsvExportAndImportRoundTrip()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 2, 48000, 480) }, this.M.SelectedSoundBank);
+			Sources()[1].Volume = 0.5f;
+			string csv = Path.Combine(this.dir, "list.csv");
+			Assert.True(this.M.ExportSoundSourceCSVFile(csv, EnumFilePathType.Relative));
+			Assert.StartsWith("\"FilePath\",\"ContentsName\",\"ContentsId\",\"Codec\"", File.ReadAllLines(csv)[0]);
+			Assert.StartsWith("\"b.wav\",\"b\",\"1\",\"ADX\"", File.ReadAllLines(csv)[2]);
+
+			this.M.RemoveSoundSourceAll();
+			int index = 0;
+			Assert.Equal(EnumAtomEncoderError.NoError, this.M.ImportSoundSourceCSV(csv, false, this.dir, EnumEncodeCodecs.HCA, FensaRaObject.EnumStreamType.Memory, ref index));
+			Assert.Equal("0:a,1:b", Names());
+			Assert.Equal(Path.Combine(this.dir, "b.wav"), Sources()[1].SourceFilePath);
+			Assert.Equal(0.5f, Sources()[1].Volume);
+		}
+
+		[Fact]
+		public void J2_17_DialogsOpenAndKeyCodeIsChecked()
+		{
+			using (var settings = new EncoderToolSettings { NordeTecManager = this.M })
+			{
+				Assert.Equal(this.M.Preferences.PostBuildEvent, settings.PostBuildEvent);
+			}
+			new AboutDialog().Dispose();
+			new DetailMessageDialog { Caption = "c", Details = "d" }.Dispose();
+
+			using (var key = new FormKeyCode())
+			{
+				Control box = (Control)typeof(FormKeyCode).GetField("textBox_keyCode", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(key);
+				MethodInfo validating = typeof(FormKeyCode).GetMethod("textBox_keyCode_Validating", BindingFlags.NonPublic | BindingFlags.Instance);
+				Func<string, bool> refused = text => { box.Text = text; var e = new CancelEventArgs(); validating.Invoke(key, new object[] { box, e }); return e.Cancel; };
+				Assert.False(refused(""));
+				Assert.True(refused("abc"));
+				Assert.False(refused("007"));
+				Assert.Equal("7", box.Text);
+			}
+		}
+
+		[Fact]
+		public void CsvHeadersMustStartWithTheEightParametersInOrder()
+		{
+			string[] good = { "filepath", "ContentsName", "CONTENTSID", "Codec", "ResamplingRate", "EncodingQuality", "Volume", "CutoffFrequency", "StreamType" };
+			Assert.True(NordeTecDefines.ValidCsvHeaders(good));
+			Assert.False(NordeTecDefines.ValidCsvHeaders(good.Take(7).ToArray()));
+			Assert.False(NordeTecDefines.ValidCsvHeaders(new[] { "ContentsName", "FilePath" }.Concat(good.Skip(2)).ToArray()));
+			Assert.False(NordeTecDefines.ValidCsvHeaders(null));
+			Assert.Equal(new[] { "SourceFilePath", "", "StreamType" }, NordeTecDefines.GetPropertyListPairedWithHeaders(new[] { "FILEPATH", "Unknown", "streamtype" }, true));
+		}
+
+		[Fact]
+		public void SoundSettingsFallBackToDefaults()
+		{
+			string missing = Path.Combine(this.dir, "none.cfg");
+			FensaRaSoundSettings settings = FensaRaSoundSettings.LoadSoundSetting(missing);
+			Assert.Equal(TargetType.ADX2, settings.TargetType);
+			Assert.NotEmpty(settings.GetSounrSettings());
+			File.WriteAllText(missing, "not xml");
+			Assert.Equal(TargetType.ADX2, FensaRaSoundSettings.LoadSoundSetting(missing).TargetType);
+		}
+	}
+}
