@@ -1315,11 +1315,11 @@ namespace Sellaza
 				{
 					// The file name combines the presentation name, slide index and shape id, so a
 					// shape maps to one file per slide.
-					pngpath_str = respath + "\\" + Globals.Main.Application.ActivePresentation.Name.Substring(0, s_n - 1) + "_S" + sldindex + "_" + shp.Id + ".png";
+					pngpath_str = Path.Combine(respath, Globals.Main.Application.ActivePresentation.Name.Substring(0, s_n - 1) + "_S" + sldindex + "_" + shp.Id + ".png");
 				}
 				else
 				{
-					pngpath_str = respath + "\\" + Globals.Main.Application.ActivePresentation.Name + "_S" + sldindex + "_" + shp.Id + ".png";
+					pngpath_str = Path.Combine(respath, Globals.Main.Application.ActivePresentation.Name + "_S" + sldindex + "_" + shp.Id + ".png");
 				}
 
 				int wid = 0;
@@ -3387,12 +3387,12 @@ namespace Sellaza
 				{
 					filename = filename + "_S" + act_sld.SlideIndex + "_COLMAP" + ".bmp";
 				}
-				string savebmp = filepath + "\\" + filename;
+				string savebmp = Path.Combine(filepath, filename);
 
 				// 判定画像の作成
 				{
-					string previewDir = Utility.GetOutputDir() + @"\Sellaza\preview";
-					string previewDir2 = previewDir + @"\preview";
+					string previewDir = Path.Combine(Utility.GetOutputDir(), "Sellaza", "preview");
+					string previewDir2 = Path.Combine(previewDir, "preview");
 					try
 					{
 						if (!Directory.Exists(previewDir2))
@@ -3400,7 +3400,7 @@ namespace Sellaza
 							Directory.CreateDirectory(previewDir2);
 						}
 
-						previewDir2 = previewDir2 + @"\collision.bmp";
+						previewDir2 = Path.Combine(previewDir2, "collision.bmp");
 
 
 						((Microsoft.Office.Interop.PowerPoint._Slide)dupsld).Export(
@@ -3476,7 +3476,7 @@ namespace Sellaza
 
 					// アーカイブファイル相対
 					{
-						string basedir = filepath.Substring(0, filepath.LastIndexOf("\\") - 1);
+						string basedir = filepath.Substring(0, filepath.LastIndexOf(Path.DirectorySeparatorChar) - 1);
 						res = Utility.GetRelativePath(basedir, savebmp);
 						return res;
 					}

@@ -38,6 +38,77 @@ namespace Sellaza
             AddButton("多目的ボタン", "MultipurposeButton", () => ShowForm(new MultipurposeButtonDialog()));
             AddButton("サウンドリスト", "SoundListButton", () => ShowForm(new SoundListDialog()));
             AddButton("対象の追加", "AddStradaButton", () => ShowForm(new AddStradaWizard()));
+            AddButton("Export", "ExportButton", () => ExportPresentation(false));
+            AddButton("Convert", "ConvertButton", () => ExportPresentation(true));
+        }
+
+        /// <summary>
+        /// Writes the presentation as an .ape: Export asks where, Convert writes it into the
+        /// preview folder and then makes the .afb from it. The size is the active target's
+        /// resolution setting, or the slide size.
+        /// </summary>
+        public static void ExportPresentation(bool convert)
+        {
+            Microsoft.Office.Interop.PowerPoint.Presentation ppt = Globals.Main.Application.ActivePresentation;
+            if (!Utility.CheckPresentationSaved())
+            {
+                Utility.ThrowCaution("プレゼンテーションが保存されていません。", "保存してから実行してください。");
+            }
+            string name = System.IO.Path.GetFileNameWithoutExtension(ppt.Name);
+            string apefile = ExportFileName(convert, name);
+            if (apefile == null)
+            {
+                return;
+            }
+
+            SellazaIni.GetStradaParamFromFile();
+            StradaParam target = SellazaIni.GetStradaParam(StradaIndex);
+            int width = (int)ppt.PageSetup.SlideWidth;
+            int height = (int)ppt.PageSetup.SlideHeight;
+            System.Text.RegularExpressions.Match size = System.Text.RegularExpressions.Regex.Match(target.ViewerPath, @"-width=(\d+) -height=(\d+)");
+            if (size.Success)
+            {
+                width = int.Parse(size.Groups[1].Value);
+                height = int.Parse(size.Groups[2].Value);
+            }
+
+            using (Export export = new Export(true))
+            {
+                if (export.ExecExport(apefile, width, height, SellazaIni.GetExportOptionFromFile(), name) && convert)
+                {
+                    export.ConvertApeToAfb(apefile);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Convert uses the preview folder that ConvertApeToAfb expects; Export asks for a file,
+        /// starting in the last export folder. Returns null when the user cancels.
+        /// </summary>
+        private static string ExportFileName(bool convert, string name)
+        {
+            if (convert)
+            {
+                string preview = System.IO.Path.Combine(Utility.GetOutputDir(), "Sellaza", "preview");
+                System.IO.Directory.CreateDirectory(preview);
+                return System.IO.Path.Combine(preview, name + ".ape");
+            }
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = "ape (*.ape)|*.ape";
+                dlg.FileName = name + ".ape";
+                string dir = SellazaIni.GetExportPathFromFile();
+                if (System.IO.Directory.Exists(dir))
+                {
+                    dlg.InitialDirectory = dir;
+                }
+                if (dlg.ShowDialog() != DialogResult.OK)
+                {
+                    return null;
+                }
+                SellazaIni.SetExportPathToFile(System.IO.Path.GetDirectoryName(dlg.FileName));
+                return dlg.FileName;
+            }
         }
 
         private void AddButton(string text, string name, Action click)

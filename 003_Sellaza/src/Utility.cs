@@ -43,7 +43,8 @@ namespace Sellaza
         /// </summary>
         public static void LogError(System.Exception ex)
         {                        
-            string strPath = Utility.GetOutputDir() + @"\Sellaza\SellazaError.log";
+            string strPath = System.IO.Path.Combine(Utility.GetOutputDir(), "Sellaza", "SellazaError.log");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(strPath));
             //ファイルを書き込みのために開く
             //ファイルが存在しないときは、新しいファイルを作成する
             System.IO.StreamWriter sw = new System.IO.StreamWriter(strPath, true, System.Text.Encoding.GetEncoding("shift_jis"));
@@ -58,7 +59,8 @@ namespace Sellaza
         /// </summary>
         public static void LogError(System.Exception ex, string optmsg)
         {            
-            string strPath = Utility.GetOutputDir() + @"\Sellaza\SellazaError.log";
+            string strPath = System.IO.Path.Combine(Utility.GetOutputDir(), "Sellaza", "SellazaError.log");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(strPath));
             //ファイルを書き込みのために開く
             //ファイルが存在しないときは、新しいファイルを作成する
             System.IO.StreamWriter sw = new System.IO.StreamWriter(strPath, true, System.Text.Encoding.GetEncoding("shift_jis"));

@@ -21,7 +21,7 @@ namespace Microsoft.Office.Core
     public enum MsoShapeType
     {
         msoAutoShape = 1, msoChart = 3, msoEmbeddedOLEObject = 7, msoFreeform = 5, msoGroup = 6,
-        msoLinkedOLEObject = 10, msoLinkedPicture = 11, msoMedia = 16, msoPicture = 13,
+        msoLine = 9, msoLinkedOLEObject = 10, msoLinkedPicture = 11, msoMedia = 16, msoPicture = 13,
         msoPlaceholder = 14, msoSmartArt = 24, msoTable = 19, msoTextBox = 17
     }
 

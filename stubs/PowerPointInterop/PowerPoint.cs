@@ -275,6 +275,13 @@ namespace Microsoft.Office.Interop.PowerPoint
             return s;
         }
 
+        public Shape AddLine(float BeginX, float BeginY, float EndX, float EndY)
+        {
+            Shape s = New(MsoShapeType.msoLine, "Line", BeginX, BeginY, EndX - BeginX, EndY - BeginY);
+            s.Line.Visible = MsoTriState.msoTrue;
+            return s;
+        }
+
         /// <summary>A picture from a file: linked (kept as its path) or embedded (its bytes).</summary>
         public Shape AddPicture(string FileName, MsoTriState LinkToFile, MsoTriState SaveWithDocument, float Left, float Top, float Width = -1, float Height = -1)
         {

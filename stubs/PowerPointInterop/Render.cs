@@ -96,7 +96,10 @@ namespace Microsoft.Office.Interop.PowerPoint
             if (s.Line.Visible == MsoTriState.msoTrue && s.Line.Weight > 0)
             {
                 using (Pen p = new Pen(ToColor(s.Line.ForeColor.RGB), s.Line.Weight))
-                    g.DrawRectangle(p, r.X, r.Y, r.Width, r.Height);
+                {
+                    if (s.Type == MsoShapeType.msoLine) g.DrawLine(p, r.Left, r.Top, r.Right, r.Bottom);
+                    else g.DrawRectangle(p, r.X, r.Y, r.Width, r.Height);
+                }
             }
             DrawText(g, s, r);
             foreach (Shape item in s.GroupItems.List) Draw(g, item);

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
@@ -30,6 +31,8 @@ namespace Sellaza.Tests
             Guard();
             Shown = "";
             SellazaAddIn.Start(app);
+            // The install folder is bin/ at the root, where the outside tools' stand-ins are.
+            Sellaza.SellazaPath = Path.GetFullPath(Path.Combine(new Uri(typeof(Host).Assembly.CodeBase).LocalPath, "../../../../../../bin")) + "/";
             return app;
         }
 
@@ -90,12 +93,26 @@ namespace Sellaza.Tests
             guard.Start();
         }
 
+        /// <summary>A short 8 kHz mono 16-bit WAVE file.</summary>
         public static string Wav(string name)
         {
             string file = Path.Combine(Home, name);
-            byte[] data = new byte[300];
-            for (int i = 0; i < data.Length; i++) data[i] = (byte)(i * 7);
-            File.WriteAllBytes(file, data);
+            using (BinaryWriter w = new BinaryWriter(File.Create(file)))
+            {
+                w.Write(Encoding.ASCII.GetBytes("RIFF"));
+                w.Write(36 + 800);
+                w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16);
+                w.Write((short)1);
+                w.Write((short)1);
+                w.Write(8000);
+                w.Write(16000);
+                w.Write((short)2);
+                w.Write((short)16);
+                w.Write(Encoding.ASCII.GetBytes("data"));
+                w.Write(800);
+                for (int i = 0; i < 400; i++) w.Write((short)(i * 37));
+            }
             return file;
         }
     }

@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using Xunit;
+
+namespace Sellaza.Tests
+{
+    /// <summary>Export (.ape) and Convert (.afc, .afb) on a presentation built in the stand-in.</summary>
+    public class ExportTests
+    {
+        static Shape Rect(Slide s, float x, float y, params string[] tags)
+        {
+            Shape shp = s.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, x, y, 80, 40);
+            for (int i = 0; i + 2 < tags.Length; i += 3) SellazaShape.AddAttributeParam(tags[i], tags[i + 1], tags[i + 2], ref shp);
+            return shp;
+        }
+
+        /// <summary>
+        /// Slides: a background one, a standard one with every kind of shape and a BGM, a hidden one
+        /// and a last standard one; a sound list with an embedded and a linked sound.
+        /// </summary>
+        public static PowerPointApplication Deck(string dir)
+        {
+            PowerPointApplication app = Host.Start();
+            Presentation p = app.ActivePresentation;
+            Directory.CreateDirectory(dir);
+            string bell = Host.Wav("bell.wav");
+            File.Copy(Host.Wav("beep.wav"), Path.Combine(dir, "beep.wav"), true);
+            File.Copy(Host.Wav("bgm.wav"), Path.Combine(dir, "bgm.wav"), true);
+            Slide back = p.Slides[1], top = p.Slides[2], hidden = p.Slides[3], end = p.Slides.Add(4);
+            end.Name = "S4";
+            Rect(back, 0, 0, "SLIDE", "page", "background").Name = "SellazaSlideSetting";
+            Rect(top, 0, 0, "SLIDE", "bgm", "bgm.wav").Name = "SellazaSlideSetting";
+            top.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 10, 200, 40).TextFrame.TextRange.Text = "Hello";
+            Rect(top, 100, 100, "SHAPE", "type", "number", "NUMBER", "name", "score", "NUMBER", "align", "right", "NUMBER", "type", "integer", "NUMBER", "digit", "3");
+            Rect(top, 200, 100, "SHAPE", "type", "area", "AREA", "name", "zone");
+            Rect(top, 300, 100, "SHAPE", "type", "graph", "GRAPH", "name", "g", "GRAPH", "color1", "255,0,0", "GRAPH", "color2", "0,0,255");
+            Rect(top, 400, 100, "PARAM_CTRL", "name", "p", "PARAM_CTRL", "flag", "1", "PARAM_CTRL", "time", "0.5", "PARAM_CTRL", "x_max", "50");
+            Rect(top, 500, 300, "SHAPE", "effect", "button", "MESSAGE", "element", "go", "PAGE", "type", "transition", "PAGE", "dst", "next", "SOUND", "id", "0");
+            top.Shapes.AddPicture(bell.Replace("bell.wav", "pic.png"), MsoTriState.msoFalse, MsoTriState.msoTrue, 600, 10, 64, 48);
+            hidden.SlideShowTransition.Hidden = MsoTriState.msoTrue;
+            Rect(end, 10, 10, "SHAPE", "effect", "button", "PAGE", "type", "transition", "PAGE", "dst", top.SlideID.ToString());
+
+            Utility.ImportToCustomXML(p, "snd", "", bell, new ProgressDialog());
+            for (int i = 0; i < 16; i++)
+            {
+                string file = i == 0 ? "bell.wav" : i == 1 ? "beep.wav" : "";
+                p.CustomXMLParts.Add("<SellazaSoundList id=\"" + i + "\" comment=\"c" + i + "\" file=\"" + file + "\" tag=\"" + (i == 0 ? "snd" : "") + "\" />");
+            }
+            p.SaveAs(Path.Combine(dir, "deck.pptxml"));
+            OptionParam opt = SellazaIni.GetExportOptionFromFile();
+            opt.CollisionLevel = "1";
+            SellazaIni.SetExportOptionToFile(opt);
+            return app;
+        }
+
+        static XmlDocument ReadApe(string file)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(File.ReadAllText(file, Encoding.GetEncoding("shift_jis")).Replace("encoding=\"shift_jis\"", ""));
+            return doc;
+        }
+
+        [Fact]
+        public void J3_8_ExportWritesTheApeWithImagesSoundsAndCollisionMap()
+        {
+            string dir = Path.Combine(Host.Home, "deck");
+            using (var img = new System.Drawing.Bitmap(32, 24)) img.Save(Path.Combine(Host.Home, "pic.png"));
+            PowerPointApplication app = Deck(dir);
+            string ape = Path.Combine(dir, "deck.ape");
+            Export export = new Export(true);
+            Assert.True(export.ExecExport(ape, 1920, 1080, SellazaIni.GetExportOptionFromFile(), "deck"));
+            ProgressBar bar = export.Progress.Controls.OfType<ProgressBar>().Single();
+            Assert.Equal(new[] { 12, 12 }, new[] { bar.Maximum, bar.Value });
+
+            XmlDocument doc = ReadApe(ape);
+            Assert.Equal(16, doc.SelectNodes("//SOUND_LIST/SOUND_DATA").Count);
+            string sound0 = ((XmlElement)doc.SelectSingleNode("//SOUND_DATA[@id='0']")).GetAttribute("file");
+            Assert.Equal("deck\\snd\\bell.hca", sound0);
+            Assert.Equal("beep.hca", ((XmlElement)doc.SelectSingleNode("//SOUND_DATA[@id='1']")).GetAttribute("file"));
+            Assert.Equal(new[] { "1", "2", "4" }, doc.SelectNodes("//SLIDE").Cast<XmlElement>().Select(e => e.GetAttribute("page")));
+            XmlElement top = (XmlElement)doc.SelectSingleNode("//SLIDE[@page='2']");
+            Assert.Equal("1", top.GetAttribute("bgpage"));
+            Assert.Equal("deck\\se0.acb", top.GetAttribute("bgm"));
+            Assert.True(File.Exists(Path.Combine(dir, "deck", "se0.acb")));
+            Assert.True(File.Exists(Path.Combine(dir, "deck", "snd", "bell.hca")));
+            Assert.True(File.Exists(Path.Combine(dir, top.GetAttribute("collisionmap").Replace('\\', '/'))));
+            XmlElement button = (XmlElement)top.SelectSingleNode("SHAPE[@effect='button']");
+            Assert.Equal(new[] { "999", "599", "162", "82" }, new[] { "x", "y", "width", "height" }.Select(button.GetAttribute));
+            Assert.Equal("4", ((XmlElement)button.SelectSingleNode("PAGE")).GetAttribute("dst_id"));
+            Assert.Equal("0", ((XmlElement)button.SelectSingleNode("SOUND")).GetAttribute("id"));
+            foreach (string tag in new[] { "NUMBER", "AREA", "GRAPH", "PARAMETER_CONTROL", "MESSAGE", "TEXT" })
+                Assert.NotNull(top.SelectSingleNode("SHAPE/" + tag));
+            foreach (XmlElement pic in doc.SelectNodes("//PICTURE"))
+                Assert.True(File.Exists(Path.Combine(dir, pic.GetAttribute("file").Replace('\\', '/'))), pic.GetAttribute("file"));
+            Assert.Equal("2", ((XmlElement)doc.SelectSingleNode("//SLIDE[@page='4']/SHAPE/PAGE")).GetAttribute("dst_id"));
+
+            app.ActivePresentation.Slides[4].Shapes.AddLine(0, 0, 50, 50).Name = "odd line";
+            OptionParam opt = SellazaIni.GetExportOptionFromFile();
+            opt.ShapeCaution = "True";
+            Exception error = Assert.Throws<ApplicationException>(() => new Export(true).ExecExport(ape, 1920, 1080, opt, "deck"));
+            Assert.Contains("odd line", error.Message);
+        }
+    
+        [Fact]
+        public void J3_9_ConvertMakesTheAfcAndAfbAndShowsACompilerError()
+        {
+            string dir = Path.Combine(Host.Home, "conv");
+            PowerPointApplication app = Deck(dir);
+            string preview = Path.Combine(Utility.GetOutputDir(), "Sellaza", "preview");
+            string log = Path.Combine(Utility.GetOutputDir(), "Sellaza", "SellazaError.log");
+            File.Delete(log);
+            Sellaza.ExportPresentation(true);
+            Assert.Equal("", Host.Shown);
+            Assert.True(File.Exists(Path.Combine(preview, "deck.afc")));
+            byte[] afb = File.ReadAllBytes(Path.Combine(preview, "deck.afb"));
+            Assert.Equal("AFB1", Encoding.ASCII.GetString(afb, 0, 4));
+            Assert.Equal(3, BitConverter.ToInt32(afb, 4));
+
+            Shape shp = app.ActivePresentation.Slides[4].Shapes[1];
+            SellazaShape.AddAttributeParam("SOUND", "id", "5", ref shp);
+            Sellaza.ExportPresentation(true);
+            Assert.Equal("Sellaza:エラーが発生しました;", Host.Shown);
+            Assert.Contains("サウンド 5", File.ReadAllText(log, Encoding.GetEncoding("shift_jis")));
+        }
+    }
+}
