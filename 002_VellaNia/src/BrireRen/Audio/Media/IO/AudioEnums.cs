@@ -77,12 +77,12 @@ namespace VellaNia.BrireRen.Audio.Media.IO
 		WaveFormatALaw = 6,
 	}
 
-	/// <summary>ループチャンクの書き方</summary>
+	/// <summary>ループチャンクの書き方 (WaveWriter はどちらでも、ループするときに smpl チャンクを 1 つ書く)</summary>
 	public enum EnumLoopChunkAlignment
 	{
-		/// <summary>ループするときだけ smpl チャンクを書く</summary>
+		/// <summary>一時ファイル用</summary>
 		LoopChunkAlign_AddLoopFlag,
-		/// <summary>ループ位置を書き、WAVE チャンクだけで完結させる (smpl チャンクも書く)</summary>
+		/// <summary>ループ位置が有効な WAVE 出力用</summary>
 		LoopChunkAlign_OnlyWaveChunk,
 	}
 

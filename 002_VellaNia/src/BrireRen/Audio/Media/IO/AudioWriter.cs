@@ -115,7 +115,6 @@ namespace VellaNia.BrireRen.Audio.Media.IO.Wave
 	{
 		private readonly EnumWaveFormat waveFormat;
 		private readonly int bits;
-		private readonly EnumLoopChunkAlignment loopChunkAlign;
 		private readonly BinaryWriter writer;
 		private long frames;
 
@@ -125,7 +124,6 @@ namespace VellaNia.BrireRen.Audio.Media.IO.Wave
 		{
 			this.waveFormat = waveFormat == EnumWaveFormat.WaveFormatIeeeFloat ? waveFormat : EnumWaveFormat.WaveFormatPcm;
 			this.bits = waveFormat == EnumWaveFormat.WaveFormatIeeeFloat ? 32 : (int)bits;
-			this.loopChunkAlign = loopChunkAlign;
 			this.LoopStart = loopStart;
 			this.LoopEnd = loopEnd;
 			int bufferSize = Math.Max(4096, bufferFrames * channels * this.bits / 8);
