@@ -1,5 +1,6 @@
 using System.Text;
 using System.Diagnostics;
+using VellaNia.BrireRen.DrawingUtilities;
 
 namespace VellaNia.BrireRen.Converters.ZalroLia
 {
