@@ -259,5 +259,152 @@ namespace VellaNia.Tests
 			File.WriteAllText(missing, "not xml");
 			Assert.Equal(TargetType.ADX2, FensaRaSoundSettings.LoadSoundSetting(missing).TargetType);
 		}
+			// --- Build (issue 8) ---
+
+		static string RepoBin
+		{
+			get
+			{
+				string d = AppDomain.CurrentDomain.BaseDirectory;
+				while (!File.Exists(Path.Combine(d, "Program.slnx"))) d = Path.GetDirectoryName(d);
+				return Path.Combine(d, "bin");
+			}
+		}
+
+		static uint AwbEntries(string awb)
+		{
+			byte[] b = File.ReadAllBytes(awb);
+			Assert.Equal("AFS2", System.Text.Encoding.ASCII.GetString(b, 0, 4));
+			return BitConverter.ToUInt32(b, 4);
+		}
+
+		// Runs the build window as a user does: set the output, click Encode, wait for the end.
+		EncodeBinaryWindow Build(string awb, bool stopAtOnce = false)
+		{
+			// The ACB maker is looked up next to the program, as the library's callers ship it.
+			string acbMaker = VellaNia.BrireRen.Audio.Media.IO.ProcessEncoder.GetEntryEncoderApplicationPath("VelriRex.exe");
+			if (!File.Exists(acbMaker)) File.Copy(Path.Combine(RepoBin, "VelriRex.exe"), acbMaker);
+			var window = new EncodeBinaryWindow { EncoderComponent = this.M };
+			window.AwbFilePath = awb;
+			window.MakeAcbFile = true;
+			window.MakeLogFile = true;
+			window.Show();
+			var encode = (Button)typeof(EncodeBinaryWindow).GetField("button_encode", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+			var encoder = (VellaNia.DradaVan.Encode.AtmEnc)typeof(EncodeBinaryWindow).GetField("encoder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+			encode.PerformClick();
+			if (stopAtOnce) encode.PerformClick();
+			DateTime end = DateTime.Now.AddSeconds(60);
+			while (encode.Enabled && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			encoder.WaitForThread();
+			Application.DoEvents();
+			return window;
+		}
+
+		[Fact]
+		public void J2_18_BuildWindowMakesAwbAcbHeaderAndLog()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 4410), Wav("b.wav", 2, 32000, 3200, 10, 3000) }, this.M.SelectedSoundBank);
+			string outDir = Path.Combine(this.dir, "out");
+			Directory.CreateDirectory(outDir);
+			using (EncodeBinaryWindow window = Build(Path.Combine(outDir, "se.awb")))
+			{
+				Assert.Equal("Encoding completed.", window.Text);
+			}
+			Assert.Equal(2u, AwbEntries(Path.Combine(outDir, "se.awb")));
+			foreach (string f in new[] { "se_awb.h", "se.acb", "se_acb.h", "se_log.ateproj" })
+			{
+				Assert.True(File.Exists(Path.Combine(outDir, f)), f);
+			}
+		}
+
+		[Fact]
+		public void J2_18_BuildStopsWhenAborted()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441000), this.M.SelectedSoundBank);
+			string outDir = Path.Combine(this.dir, "out");
+			Directory.CreateDirectory(outDir);
+			using (EncodeBinaryWindow window = Build(Path.Combine(outDir, "se.awb"), true))
+			{
+				var encoder = (VellaNia.DradaVan.Encode.AtmEnc)typeof(EncodeBinaryWindow).GetField("encoder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+				Assert.Equal(VellaNia.DradaVan.Encode.BuildState.Abort, encoder.BuildStatus);
+			}
+			Assert.False(File.Exists(Path.Combine(outDir, "se.awb")));
+		}
+
+		[Fact]
+		public void J2_19_TestEncodeWritesEachSource()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+			this.M.Project.AwbFilePath = Path.Combine(this.dir, "t.awb");
+			this.M.EncodeFiles(Sources(), false);
+			foreach (FensaRaSoundSource s in Sources())
+			{
+				Assert.True(File.Exists(s.EncodeFilePath), s.EncodeFilePath);
+				Assert.NotEqual(DateTime.MinValue, s.LastEncodeDateTime);
+			}
+		}
+
+		[Fact]
+		public void J2_20_PostProcessRunsTheCommandOnTheAwb()
+		{
+			string awb = Path.Combine(this.dir, "a.awb"), copy = Path.Combine(this.dir, "copy");
+			File.WriteAllText(awb, "awb");
+			FensaRaProject p = this.M.Project;
+			p.ProjectFilePath = Path.Combine(this.dir, "p.ateproj");
+			p.AwbFilePath = awb;
+			p.UsePostProcess = true;
+			p.PostProcessExecutePath = "/bin/cp";
+			p.PostProcessOption = "%AWBPATH% %OUTPUT%";
+			p.PostProcessOptionOutputPath = copy;
+			Assert.True(this.M.DoEncodePostProcess());
+			for (int i = 0; i < 100 && !File.Exists(copy); i++) System.Threading.Thread.Sleep(50);
+			Assert.Equal("awb", File.ReadAllText(copy));
+		}
+
+		static string RunEncoder(string workDir, params string[] args)
+		{
+			var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(RepoBin, "CRI", "tools", "criatomex", "criatomencd.exe") + "\" " + string.Join(" ", args))
+			{
+				UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = workDir,
+			};
+			using (var p = System.Diagnostics.Process.Start(start))
+			{
+				string output = p.StandardOutput.ReadToEnd();
+				p.WaitForExit();
+				return output;
+			}
+		}
+
+		[Fact]
+		public void J2_21_CommandLineEncoderMakesAwbAndAcb()
+		{
+			Wav("a.wav", 1, 44100, 4410);
+			Wav("b.wav", 2, 44100, 4410);
+			File.WriteAllLines(Path.Combine(this.dir, "sounds.csv"), new[] { Path.Combine(this.dir, "a.wav") + ", , , , , HIGHEST, 1.0", "b.wav, , , , , HIGH, 1.0" });
+			string output = RunEncoder(this.dir, "sounds.csv", "out/se.awb", "-acb");
+			Assert.Contains("Complited!", output);
+			Assert.Equal(2u, AwbEntries(Path.Combine(this.dir, "out", "se.awb")));
+			foreach (string f in new[] { "se.acb", "se_acb.h", "se_log.ateproj" })
+			{
+				Assert.True(File.Exists(Path.Combine(this.dir, "out", f)), f);
+			}
+		}
+
+		[Fact]
+		public void CommandLineEncoderArgumentErrorsPrintHelp()
+		{
+			Assert.Contains("Usage:", RunEncoder(this.dir));
+			string bad = RunEncoder(this.dir, "x.csv", "o.awb", "-codec=NOPE");
+			Assert.Contains("Encoder Error", bad);
+			Assert.Contains("Usage:", bad);
+			File.WriteAllText(Path.Combine(this.dir, "m.csv"), "missing.wav, , , , , HIGH, 1.0");
+			string missing = RunEncoder(this.dir, "m.csv", "o.awb");
+			Assert.Contains("Error", missing);
+			Assert.False(File.Exists(Path.Combine(this.dir, "o.awb")));
+		}
 	}
 }
