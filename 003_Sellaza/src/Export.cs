@@ -882,7 +882,7 @@ namespace Sellaza
 										shp.Type == MsoShapeType.msoTextBox)
 									{
 										// Text shapes with no text produce no element.
-										string txt = GetText(shp.TextFrame);
+										string txt = shp.TextFrame.TextRange.Text;
 										if (string.IsNullOrEmpty(txt))
 											continue;
 

@@ -128,5 +128,81 @@ namespace Sellaza.Tests
             Assert.Equal("Sellaza:エラーが発生しました;", Host.Shown);
             Assert.Contains("サウンド 5", File.ReadAllText(log, Encoding.GetEncoding("shift_jis")));
         }
+    
+        static XmlDocument ExportAll(PowerPointApplication app, string name)
+        {
+            string dir = Path.Combine(Host.Home, name);
+            Directory.CreateDirectory(dir);
+            app.ActivePresentation.SaveAs(Path.Combine(dir, name + ".pptxml"));
+            Assert.True(new Export(true).ExecExport(Path.Combine(dir, name + ".ape"), 960, 540, SellazaIni.GetExportOptionFromFile(), name));
+            return ReadApe(Path.Combine(dir, name + ".ape"));
+        }
+
+        static string Types(XmlDocument doc, int page)
+        {
+            return string.Join(",", doc.SelectNodes("//SLIDE[@page='" + page + "']/SHAPE").Cast<XmlElement>().Select(e => e.GetAttribute("type")));
+        }
+
+        [Fact]
+        public void EachShapeTypeGetsItsCategoryOrIsLeftOut()
+        {
+            PowerPointApplication app = Host.Start();
+            Slide s = app.ActivePresentation.Slides[2];
+            string pic = Path.Combine(Host.Home, "cat.png");
+            using (var img = new System.Drawing.Bitmap(8, 8)) img.Save(pic);
+            s.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 0, 0, 50, 20);
+            s.Shapes.AddPicture(pic, MsoTriState.msoFalse, MsoTriState.msoTrue, 0, 0, 8, 8);
+            s.Shapes.AddPicture(pic, MsoTriState.msoTrue, MsoTriState.msoFalse, 0, 0, 8, 8);
+            s.Shapes.AddLine(0, 0, 10, 10);
+            Rect(s, 0, 0, "HIDE_SHAPE", "", "");
+            Rect(s, 0, 0).Name = "exclude";
+            Rect(s, 0, 0, "SHAPE", "type", "background");
+            Rect(s, 0, 0, "SHAPE", "type", "area", "AREA", "name", "a");
+            Rect(s, 0, 0);
+            XmlDocument doc = ExportAll(app, "cat");
+            Assert.Equal("shape,text", Types(doc, 1));
+            Assert.Equal("picture,linked_picture,area,shape", Types(doc, 2));
+            Assert.Equal("..\\cat.png", ((XmlElement)doc.SelectSingleNode("//LINKED_PICTURE")).GetAttribute("file"));
+        }
+
+        [Fact]
+        public void PagesAndTransitionsResolveToStandardSlides()
+        {
+            PowerPointApplication app = Host.Start();
+            Presentation p = app.ActivePresentation;
+            p.Slides.Add(4).Name = "S4";
+            p.Slides[3].SlideShowTransition.Hidden = MsoTriState.msoTrue;
+            Rect(p.Slides[1], 0, 0, "PAGE", "type", "transition", "PAGE", "dst", "prev");
+            Rect(p.Slides[1], 0, 0, "PAGE", "type", "transition", "PAGE", "dst", p.Slides[3].SlideID.ToString());
+            Rect(p.Slides[4], 0, 0, "PAGE", "type", "transition", "PAGE", "dst", "next");
+            Rect(p.Slides[2], 0, 0, "SLIDE", "transition", p.Slides[1].SlideID.ToString()).Name = "SellazaSlideSetting";
+            XmlDocument doc = ExportAll(app, "pages");
+            Assert.Equal(new[] { "4", "2", "1" }, doc.SelectNodes("//PAGE").Cast<XmlElement>().Select(e => e.GetAttribute("dst_id")));
+            Assert.Equal(new[] { "2", "1", "1" }, doc.SelectNodes("//SLIDE").Cast<XmlElement>().Select(e => e.GetAttribute("transition")));
+        }
+
+        [Fact]
+        public void CollisionMapHoldsTheVisibleButtonsByTheirIds()
+        {
+            PowerPointApplication app = Host.Start();
+            Slide s = app.ActivePresentation.Slides[1];
+            Shape button = Rect(s, 0, 0, "SHAPE", "effect", "button");
+            Rect(s, 200, 0, "SHAPE", "effect", "button", "HIDE_SHAPE", "", "");
+            button.Width = 200;
+            button.Height = 200;
+            OptionParam opt = SellazaIni.GetExportOptionFromFile();
+            opt.CollisionLevel = "4";
+            SellazaIni.SetExportOptionToFile(opt);
+            XmlDocument doc = ExportAll(app, "col");
+            string map = ((XmlElement)doc.SelectSingleNode("//SLIDE[@page='1']")).GetAttribute("collisionmap");
+            Assert.Equal("4", ((XmlElement)doc.SelectSingleNode("//SLIDE[@page='1']")).GetAttribute("collisionmesh"));
+            using (var bmp = new System.Drawing.Bitmap(Path.Combine(Host.Home, "col", map.Replace('\\', '/'))))
+            {
+                Assert.Equal(new[] { 240, 135 }, new[] { bmp.Width, bmp.Height });
+                Assert.Equal(button.Id, bmp.GetPixel(20, 20).B);
+                Assert.Equal(System.Drawing.Color.White.ToArgb(), bmp.GetPixel(70, 20).ToArgb());
+                Assert.Equal(System.Drawing.Color.White.ToArgb(), bmp.GetPixel(120, 100).ToArgb());
+            }
+        }
     }
 }
