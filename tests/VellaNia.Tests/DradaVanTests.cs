@@ -203,6 +203,7 @@ namespace VellaNia.Tests
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 2, 48000, 480) }, this.M.SelectedSoundBank);
 			Sources()[1].Volume = 0.5f;
+			Sources()[1].HcaQuality = VellaNia.BrireRen.Audio.Media.IO.HCA.Quality.HIGHEST;
 			string csv = Path.Combine(this.dir, "list.csv");
 			Assert.True(this.M.ExportSoundSourceCSVFile(csv, EnumFilePathType.Relative));
 			Assert.StartsWith("\"FilePath\",\"ContentsName\",\"ContentsId\",\"Codec\"", File.ReadAllLines(csv)[0]);
@@ -214,6 +215,7 @@ namespace VellaNia.Tests
 			Assert.Equal("0:a,1:b", Names());
 			Assert.Equal(Path.Combine(this.dir, "b.wav"), Sources()[1].SourceFilePath);
 			Assert.Equal(0.5f, Sources()[1].Volume);
+			Assert.Equal(VellaNia.BrireRen.Audio.Media.IO.HCA.Quality.HIGHEST, Sources()[1].HcaQuality);
 		}
 
 		[Fact]

@@ -3600,8 +3600,8 @@ namespace VellaNia.DradaVan.Core
                     string bankName = FensaRaObjectUtility.GetCodecName(source.Codec);
                     FensaRaSoundBank bank = this.GetSoundBank(bankName);
 
-                    // A quality outside LOW..HIGHESTBeforeCutoff is set to HIGH.
-                    if (source.HcaQuality < HcaQuality.LOW || source.HcaQuality > HcaQuality.HIGHESTBeforeCutoff)
+                    // A quality outside HIGHEST..HIGHESTBeforeCutoff is set to HIGH.
+                    if (source.HcaQuality < HcaQuality.HIGHEST || source.HcaQuality > HcaQuality.HIGHESTBeforeCutoff)
                         {
                             // ファイルから読み取れなかったらHIGHクオリティに設定しておく
                             source.HcaQuality = HcaQuality.HIGH;
