@@ -145,7 +145,7 @@ namespace Ape2CodeOptimizer
 			    </Slide>
 
                 <ShapeArray>
-			    	<Member type = ""Slide"", name = ""Shape"", array = -1 />
+			    	<Member type = ""Shape"", name = ""Shape"", array = -1 />
 			    </ShapeArray>
 		    	<Shape>
                     <Member type = ""SINT"", name = ""BaseX"", size = 4 />
@@ -192,6 +192,9 @@ namespace Ape2CodeOptimizer
                     <Member type = ""SINT"", name = ""_rotCalc"", size = 4 />
                </Shape>
 
+		    	<PrintNumberArray>
+			    	<Member type = ""PrintNumber"", name = ""PrintNumber"", array = -1 />
+			    </PrintNumberArray>
 		    	<PrintNumber>
                     <Member type = ""SINT"", name = ""_Width"", size = 4 />
                     <Member type = ""SINT"", name = ""_Height"", size = 4 />
@@ -214,6 +217,9 @@ namespace Ape2CodeOptimizer
                     <Member type = ""SINT"", name = ""_DrawCount"", size = 4 />
                 </PrintNumber>
 
+		    	<ParamCtrlArray>
+			    	<Member type = ""ParamCtrl"", name = ""ParamCtrl"", array = -1 />
+			    </ParamCtrlArray>
 		    	<ParamCtrl>
     				<Member type = ""STRING"", name = ""_pName"", link = """", size = 4 />
 
@@ -284,7 +290,7 @@ namespace Ape2CodeOptimizer
                 </Area>
 
                 <RegionArray>
-			    	<Member type = ""Region"", name = ""Area"", array = -1 />
+			    	<Member type = ""Region"", name = ""Region"", array = -1 />
 			    </RegionArray>
 		    	<Region>
     				<Member type = ""STRING"", name = ""_pName"", link = """", size = 4 />

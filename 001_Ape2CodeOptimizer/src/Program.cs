@@ -95,7 +95,7 @@ namespace Ape2CodeOptimizer
 
                             // Same folder and name with the .aeb extension, e.g. C:\w\menu.ae
                             // gives C:\w\menu.aeb.
-                            aebpath = System.IO.Path.GetDirectoryName(ArgPath[1]) + "\\" + System.IO.Path.GetFileNameWithoutExtension(ArgPath[1]) + ".aeb";
+                            aebpath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(ArgPath[1]), System.IO.Path.GetFileNameWithoutExtension(ArgPath[1]) + ".aeb");
                             if (System.IO.File.Exists(aebpath))
                             {
                                 if (bTest)
