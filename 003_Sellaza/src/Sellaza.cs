@@ -83,7 +83,7 @@ namespace Sellaza
 
         /// <summary>
         /// Convert uses the preview folder that ConvertApeToAfb expects; Export asks for a file,
-        /// starting in the last export folder. Returns null when the user cancels.
+        /// starting in the last export folder or the presentation's. Returns null on cancel.
         /// </summary>
         private static string ExportFileName(bool convert, string name)
         {
@@ -98,10 +98,7 @@ namespace Sellaza
                 dlg.Filter = "ape (*.ape)|*.ape";
                 dlg.FileName = name + ".ape";
                 string dir = SellazaIni.GetExportPathFromFile();
-                if (System.IO.Directory.Exists(dir))
-                {
-                    dlg.InitialDirectory = dir;
-                }
+                dlg.InitialDirectory = System.IO.Directory.Exists(dir) ? dir : Globals.Main.Application.ActivePresentation.Path;
                 if (dlg.ShowDialog() != DialogResult.OK)
                 {
                     return null;
