@@ -81,7 +81,7 @@ namespace Ape2CodeOptimizer {
 
             for (int i = 0; i < slides.Count; i++) {
                 var sld = slides[i];
-                var shapes = Select(ape, "/EXPORTED_SELLAZA/SLIDE[" + (i + 1) + "]/SHAPE");
+                var shapes = sld.SelectNodes("SHAPE").OfType<XmlElement>().ToList();
                 var shapeList = shapes.Select(shp => Shape(shp, shapes, folder, paramCtrls, numbers)).ToList();
                 areaList.AddRange(shapes.Where(shp => shp["AREA"] != null).Select(Area));
 
