@@ -62,7 +62,7 @@ namespace NordeTecExample
 			Add("Tools", "Test Encode All", delegate { if (this.Manager.Project != null) this.Manager.EncodeFiles(this.Manager.Project.SoundSourceFolder.ChildOrcaObjects.Cast<FensaRaSoundSource>().ToArray(), false); });
 			Add("Tools", "Post-process", delegate { Report(this.Manager.DoEncodePostProcess().ToString()); });
 			Add("Help", "Details...", delegate { DetailMessageDialog d = new DetailMessageDialog(); d.Caption = "Sources"; d.Details = this.Manager.Project == null ? "" : string.Join(Environment.NewLine, this.Manager.Project.SoundSourceFolder.ChildOrcaObjects.Select(o => o.OrcaName)); d.ShowDialog(this); });
-			Add("Help", "About...", delegate { AboutDialog d = new AboutDialog(); d.ShowDialog(this); });
+			Add("Help", "About...", delegate { AboutDialog d = new AboutDialog(); d.AppName = this.Manager.ConponentName; d.Copyright = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(Assembly.GetEntryAssembly(), typeof(AssemblyCopyrightAttribute))).Copyright; d.ShowDialog(this); });
 		}
 
 		void Add(string top, string text, EventHandler click)
