@@ -98,7 +98,6 @@ namespace Ape2CodeOptimizer {
         int Place(XmlElement e, string type, int pos, List<KeyValuePair<XmlElement, string>> queue) {
             if (e != null && e.HasAttribute("ATRC_NAME") && !_Names.ContainsKey(e.GetAttribute("ATRC_NAME"))) {
                 _Names[e.GetAttribute("ATRC_NAME")] = new KeyValuePair<XmlElement, string>(e, type);
-                if (!_Blocks.ContainsKey(e)) { _Blocks[e] = pos; }
             }
             foreach (var m in _Types[type]) {
                 var kids = Kids(e, m.Name).ToList();

@@ -180,6 +180,7 @@ namespace Ape2CodeOptimizer.Tests
             finally
             {
                 listener.Stop();
+                Directory.Delete(bin, true);
             }
         }
 
