@@ -338,6 +338,22 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
+		public void J2_18_FailedSourceShowsItsError()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
+			File.WriteAllText(Path.Combine(this.dir, "a.wav"), "not a wave file");
+			string outDir = Path.Combine(this.dir, "out");
+			Directory.CreateDirectory(outDir);
+			using (EncodeBinaryWindow window = Build(Path.Combine(outDir, "se.awb")))
+			{
+				var encoder = (VellaNia.DradaVan.Encode.AtmEnc)typeof(EncodeBinaryWindow).GetField("encoder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+				var log = (Control)typeof(EncodeProgress).GetField("richTextBox1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(typeof(EncodeBinaryWindow).GetField("encodeProgress1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window));
+				Assert.Equal(VellaNia.DradaVan.Encode.BuildState.Error, encoder.BuildStatus);
+				Assert.Contains("Error", log.Text);
+			}
+		}
+
+		[Fact]
 		public void J2_19_TestEncodeWritesEachSource()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
