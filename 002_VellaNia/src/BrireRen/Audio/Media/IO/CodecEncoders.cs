@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using VellaNia.BrireRen.Utilities;
 
 namespace VellaNia.BrireRen.Audio.Media.IO.HCA
 {
@@ -14,12 +15,19 @@ namespace VellaNia.BrireRen.Audio.Media.IO.HCA
 	public enum Quality
 	{
 		Non = -1,
+		[LocalizeText("Highest", "ja-JP", "最高")]
 		HIGHEST = 0,
+		[LocalizeText("High", "ja-JP", "高")]
 		HIGH,
+		[LocalizeText("Middle", "ja-JP", "中")]
 		MIDDLE,
+		[LocalizeText("Low", "ja-JP", "低")]
 		LOW,
+		[LocalizeText("Lowest", "ja-JP", "最低")]
 		LOWEST,
+		[LocalizeText("Voice (high)", "ja-JP", "音声(高)")]
 		VOICE_HIGH,
+		[LocalizeText("Highest (before cutoff)", "ja-JP", "最高(カットオフ前)")]
 		HIGHESTBeforeCutoff,
 	}
 
