@@ -37,10 +37,10 @@ namespace Sellaza.Tests
             Rect(back, 0, 0, "SLIDE", "page", "background").Name = "SellazaSlideSetting";
             Rect(top, 0, 0, "SLIDE", "bgm", "bgm.wav").Name = "SellazaSlideSetting";
             top.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 10, 200, 40).TextFrame.TextRange.Text = "Hello";
-            Rect(top, 100, 100, "SHAPE", "type", "number", "NUMBER", "name", "score", "NUMBER", "align", "right", "NUMBER", "type", "integer", "NUMBER", "digit", "3");
+            Rect(top, 100, 100, "SHAPE", "type", "number", "NUMBER", "name", "score", "NUMBER", "min", "0", "NUMBER", "max", "999", "NUMBER", "align", "right", "NUMBER", "type", "integer", "NUMBER", "digit", "3");
             Rect(top, 200, 100, "SHAPE", "type", "area", "AREA", "name", "zone");
             Rect(top, 300, 100, "SHAPE", "type", "graph", "GRAPH", "name", "g", "GRAPH", "color1", "255,0,0", "GRAPH", "color2", "0,0,255");
-            Rect(top, 400, 100, "PARAM_CTRL", "name", "p", "PARAM_CTRL", "flag", "1", "PARAM_CTRL", "time", "0.5", "PARAM_CTRL", "x_max", "50");
+            Rect(top, 400, 100, "SHAPE", "effect", "param_ctrl", "PARAM_CTRL", "name", "p", "PARAM_CTRL", "p_min", "0", "PARAM_CTRL", "p_max", "100", "PARAM_CTRL", "flag", "1", "PARAM_CTRL", "time", "0.5", "PARAM_CTRL", "x_max", "50");
             Rect(top, 500, 300, "SHAPE", "effect", "button", "MESSAGE", "element", "go", "PAGE", "type", "transition", "PAGE", "dst", "next", "SOUND", "id", "0");
             top.Shapes.AddPicture(bell.Replace("bell.wav", "pic.png"), MsoTriState.msoFalse, MsoTriState.msoTrue, 600, 10, 64, 48);
             hidden.SlideShowTransition.Hidden = MsoTriState.msoTrue;
@@ -129,6 +129,19 @@ namespace Sellaza.Tests
             Assert.Contains("サウンド 5", File.ReadAllText(log, Encoding.GetEncoding("shift_jis")));
         }
     
+        [Fact]
+        public void J3_10_Ape2CodeOptimizerBuildsTheAebFromTheExport()
+        {
+            PowerPointApplication app = Deck(Path.Combine(Host.Home, "chain"));
+            Sellaza.ExportPresentation(true);
+            string ape = Path.Combine(Utility.GetOutputDir(), "Sellaza", "preview", "deck.ape");
+            string aeb = Path.ChangeExtension(ape, ".aeb");
+            File.Delete(aeb);
+            var psi = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(Sellaza.SellazaPath, "Ape2CodeOptimizer.exe") + "\" \"" + ape + "\" /aeb") { UseShellExecute = false };
+            using (var p = System.Diagnostics.Process.Start(psi)) Assert.True(p.WaitForExit(60000));
+            Assert.Equal("CBEA", Encoding.ASCII.GetString(File.ReadAllBytes(aeb), 0, 4));
+        }
+
         static XmlDocument ExportAll(PowerPointApplication app, string name)
         {
             string dir = Path.Combine(Host.Home, name);
