@@ -30,6 +30,7 @@ namespace Sellaza.Tests
             Presentation p = app.ActivePresentation;
             Directory.CreateDirectory(dir);
             string bell = Host.Wav("bell.wav");
+            using (var img = new System.Drawing.Bitmap(32, 24)) img.Save(Path.Combine(Host.Home, "pic.png"));
             File.Copy(Host.Wav("beep.wav"), Path.Combine(dir, "beep.wav"), true);
             File.Copy(Host.Wav("bgm.wav"), Path.Combine(dir, "bgm.wav"), true);
             Slide back = p.Slides[1], top = p.Slides[2], hidden = p.Slides[3], end = p.Slides.Add(4);
@@ -70,7 +71,6 @@ namespace Sellaza.Tests
         public void J3_8_ExportWritesTheApeWithImagesSoundsAndCollisionMap()
         {
             string dir = Path.Combine(Host.Home, "deck");
-            using (var img = new System.Drawing.Bitmap(32, 24)) img.Save(Path.Combine(Host.Home, "pic.png"));
             PowerPointApplication app = Deck(dir);
             string ape = Path.Combine(dir, "deck.ape");
             Export export = new Export(true);
