@@ -315,6 +315,7 @@ namespace VellaNia.BrireRen.Controls {
 			set {
 				if (value != this.flatStyle) {
 					this.flatStyle = value;
+					NativeMethods.SetManagedScrollHandlers(this, this.flatStyle != FlatStyle.Flat);
 					if (this.flatStyle == FlatStyle.Flat) {
 						SetStyle(ControlStyles.UserPaint |
 							ControlStyles.ResizeRedraw |

@@ -34,6 +34,25 @@ namespace VellaNia.BrireRen.Controls.RichScrollBarInternal.Win32
 			return unchecked((int)value.ToInt64()) & 0xffff;
 		}
 
+		/// <summary>
+		/// Mono's ScrollBar is managed: it scrolls from handlers on its own MouseDown, MouseUp and MouseMove events,
+		/// where Windows leaves that to the native bar, which the flat style does not create. The flat bar scrolls by
+		/// itself, so those handlers are detached while it is flat and attached again otherwise. Where ScrollBar has
+		/// no such handlers nothing happens.
+		/// </summary>
+		public static void SetManagedScrollHandlers(ScrollBar bar, bool attached)
+		{
+			foreach (string name in new[] { "MouseDown", "MouseUp", "MouseMove" })
+			{
+				MethodInfo handler = typeof(ScrollBar).GetMethod("On" + name + "SB", BindingFlags.Instance | BindingFlags.NonPublic);
+				if (handler == null) continue;
+				EventInfo ev = typeof(Control).GetEvent(name);
+				Delegate d = Delegate.CreateDelegate(typeof(MouseEventHandler), bar, handler);
+				ev.RemoveEventHandler(bar, d);
+				if (attached) ev.AddEventHandler(bar, d);
+			}
+		}
+
 		private static readonly MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// <summary>

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using VellaNia.BrireRen.Controls;
+using Xunit;
+
+namespace VellaNia.Tests
+{
+    /// <summary>The controls in a window (run under Xvfb), driven with the mouse and keyboard messages WinForms would deliver.</summary>
+    public class ControlsTests
+    {
+        static void Call(Control c, string method, object args)
+        {
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(c, new[] { args });
+        }
+
+        /// <summary>A left click as WinForms routes it: capture while pressed, then release.</summary>
+        static void Click(Control c, int x, int y)
+        {
+            c.Capture = true;
+            Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Call(c, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            c.Capture = false;
+            Application.DoEvents();
+        }
+
+        static Form Show(Control c)
+        {
+            var form = new Form { Size = new Size(500, 300) };
+            c.Dock = DockStyle.Fill;
+            form.Controls.Add(c);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        /// <summary>Types text into the open cell editor and presses Enter.</summary>
+        static void TypeInEditor(TableView view, string text)
+        {
+            var box = (TextBox)view.Controls[0];
+            Assert.True(box.Visible);
+            box.Text = text;
+            var m = Message.Create(box.Handle, 0x0100, (IntPtr)Keys.Enter, IntPtr.Zero);
+            box.PreProcessMessage(ref m);
+            Application.DoEvents();
+        }
+
+        static Point Center(Rectangle r) { return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
+
+        [Fact]
+        public void OutlineView_ExpandSelectEditCheckSortAndDraw()
+        {
+            var view = new OutlineView();
+            var log = new List<string>();
+            using (Show(view))
+            {
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Value", Width = 80 });
+                view.Columns.Add(new TableCheckBoxColumnHeader { Text = "Flag", Width = 60 });
+                var a = new OutlineViewRow(new object[] { "a", "3", false });
+                var b = new OutlineViewRow(new object[] { "b", "1", false });
+                var c = new OutlineViewRow(new object[] { "c", "2", false });
+                view.Rows.Add(a);
+                view.Rows.Add(b);
+                a.Rows.Insert(0, c);
+                view.CellEdit = true;
+                view.BeforeExpand += (s, e) => log.Add("BeforeExpand " + e.Rows[0].Text);
+                view.AfterExpand += (s, e) => log.Add("AfterExpand " + e.Rows[0].Text);
+                view.AfterCollapse += (s, e) => log.Add("AfterCollapse " + e.Rows[0].Text);
+                view.SelectedIndexChanged += (s, e) => log.Add("SelectedIndexChanged");
+                view.CellChanged += (s, e) => log.Add("CellChanged " + e.Row.Text + " " + e.NewValue);
+                view.EndCellEdit += (s, e) => log.Add("EndCellEdit");
+                view.DrawColumnHeader += (s, e) => { log.Add("DrawColumnHeader"); e.DrawDefaultText(); };
+                view.DrawRowBackground += (s, e) => { log.Add("DrawRowBackground"); e.DrawDefault = true; };
+
+                a.Expand();
+                Assert.Equal(new[] { "BeforeExpand a", "AfterExpand a" }, log);
+                Assert.Same(c, view.HitTest(Center(view.GetCellBounds(c, 0))).Row);
+
+                Click(view, Center(view.GetCellBounds(b, 0)).X, Center(view.GetCellBounds(b, 0)).Y);
+                Assert.True(b.Selected);
+                Assert.Contains("SelectedIndexChanged", log);
+
+                Point value = Center(view.GetCellBounds(b, 1));
+                Click(view, value.X, value.Y);
+                TypeInEditor(view, "5");
+                Assert.Equal("5", b.Cells[1].Text);
+                Assert.Contains("CellChanged b 5", log);
+                Assert.Contains("EndCellEdit", log);
+
+                Rectangle flag = view.GetCellBounds(b, 2);
+                Click(view, flag.X + 12, flag.Y + flag.Height / 2);
+                Assert.Equal(true, b.Cells[2].Value);
+
+                view.Rows.Sort(new OutlineViewRowSorter(1, SortOrder.Ascending, ComparerMode.Integer));
+                Assert.Equal(new[] { a, b }, view.Rows.ToArray());
+
+                a.Toggle();
+                Assert.Contains("AfterCollapse a", log);
+                view.Refresh();
+                Assert.Contains("DrawColumnHeader", log);
+                Assert.Contains("DrawRowBackground", log);
+            }
+        }
+
+        [Fact]
+        public void TableView_CallbacksEditAndDataError()
+        {
+            var view = new TableView();
+            var log = new List<string>();
+            using (Show(view))
+            {
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Count", Width = 80 });
+                view.CellEdit = true;
+                view.GenerateCellsCallback += (s, row) => row.Cells.Add((object)null);
+                view.SetCellValueCallback += (object s, TableViewRow row, TableViewRow.TableViewCell cell, ref object v) => v = 7;
+                view.DataError += (s, e) => { log.Add("DataError " + e.Context); e.Cancel = true; };
+                view.SelectedIndexChanged += (s, e) => log.Add("SelectedIndexChanged");
+
+                var row = new TableViewRow(new object[] { "x" });
+                row.ModelIndex = new TableViewModelIndex(0, null);
+                view.Rows.Add(row);
+                Assert.Equal(7, row.Cells[1].Value);
+
+                Point count = Center(view.GetCellBounds(row, 1));
+                Click(view, count.X, count.Y);
+                Click(view, count.X, count.Y);
+                TypeInEditor(view, "abc");
+                Assert.Contains("SelectedIndexChanged", log);
+                Assert.Contains(log, l => l.StartsWith("DataError"));
+                Assert.Equal(7, row.Cells[1].Value);
+            }
+        }
+
+        [Fact]
+        public void RichScrollBar_FlatPaintsAndScrolls()
+        {
+            var bar = new RichScrollBar { FlatStyle = FlatStyle.Flat, Maximum = 100, LargeChange = 10, SmallChange = 1 };
+            int changes = 0;
+            bar.ValueChanged += (s, e) => changes++;
+            var form = new Form();
+            bar.Bounds = new Rectangle(0, 0, 200, 17);
+            form.Controls.Add(bar);
+            using (form)
+            {
+                form.Show();
+                Application.DoEvents();
+                Click(bar, 195, 8);
+                Assert.Equal(1, bar.Value);
+                Click(bar, 150, 8);
+                Assert.Equal(11, bar.Value);
+                Assert.NotEqual(0, changes);
+
+                using (var bmp = new Bitmap(200, 17))
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.Magenta);
+                    Call(bar, "OnPaint", new PaintEventArgs(g, bar.ClientRectangle));
+                    Assert.NotEqual(Color.Magenta.ToArgb(), bmp.GetPixel(100, 8).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void TitledPanel_PaintsHeaderAboveContents()
+        {
+            var panel = new TitledPanel { HeaderText = "Title", HeaderColor = Color.Navy, HeaderTextColor = Color.White, ContentsBackColor = Color.Yellow };
+            var child = new Button { Dock = DockStyle.Fill };
+            panel.Controls.Add(child);
+            using (Show(panel))
+            {
+                Assert.True(child.Top >= panel.HeaderHeight);
+                foreach (ITitledPanelRenderer renderer in new ITitledPanelRenderer[] { new StandardTitledPanelRenderer(panel), new SimpleTitledPanelRenderer(panel) })
+                {
+                    panel.Renderer = renderer;
+                    using (var bmp = new Bitmap(panel.Width, panel.Height))
+                    using (var g = Graphics.FromImage(bmp))
+                    {
+                        var e = new PaintEventArgs(g, panel.ClientRectangle);
+                        Call(panel, "OnPaintBackground", e);
+                        Call(panel, "OnPaint", e);
+                        // The Standard renderer fills the contents; both draw the white header text.
+                        Color body = bmp.GetPixel(panel.Width / 2, panel.HeaderHeight + 20);
+                        Assert.Equal(renderer is StandardTitledPanelRenderer, body.R > 200 && body.G > 200 && body.B < 100);
+                        bool text = false;
+                        for (int x = 0; x < 60; x++)
+                            for (int y = 0; y < panel.HeaderHeight; y++)
+                                text |= bmp.GetPixel(x, y).GetBrightness() > 0.9f;
+                        Assert.True(text);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void OutlineViewRowCollection_KeepsParentAndOwner()
+        {
+            var view = new OutlineView();
+            var parent = new OutlineViewRow("p");
+            var child = new OutlineViewRow("c");
+            var grandChild = new OutlineViewRow("g") { Name = "g" };
+            parent.Rows.Add(child);
+            child.Rows.Add(grandChild);
+            Assert.Same(parent, child.Parent);
+            Assert.Null(grandChild.OutlineView);
+
+            view.Rows.Add(parent);
+            Assert.Null(parent.Parent);
+            Assert.Same(view, grandChild.OutlineView);
+            Assert.Equal(new[] { grandChild }, view.Rows.Find("g", true));
+            Assert.Empty(view.Rows.Find("g", false));
+            Assert.Throws<ArgumentException>(() => view.Rows.Add(child));
+
+            child.Remove();
+            Assert.Null(child.Parent);
+            Assert.Null(grandChild.OutlineView);
+            view.Rows.Insert(0, child);
+            Assert.Same(view, grandChild.OutlineView);
+            Assert.Equal(0, child.Index);
+        }
+
+        [Fact]
+        public void RowSorter_ComparesByMode()
+        {
+            var view = new OutlineView();
+            foreach (string s in new[] { "10", "9", "2009/01/02" })
+                view.Rows.Add(new OutlineViewRow(new object[] { s }));
+            var rows = view.Rows.ToArray();
+            var sorter = new OutlineViewRowSorter(0, SortOrder.Ascending, ComparerMode.String);
+            Assert.True(sorter.Compare(rows[0], rows[1]) < 0);
+            sorter.Mode = ComparerMode.Integer;
+            Assert.True(sorter.Compare(rows[0], rows[1]) > 0);
+            sorter.Column = 0;
+            Assert.Equal(SortOrder.Descending, sorter.Order);
+            Assert.True(sorter.Compare(rows[0], rows[1]) < 0);
+            sorter.Mode = ComparerMode.Index;
+            Assert.True(sorter.Compare(rows[2], rows[0]) < 0);
+            sorter.Order = SortOrder.None;
+            Assert.Equal(0, sorter.Compare(rows[2], rows[0]));
+            sorter.Order = SortOrder.Ascending;
+            sorter.Mode = ComparerMode.DateTime;
+            Assert.Throws<FormatException>(() => sorter.Compare(rows[2], rows[1]));
+        }
+    }
+}
