@@ -59,9 +59,11 @@ namespace VellaNia.Tests
                 view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
                 view.Columns.Add(new TableTextBoxColumnHeader { Text = "Value", Width = 80 });
                 view.Columns.Add(new TableCheckBoxColumnHeader { Text = "Flag", Width = 60 });
-                var a = new OutlineViewRow(new object[] { "a", "3", false });
-                var b = new OutlineViewRow(new object[] { "b", "1", false });
-                var c = new OutlineViewRow(new object[] { "c", "2", false });
+                var button = new TableButtonColumnHeader { Text = "Go", Width = 40 };
+                view.Columns.Add(button);
+                var a = new OutlineViewRow(new object[] { "a", "3", false, "" });
+                var b = new OutlineViewRow(new object[] { "b", "1", false, "" }) { CheckedEnable = true };
+                var c = new OutlineViewRow(new object[] { "c", "2", false, "" });
                 view.Rows.Add(a);
                 view.Rows.Add(b);
                 a.Rows.Insert(0, c);
@@ -74,6 +76,9 @@ namespace VellaNia.Tests
                 view.EndCellEdit += (s, e) => log.Add("EndCellEdit");
                 view.DrawColumnHeader += (s, e) => { log.Add("DrawColumnHeader"); e.DrawDefaultText(); };
                 view.DrawRowBackground += (s, e) => { log.Add("DrawRowBackground"); e.DrawDefault = true; };
+                view.RowChecked += (s, e) => log.Add("RowChecked " + e.Row.Text);
+                view.ItemDrag += (s, e) => log.Add("ItemDrag");
+                button.Click += (s, e) => log.Add("Click");
 
                 a.Expand();
                 Assert.Equal(new[] { "BeforeExpand a", "AfterExpand a" }, log);
@@ -93,6 +98,27 @@ namespace VellaNia.Tests
                 Rectangle flag = view.GetCellBounds(b, 2);
                 Click(view, flag.X + 12, flag.Y + flag.Height / 2);
                 Assert.Equal(true, b.Cells[2].Value);
+
+                Point go = Center(view.GetCellBounds(b, 3));
+                Click(view, go.X, go.Y);
+                Assert.Contains("Click", log);
+
+                view.CheckBoxes = true;
+                view.Refresh();
+                Click(view, b.Bounds.X + 8, b.Bounds.Y + 9);
+                Assert.True(b.Checked);
+                Assert.Contains("RowChecked b", log);
+
+                // Press on b and move, captured, one row down: WinForms delivers the move as WM_MOUSEMOVE.
+                Point from = Center(view.GetCellBounds(b, 0));
+                view.Capture = true;
+                Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, from.X, from.Y + 3, 0));
+                var move = Message.Create(view.Handle, 0x0200, (IntPtr)1, (IntPtr)(((from.Y + view.RowHeight) << 16) | from.X));
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { move });
+                Call(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y + view.RowHeight, 0));
+                view.Capture = false;
+                Assert.Contains("ItemDrag", log);
 
                 view.Rows.Sort(new OutlineViewRowSorter(1, SortOrder.Ascending, ComparerMode.Integer));
                 Assert.Equal(new[] { a, b }, view.Rows.ToArray());

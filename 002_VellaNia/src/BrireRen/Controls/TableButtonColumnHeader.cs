@@ -184,6 +184,10 @@ namespace VellaNia.BrireRen.Controls
         protected internal override void MouseUp(MouseEventArgs e, TableViewRow row)
         {
             base.MouseUp(e, row);
+            // A release in the cell where the press began is a click on its button.
+            Rectangle cellBounds = row != null ? this.View.GetCellBounds(row, this.Index) : Rectangle.Empty;
+            if (cellBounds.Contains(mouseDownPoint) && cellBounds.Contains(e.Location))
+                OnClick(EventArgs.Empty);
         }
 
         /// <exclude />
