@@ -140,8 +140,9 @@ namespace VellaNia.Tests
             {
                 view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
                 view.Columns.Add(new TableTextBoxColumnHeader { Text = "Count", Width = 80 });
+                view.Columns.Add(new TableComboBoxColumnHeader { Text = "Day", Width = 100 });
                 view.CellEdit = true;
-                view.GenerateCellsCallback += (s, row) => row.Cells.Add((object)null);
+                view.GenerateCellsCallback += (s, row) => { row.Cells.Add((object)null); row.Cells.Add(DayOfWeek.Sunday); };
                 view.SetCellValueCallback += (object s, TableViewRow row, TableViewRow.TableViewCell cell, ref object v) => v = 7;
                 view.DataError += (s, e) => { log.Add("DataError " + e.Context); e.Cancel = true; };
                 view.SelectedIndexChanged += (s, e) => log.Add("SelectedIndexChanged");
@@ -158,6 +159,29 @@ namespace VellaNia.Tests
                 Assert.Contains("SelectedIndexChanged", log);
                 Assert.Contains(log, l => l.StartsWith("DataError"));
                 Assert.Equal(7, row.Cells[1].Value);
+
+                // A numeric cell follows a drag; the combo box commits the chosen day.
+                var second = new TableViewRow(new object[] { "y", null, DayOfWeek.Monday });
+                second.Cells[1] = new TableViewRow.NumericTableViewCell(second, 10) { DragEditable = true };
+                view.Rows.Add(second);
+                view.Refresh();
+                Point num = Center(view.GetCellBounds(second, 1));
+                Click(view, num.X, num.Y);
+                view.Capture = true;
+                Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, num.X, num.Y, 0));
+                for (int d = 5; d <= 20; d += 5)
+                    Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, num.X + d, num.Y - d, 0));
+                Call(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, num.X + 20, num.Y - 20, 0));
+                view.Capture = false;
+                Assert.True(Convert.ToInt32(second.Cells[1].Value) > 10);
+
+                view.Edit(second, 2);
+                ComboBox combo = null;
+                foreach (Control c in view.Controls) if (c is ComboBox && c.Visible) combo = (ComboBox)c;
+                combo.SelectedValue = DayOfWeek.Friday;
+                var enter = Message.Create(combo.Handle, 0x0100, (IntPtr)Keys.Enter, IntPtr.Zero);
+                combo.PreProcessMessage(ref enter);
+                Assert.Equal(DayOfWeek.Friday, second.Cells[2].Value);
             }
         }
 
