@@ -110,6 +110,20 @@ namespace VellaNia.Tests
 			Assert.Equal(-4000 / 32768f, BitConverter.ToSingle(new[] { r[7], r[6], r[5], r[4] }, 0));
 		}
 
+		// XMA reads source frames up to the loop end taken at the source rate, not the resampled one.
+		[Fact]
+		public void XmaWithLoopAndResamplingReachesConvertedLoopEnd()
+		{
+			var encoder = new AtomEncoder();
+			string xma = Path.Combine(dir, "loop.xma");
+			encoder.Initialize(source, xma, EnumEncodeCodecs.XMA, EnumQualityResampling.MinimumQuality, 24000, LoopInterpretation.IgnoreAllMarkers, 80);
+
+			encoder.Encode();
+
+			long loopEnd = AtomEncoder.ConvertPosition(20000, Rate, 24000);
+			Assert.InRange(new AudioFileInfo(xma).SampleFrames, loopEnd - 2, loopEnd + 2);
+		}
+
 		// Reader rules: AIFF with an INST sustain loop over MARK markers, WAV loops from cue markers skipping excluded names.
 		[Fact]
 		public void ReadersFindLoopsInAiffAndWaveMarkers()

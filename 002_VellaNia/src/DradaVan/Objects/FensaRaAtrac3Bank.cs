@@ -44,7 +44,7 @@ namespace VellaNia.DradaVan.Objects
             // Frames are scaled by ReSamplingRate rather than by EncodingSamplingRate. For
             // example, 88200 frames from 44100 Hz at 22050 give 44100.
             int sampleFrames = (int)(((double)soundSource.SampleFrames * soundSource.ReSamplingRate) / soundSource.SamplingRate);
-            // HcaQuality is cast to Quality and the channel count to int for the size helper.
+            // HcaQuality is cast to Quality for the size helper.
             int fileSize = AtomEncoder.CalcAt3PlusEncodeSize((Quality)soundSource.HcaQuality, soundSource.Channels, sampleFrames);
             return fileSize;
         }

@@ -55,7 +55,9 @@ namespace VellaNia.DradaVan.Objects
 		/// </summary>
 		public enum EnumStreamType
 		{
-			[LocalizeText( "None", "ja-JP", "なし" )]
+			/// <summary>
+			/// The only member without LocalizeText.
+			/// </summary>
 			None,			// ファイルへ積ませる(パッケージ済み)
 			[LocalizeText( "Memory", "ja-JP", "メモリ" )]
 			Memory,			// メモリへ積ませる

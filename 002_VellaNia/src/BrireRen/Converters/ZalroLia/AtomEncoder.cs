@@ -3841,6 +3841,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
                     var lpe = reader.LoopEnd;
                     long frames = reader.SampleFrames;
                     GetLoopSetting(reader.SampleFrames, reader.LoopMarkerType, ref loopFlag, ref lps, ref lpe);
+                    long readLpe = lpe;
 
                     if (reader.SamplingRate != resamplingRate)
                     {
@@ -3858,9 +3859,9 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
                     // parameters and loop block rounding are not applied on this path.
                     converter.Initialize(readerOutputChannels, (int)reader.SamplingRate, resamplingRate, (int)quality);
                     int index = 0;
-                    // When looping, reading stops after the inclusive loop end (lpe + 1 frames),
-                    // capped at the source length.
-                    int max = loopFlag == EnumLoopType.DoLooping ? (int)System.Math.Min(lpe + 1, reader.SampleFrames) : (int)reader.SampleFrames;
+                    // When looping, reading stops after the inclusive loop end, taken before
+                    // resampling because index counts source frames, capped at the source length.
+                    int max = loopFlag == EnumLoopType.DoLooping ? (int)System.Math.Min(readLpe + 1, reader.SampleFrames) : (int)reader.SampleFrames;
                     while (index < max)
                     {
                         int readSample = index + 1024 <= max ? 1024 : (max - index);

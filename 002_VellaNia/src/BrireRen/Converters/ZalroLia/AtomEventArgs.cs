@@ -211,6 +211,14 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 		private readonly Exception		exception;
 
 		/// <summary>
+		/// ユーザ定義のプロパティと例外を持たないイベント値を作成します。
+		/// </summary>
+		public AtomEncodeErrorEventArgs(EncodeState state, string sourceFilePath, string destFilePath, string message)
+			: this(state, sourceFilePath, destFilePath, message, null, null)
+		{
+		}
+
+		/// <summary>
 		/// エンコード時の例外のイベント値を格納するクラスを作成します。
 		/// </summary>
 		/// <param name="state">エンコードのステータス</param>
@@ -219,11 +227,6 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 		/// <param name="message">エラーに関するメッセージ</param>
 		/// <param name="tag">ユーザ定義のプロパティ</param>
 		/// <param name="exception">エンコードで発生した例外（エンコーダから通知された場合はnull）</param>
-		public AtomEncodeErrorEventArgs(EncodeState state, string sourceFilePath, string destFilePath, string message)
-			: this(state, sourceFilePath, destFilePath, message, null, null)
-		{
-		}
-
 		public AtomEncodeErrorEventArgs(EncodeState state, string sourceFilePath, string destFilePath, string message, object tag, Exception exception)
 			: base()
 		{
