@@ -154,6 +154,22 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
+		public void J2_13_IdsTakenAfterMoveAndRenumberAreRefused()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441), Wav("c.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+			this.M.MoveSoundSource(new[] { Sources()[2] }, this.M.GetSoundSourceAt(0), 0, null);
+			this.M.LineupSoundSource();
+			Assert.Equal("0:c,1:a,2:b", Names());
+			bool ok = true;
+			foreach (int id in new[] { 0, 1 })
+			{
+				string message = RunClosingMessageBox(() => ok = this.M.AeValidate(new ItemPropertyChangedEventArgs(this, new[] { new UpdatePropertyStruct { PropertyName = "Id", Target = Sources()[2], OldValue = 2, NewValue = id } })));
+				Assert.False(ok);
+				Assert.Equal("This ID is already used.", message);
+			}
+		}
+
+		[Fact]
 		public void J2_14_EditIsUndoneAndRedone()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);

@@ -183,7 +183,7 @@ namespace VellaNia.DradaVan.Objects
 							// The old id is removed from the folder table before the new one is
 							// added, and negative ids are never registered. Exceptions from the
 							// table are discarded, but the id field has already changed by then.
-							if (oldId >= 0)
+							if (oldId >= 0 && folder.IdTables[oldId] == this)
 							{
 								folder.IdTables.Remove(oldId);
 							}
