@@ -141,6 +141,7 @@ namespace VellaNia.DradaVan.Forms
 			//
 			// button_ok
 			//
+			this.button_ok.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.button_ok.Location = new System.Drawing.Point( 134, 54 );
 			this.button_ok.Name = "button_ok";
 			this.button_ok.Size = new System.Drawing.Size( 75, 23 );
@@ -154,6 +155,7 @@ namespace VellaNia.DradaVan.Forms
 			//
 			// FormKeyCode
 			//
+			this.AcceptButton = this.button_ok;
 			this.AutoScaleDimensions = new System.Drawing.SizeF( 6F, 12F );
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size( 218, 88 );
