@@ -186,6 +186,32 @@ namespace VellaNia.Tests
         }
 
         [Fact]
+        public void OutlineView_TabInOpenEditorMovesToNextRow()
+        {
+            var view = new OutlineView { CellEdit = true, StanderdTab = false };
+            using (Show(view))
+            {
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                var a = new OutlineViewRow(new object[] { "a" });
+                var b = new OutlineViewRow(new object[] { "b" });
+                view.Rows.Add(a);
+                view.Rows.Add(b);
+                // Like the NordeTec sound list: the editor stays in its column, one row down.
+                view.EditorMove += (s, e) => { e.NewColumnIndex = e.ColumnIndex; e.NewRow = e.Row.NextVisibleRow; };
+
+                view.Edit(a, 0);
+                var box = (TextBox)view.Controls[0];
+                box.Text = "a2";
+                var tab = Message.Create(box.Handle, 0x0100, (IntPtr)Keys.Tab, IntPtr.Zero);
+                box.PreProcessMessage(ref tab);
+                Application.DoEvents();
+                Assert.Equal("a2", a.Cells[0].Text);
+                Assert.True(box.Visible);
+                Assert.Equal("b", box.Text);
+            }
+        }
+
+        [Fact]
         public void RichScrollBar_FlatPaintsAndScrolls()
         {
             var bar = new RichScrollBar { FlatStyle = FlatStyle.Flat, Maximum = 100, LargeChange = 10, SmallChange = 1 };

@@ -815,13 +815,14 @@ namespace VellaNia.BrireRen.Controls {
         /// ComboEdit; an uncancelled error keeps the editor in place.
         /// </summary>
         private void EditorMoved(EditorMoveStates state) {
+            TableViewRow oldranRow = this.editRow;
             this.EditEnd(this, new CancelEventArgs());
             if (!this.View.StanderdTab && this.EditState != EditStates.ComboEdit) {
                 // タブキーでの前後移動
-				if (this.editRow is OutlineViewRow)
-					this.View.OnEditorMoveInternal(new OutlineViewEditorMoveEventArgs((OutlineViewRow)this.editRow, this.Index, 0, state));
+				if (oldranRow is OutlineViewRow)
+					this.View.OnEditorMoveInternal(new OutlineViewEditorMoveEventArgs((OutlineViewRow)oldranRow, this.Index, 0, state));
 				else
-					this.View.OnEditorMoveInternal(new TableViewEditorMoveEventArgs(this.editRow, this.Index, 0, state));
+					this.View.OnEditorMoveInternal(new TableViewEditorMoveEventArgs(oldranRow, this.Index, 0, state));
             }
         }
 

@@ -455,16 +455,17 @@ namespace VellaNia.BrireRen.Controls
 		private void EditorMoved(EditorMoveStates state)
 		{
 			// Commits the current choice before moving to the neighbouring cell.
+			TableViewRow oldranRow = this.editRow;
 			this.EditEnd(this, new CancelEventArgs());
 			if (!View.StanderdTab && this.EditState != EditStates.Edit)
 			{
-				if ((object)this.editRow is OutlineViewRow)
+				if ((object)oldranRow is OutlineViewRow)
 				{
-					this.View.OnEditorMoveInternal(new OutlineViewEditorMoveEventArgs((OutlineViewRow)(object)this.editRow, this.Index, 0, state));
+					this.View.OnEditorMoveInternal(new OutlineViewEditorMoveEventArgs((OutlineViewRow)(object)oldranRow, this.Index, 0, state));
 				}
 				else
 				{
-					this.View.OnEditorMoveInternal(new TableViewEditorMoveEventArgs(this.editRow, this.Index, 0, state));
+					this.View.OnEditorMoveInternal(new TableViewEditorMoveEventArgs(oldranRow, this.Index, 0, state));
 				}
 			}
 		}

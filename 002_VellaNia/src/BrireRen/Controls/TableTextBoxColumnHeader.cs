@@ -717,7 +717,7 @@ namespace VellaNia.BrireRen.Controls
             // editor then stays put instead of moving to the next cell.
             if (View.StanderdTab == false && this.EditState != EditStates.TextEdit)
             {
-                if (editRow is OutlineViewRow)
+                if (oldranRow is OutlineViewRow)
                 {
                     View.OnEditorMoveInternal(new OutlineViewEditorMoveEventArgs((OutlineViewRow)oldranRow, Index, editValueIndex, state));
                 }
