@@ -212,6 +212,36 @@ namespace VellaNia.Tests
         }
 
         [Fact]
+        public void Views_ClickRaisesRowClickAndCellClick()
+        {
+            var log = new List<string>();
+            var outline = new OutlineView();
+            using (Show(outline))
+            {
+                outline.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                var a = new OutlineViewRow(new object[] { "a" });
+                outline.Rows.Add(a);
+                outline.RowClick += (s, e) => log.Add("RowClick " + e.Rows[0].Text);
+                outline.CellClick += (s, e) => log.Add("CellClick " + e.Row.Text + " " + e.ColumnIndex);
+                Point p = Center(outline.GetCellBounds(a, 0));
+                Click(outline, p.X, p.Y);
+            }
+            var table = new TableView();
+            using (Show(table))
+            {
+                table.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                table.Columns.Add(new TableTextBoxColumnHeader { Text = "Count", Width = 80 });
+                var t = new TableViewRow(new object[] { "t", "1" });
+                table.Rows.Add(t);
+                table.RowClick += (s, e) => log.Add("RowClick " + e.Row.Text);
+                table.CellClick += (s, e) => log.Add("CellClick " + e.Row.Text + " " + e.ColumnIndex);
+                Point p = Center(table.GetCellBounds(t, 1));
+                Click(table, p.X, p.Y);
+            }
+            Assert.Equal(new[] { "RowClick a", "CellClick a 0", "RowClick t", "CellClick t 1" }, log);
+        }
+
+        [Fact]
         public void RichScrollBar_FlatPaintsAndScrolls()
         {
             var bar = new RichScrollBar { FlatStyle = FlatStyle.Flat, Maximum = 100, LargeChange = 10, SmallChange = 1 };

@@ -1092,6 +1092,16 @@ namespace VellaNia.BrireRen.Controls
             this.userMode = (clickedRow == null) ? OutlineViewInternal.EnumTableViewUserMode.RowSelect : OutlineViewInternal.EnumTableViewUserMode.RowItemClicked;
             if (clickedRow != null)
             {
+                // The click events follow the selection, as RowDoubleClick does above.
+                if ((e.Button == MouseButtons.Left) && (e.Clicks == 2))
+                {
+                    this.OnCellDoubleClick(new TableViewCellEventArgs(clickedRow, this.lastFocusedColumnIndex));
+                }
+                else if (e.Button == MouseButtons.Left)
+                {
+                    this.OnRowClick(new OutlineViewEventArgs(new OutlineViewRow[] { clickedRow }));
+                    this.OnCellClick(new TableViewCellEventArgs(clickedRow, this.lastFocusedColumnIndex));
+                }
                 Rectangle cellBounds = this.GetLabelCellBounds(clickedRow, this.lastFocusedColumnIndex);
                 var cell = (((lastFocusedColumnIndex >= 0)) && (lastFocusedColumnIndex < clickedRow.Cells.Count)) ? clickedRow.Cells[lastFocusedColumnIndex] : null;
                 if ((((stateImageRow == null)) && (cell != null)) && this.HasCellImageOnMouse(cell, cellBounds, e))

@@ -590,6 +590,17 @@ namespace VellaNia.BrireRen.Controls
 						if (mouseRow != null)
 						{
 							userMode = OutlineViewInternal.EnumTableViewUserMode.RowItemClicked;
+							// The click events follow the selection.
+							if (e.Button == MouseButtons.Left && e.Clicks == 2)
+							{
+								this.OnRowDoubleClick(new TableViewEventArgs(mouseRow));
+								this.OnCellDoubleClick(new TableViewCellEventArgs(mouseRow, lastFocusedColumnIndex));
+							}
+							else if (e.Button == MouseButtons.Left)
+							{
+								this.OnRowClick(new TableViewEventArgs(mouseRow));
+								this.OnCellClick(new TableViewCellEventArgs(mouseRow, lastFocusedColumnIndex));
+							}
 
 							Rectangle rc = GetLabelCellBounds(mouseRow, lastFocusedColumnIndex);
 							// A press on a cell image raises its event instead of starting an
