@@ -963,6 +963,43 @@ namespace VellaNia.BrireRen.Controls
 		protected virtual void DrawRowHeaders(Graphics g, Rectangle bounds)
 		{
 			ColumnHeaderStyle style = this.RowHeaderStyle;
+			if (style == ColumnHeaderStyle.None) return;
+			// Numbers follow the scroll position (the top row scrolled to index 10 shows 11); a
+			// partly shown bottom row gets a header too.
+			int index = this.vscrollBar.Value;
+			int canDrawCount = (this.RowsRect.Height + this.RowHeight - 1) / this.RowHeight;
+			Rectangle headerRect = new Rectangle(bounds.X, bounds.Y, this.RowHeaderWidth, bounds.Height);
+			Region oldClip = g.Clip;
+			// Like the column headers: the theme where there is one, else plain buttons, or the
+			// DrawRowHeader handlers when attached.
+			if (this.CanVisualStyle && this.DrawVisiualStyleRowHeader(g, headerRect, canDrawCount, index)) return;
+			using (Region clipper = new Region(this.RowsRect))
+			{
+				g.Clip = clipper;
+				using (SolidBrush b = new SolidBrush(SystemColors.Control))
+					g.FillRectangle(b, headerRect);
+				DrawTableRowHeaderEventArgs args = null;
+				if (this.IsDrawRowHeaderEvent())
+					args = new DrawTableRowHeaderEventArgs(g, null, 0, Rectangle.Empty, this);
+				Rectangle rect = new Rectangle(headerRect.X, headerRect.Y, headerRect.Width, this.RowHeight);
+				for (int i = 0; i < canDrawCount; i++, rect.Y += this.RowHeight)
+				{
+					if (args == null)
+					{
+						ControlPaint.DrawButton(g, rect, ButtonState.Normal);
+						this.DrawRowHeaderText(g, rect, HorizontalAlignment.Center, (index + i + 1).ToString());
+					}
+					else
+					{
+						args.SetBoundsInternal(rect);
+						args.SetRowInternal(index + i < this.rows.Count ? this.rows[index + i] : null);
+						args.SetNumberInternal(index + i + 1);
+						args.SetButtonStateInternal(ButtonState.Normal);
+						this.OnRowHeader(args);
+					}
+				}
+				g.Clip = oldClip;
+			}
 		}
 		#endregion
 

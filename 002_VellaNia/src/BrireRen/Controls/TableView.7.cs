@@ -139,7 +139,7 @@ namespace VellaNia.BrireRen.Controls
                 // 5 with rowHeight 20 shifts the content up by 100.
                 int h = this.vscrollBar.Value * rowHeight;
 
-                int rowX = r.Left + 2 - x;
+                int rowX = r.Left + (RowHeaderStyle != ColumnHeaderStyle.None ? RowHeaderWidth : 0) + 2 - x;
                 int rowsX = r.Left + RowHeaderWidth + 2;
                 // rowY is where row 0 would sit. Row n is drawn at rowY + rowHeight * n, so the
                 // first visible row lands exactly on rowsY.
