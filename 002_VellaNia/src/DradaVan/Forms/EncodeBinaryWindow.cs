@@ -197,6 +197,7 @@ namespace VellaNia.DradaVan.Forms
 			postProsessSetting1.DataBindings.Add("ExecutePath", this, "PostProcessExecutePath", true, DataSourceUpdateMode.OnPropertyChanged);
 			postProsessSetting1.DataBindings.Add("ShowToolWindow", this, "PostProcessShowToolWindow", true, DataSourceUpdateMode.OnPropertyChanged);
 			postProsessSetting1.DataBindings.Add("Option", this, "PostProcessOption", true, DataSourceUpdateMode.OnPropertyChanged);
+			postProsessSetting1.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e) { postProsessSetting1.DataBindings[e.PropertyName].WriteValue(); };
 			checkBox_settingPostProcess.DataBindings.Add("Checked", this, "UsePostProsessSetting", true, DataSourceUpdateMode.OnPropertyChanged);
 			#endregion
 
