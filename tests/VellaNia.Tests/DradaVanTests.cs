@@ -184,6 +184,24 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
+		public void J2_14_ShowingABankAgainKeepsItsRates()
+		{
+			using (var form = new Form())
+			{
+				form.Controls.Add(this.tec);
+				form.Show();
+				FensaRaSoundBank adx = this.M.SelectedSoundBank;
+				this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 22050, 441), Wav("b.wav", 2, 48000, 480) }, adx);
+				this.M.SelectedSoundBank = null;
+				this.M.SelectedSoundBank = adx;
+				Assert.Equal(new[] { 44100, 44100 }, Sources().Select(s => s.ReSamplingRate).ToArray());
+				object editor = typeof(FensaRaControl).GetField("encodeEditor1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.tec);
+				var combo = (ComboBox)typeof(EncodeEditor).GetField("comboBox_srate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+				Assert.Equal(adx.SelectedResamplingRateIndex, combo.SelectedValue);
+			}
+		}
+
+		[Fact]
 		public void J2_14_ValidationRefusesTakenNameAndIdWithItsMessage()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);

@@ -173,6 +173,10 @@ namespace VellaNia.DradaVan
 		private void ShowEncodeEditor(FensaRaSoundBank bank)
 		{
 			Control shown = null;
+			foreach (Control editor in this.panel_editor.Controls)
+			{
+				editor.Tag = null;
+			}
 			if (bank != null && bank.ResamplingRateTable != null && bank.ResamplingRateTable.Length > 0)
 			{
 				if (bank is FensaRaAdpcmBank)

@@ -133,6 +133,7 @@ namespace VellaNia.DradaVan.Controls
                 if(value != this.selectedResamplingIndex)
                 {
                     this.selectedResamplingIndex = value;
+                    this.comboBox_srate.SelectedValue = value;
                     this.OnPropertyChanged("SelectedResamplingIndex"); 
                 }
             }
