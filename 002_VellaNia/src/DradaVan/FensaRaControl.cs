@@ -96,6 +96,7 @@ namespace VellaNia.DradaVan
 				{
 					this.componentManager.SelectedSoundBankChanged -= new EventHandler(this.componentManager_SelectedSoundBankChanged);
 					this.componentManager.FileListDisplayFilterTypeChanged -= new EventHandler(this.componentManager_FileListDisplayFilterTypeChanged);
+					this.componentManager.ProjectClosed -= new EventHandler(this.componentManager_ProjectClosed);
 					this.adpcmEncodeEditor1.AdpcmEncodeEditorParameterChanged -= new AdpcmEncodeEditorParameterChangedEventHandler(this.componentManager.adpcmEncodeEditor1_AdpcmEncodeEditorParameterChanged);
 				}
 				this.componentManager = value;
@@ -104,6 +105,7 @@ namespace VellaNia.DradaVan
 					value.Owner = this;
 					value.SelectedSoundBankChanged += new EventHandler(this.componentManager_SelectedSoundBankChanged);
 					value.FileListDisplayFilterTypeChanged += new EventHandler(this.componentManager_FileListDisplayFilterTypeChanged);
+					value.ProjectClosed += new EventHandler(this.componentManager_ProjectClosed);
 					this.adpcmEncodeEditor1.AdpcmEncodeEditorParameterChanged += new AdpcmEncodeEditorParameterChangedEventHandler(value.adpcmEncodeEditor1_AdpcmEncodeEditorParameterChanged);
 				}
 				this.soundSourceView1.AeComponentManager = value;
@@ -231,6 +233,11 @@ namespace VellaNia.DradaVan
 		private void componentManager_FileListDisplayFilterTypeChanged(object sender, EventArgs e)
 		{
 			this.soundSourceView1.FileListDisplayFilterType = this.ComponentManager.FileListDisplayFilterType;
+		}
+
+		private void componentManager_ProjectClosed(object sender, EventArgs e)
+		{
+			this.soundSourceView1.RefreshSourceAll();
 		}
 
 		private void soundSourceView1_LocalFileAdded(object sender, LocalFileAddedEventArgs e)

@@ -1149,7 +1149,7 @@ namespace VellaNia.DradaVan.Controls {
         /// <summary>
         /// リストビューのすべての行を更新します。
         /// </summary>
-        private void RefreshSourceAll() {
+        internal void RefreshSourceAll() {
             FensaRaProject project = this.AeComponentManager.Project;
             this.outlineView1.BeginUpdate();
             outlineView1.Rows.Clear();
