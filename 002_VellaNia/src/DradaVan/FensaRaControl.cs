@@ -54,7 +54,7 @@ namespace VellaNia.DradaVan
 			this.panel_editor.Visible = false;
 			foreach (Control editor in new Control[] { this.adpcmEncodeEditor1, this.ahxEncodeEditor1, this.encodeEditor1 })
 			{
-				editor.Dock = DockStyle.Fill;
+				editor.Dock = DockStyle.Top;
 				editor.Visible = false;
 				this.panel_editor.Controls.Add(editor);
 			}
@@ -216,6 +216,10 @@ namespace VellaNia.DradaVan
 			foreach (Control editor in this.panel_editor.Controls)
 			{
 				editor.Visible = editor == shown;
+			}
+			if (shown != null)
+			{
+				this.panel_editor.Height = shown.Height;
 			}
 			this.panel_editor.Visible = shown != null;
 		}
