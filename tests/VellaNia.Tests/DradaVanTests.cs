@@ -401,6 +401,20 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
+		public void J2_19_TestEncodeShowsAPostProcessThatCannotStart()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
+			FensaRaProject p = this.M.Project;
+			p.AwbFilePath = Path.Combine(this.dir, "t.awb");
+			p.UsePostProcess = true;
+			p.PostProcessExecutePath = Path.Combine(this.dir, "no-tool");
+			p.PostProcessOptionOutputPath = this.dir;
+			this.tec.CreateControl();
+			string message = RunClosingMessageBox(() => { this.M.EncodeFiles(Sources(), false); Application.DoEvents(); });
+			Assert.Contains("no-tool", message);
+		}
+
+		[Fact]
 		public void J2_20_PostProcessRunsTheCommandOnTheAwb()
 		{
 			string awb = Path.Combine(this.dir, "a.awb"), copy = Path.Combine(this.dir, "copy");

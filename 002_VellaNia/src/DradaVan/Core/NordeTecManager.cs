@@ -2750,7 +2750,7 @@ namespace VellaNia.DradaVan.Core
       // Owner must be set.
       if (this.Owner.InvokeRequired)
       {
-        this.Owner.Invoke(new UpdateShowPostProcessMessage(this.ShowPostProcessMessage), new object[] { message });
+        this.Owner.BeginInvoke(new UpdateShowPostProcessMessage(this.ShowPostProcessMessage), new object[] { message });
       }
       else
       {
