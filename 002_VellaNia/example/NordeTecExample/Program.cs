@@ -56,11 +56,13 @@ namespace NordeTecExample
 			Add("View", "Display Filter...", delegate { this.Menu("Display Filter", Enum.GetValues(typeof(FileListDisplayFilterTypes))); });
 			Add("CSV", "Import...", delegate { string f = Ask(new OpenFileDialog(), "CSV (*.csv)|*.csv"); int index = 0; if (f != null) Report(this.Manager.ImportSoundSourceCSV(f, false, Path.GetDirectoryName(f), EnumEncodeCodecs.ADX, FensaRaObject.EnumStreamType.Memory, ref index).ToString()); });
 			Add("CSV", "Export...", delegate { string f = Ask(new SaveFileDialog(), "CSV (*.csv)|*.csv"); if (f != null) this.Manager.ExportSoundSourceCSVFile(f, EnumFilePathType.Absolute); });
-			Add("Tools", "Preferences...", delegate { EncoderToolSettings d = new EncoderToolSettings(); d.NordeTecManager = this.Manager; if (d.ShowDialog(this) == DialogResult.OK) this.Manager.LocalFilePathType = d.LocalFilePathType; });
+			Add("Tools", "Preferences...", delegate { EncoderToolSettings d = new EncoderToolSettings(); d.NordeTecManager = this.Manager; if (d.ShowDialog(this) == DialogResult.OK) { this.Manager.LocalFilePathType = d.LocalFilePathType; this.Manager.Preferences.TargetConnectEvent = d.TargetConnectEvent; this.Manager.Preferences.PostBuildEvent = d.PostBuildEvent; } });
 			Add("Tools", "Key Code...", delegate { FormKeyCode d = new FormKeyCode(); if (this.Manager.Project != null) d.KeyCode = this.Manager.Project.GetKeyCodeText(); ulong key; if (d.ShowDialog(this) == DialogResult.OK && this.Manager.Project != null) this.Manager.UpdateKeyCode(this, ulong.TryParse(d.KeyCode, out key) && key != 0 ? (ulong?)key : null); });
 			Add("Tools", "Build...", delegate { this.Manager.ShowEncoderWindow(); });
 			Add("Tools", "Test Encode All", delegate { if (this.Manager.Project != null) this.Manager.EncodeFiles(this.Manager.Project.SoundSourceFolder.ChildOrcaObjects.Cast<FensaRaSoundSource>().ToArray(), false); });
 			Add("Tools", "Post-process", delegate { Report(this.Manager.DoEncodePostProcess().ToString()); });
+			Add("Tools", "Connect To Target", delegate { this.Manager.ConnectToTarget(); });
+			Add("Tools", "Disconnect From Target", delegate { this.Manager.DisConnectToTarget(); });
 			Add("Help", "Details...", delegate { DetailMessageDialog d = new DetailMessageDialog(); d.Caption = "Sources"; d.Details = this.Manager.Project == null ? "" : string.Join(Environment.NewLine, this.Manager.Project.SoundSourceFolder.ChildOrcaObjects.Select(o => o.OrcaName)); d.ShowDialog(this); });
 			Add("Help", "About...", delegate { AboutDialog d = new AboutDialog(); d.AppName = this.Manager.ConponentName; d.Copyright = ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(Assembly.GetEntryAssembly(), typeof(AssemblyCopyrightAttribute))).Copyright; d.ShowDialog(this); });
 		}
