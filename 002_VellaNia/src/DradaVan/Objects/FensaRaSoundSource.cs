@@ -180,9 +180,10 @@ namespace VellaNia.DradaVan.Objects
 						FensaRaSoundSourceFolder folder = (FensaRaSoundSourceFolder)this.Parent;
 						try
 						{
-							// The old id is removed from the folder table before the new one is
-							// added, and negative ids are never registered. Exceptions from the
-							// table are discarded, but the id field has already changed by then.
+							// The old id is removed from the folder table, when its entry is this
+							// source's, before the new one is added, and negative ids are never
+							// registered. Exceptions from the table are discarded, but the id field
+							// has already changed by then.
 							if (oldId >= 0 && folder.IdTables[oldId] == this)
 							{
 								folder.IdTables.Remove(oldId);
