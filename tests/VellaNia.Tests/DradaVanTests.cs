@@ -1,9 +1,11 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using VellaNia.BrireRen.Controls;
 using VellaNia.BrireRen.Converters.ZalroLia;
 using VellaNia.BrireRen.Core;
 using VellaNia.DradaVan;
@@ -198,6 +200,31 @@ namespace VellaNia.Tests
 				object editor = typeof(FensaRaControl).GetField("encodeEditor1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.tec);
 				var combo = (ComboBox)typeof(EncodeEditor).GetField("comboBox_srate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
 				Assert.Equal(adx.SelectedResamplingRateIndex, combo.SelectedValue);
+			}
+		}
+
+		[Fact]
+		public void J2_14_StreamTypeMenuListsEveryTypeAndSetsTheChoice()
+		{
+			using (var form = new Form { Width = 1200, Height = 400 })
+			{
+				this.tec.Dock = DockStyle.Fill;
+				form.Controls.Add(this.tec);
+				form.Show();
+				this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+				var outline = (OutlineView)typeof(SoundSourceView).GetField("outlineView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(View());
+				Rectangle cell = outline.GetCellBounds(outline.Rows[0], (int)SourceListItem.StreamType);
+				foreach (int i in new[] { 0, 1 })
+				{
+					typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outline, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) });
+					typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outline, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) });
+					Application.DoEvents();
+				}
+				var menu = (ContextMenuStrip)typeof(TableMenuSelectColumnHeader).GetField("contextMenuStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outline.Columns[(int)SourceListItem.StreamType]);
+				Assert.Equal(new[] { "None", "Memory", "Stream", "Zero-Latency Stream" }, menu.Items.Cast<ToolStripItem>().Select(item => item.Text).ToArray());
+				menu.Items[1].PerformClick();
+				Application.DoEvents();
+				Assert.Equal(FensaRaObject.EnumStreamType.Memory, Sources()[0].StreamType);
 			}
 		}
 

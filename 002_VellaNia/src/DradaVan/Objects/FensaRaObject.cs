@@ -55,9 +55,7 @@ namespace VellaNia.DradaVan.Objects
 		/// </summary>
 		public enum EnumStreamType
 		{
-			/// <summary>
-			/// The only member without LocalizeText.
-			/// </summary>
+			[LocalizeText( "None", "ja-JP", "なし" )]
 			None,			// ファイルへ積ませる(パッケージ済み)
 			[LocalizeText( "Memory", "ja-JP", "メモリ" )]
 			Memory,			// メモリへ積ませる
