@@ -229,6 +229,31 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
+		public void J2_14_AdpcmEditorPolyphonyAndRateChoicesReachTheBankAndSources()
+		{
+			string cfg = Path.Combine(this.dir, "FensaRaSetting.cfg");
+			File.WriteAllText(cfg, "<FensaRaSoundSettings><TargetType>DS</TargetType><Version>1</Version></FensaRaSoundSettings>");
+			this.M.SoundSettings = FensaRaSoundSettings.LoadSoundSetting(cfg);
+			Assert.True(this.tec.NewProject(this.orca.RootObject.Child));
+			using (var form = new Form())
+			{
+				form.Controls.Add(this.tec);
+				form.Show();
+				var bank = (FensaRaAdpcmBank)this.M.GetSoundBank(FensaRaObjectUtility.GetCodecName(EnumEncodeCodecs.DSADPCM));
+				this.M.SelectedSoundBank = bank;
+				object editor = typeof(FensaRaControl).GetField("adpcmEncodeEditor1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.tec);
+				this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), bank);
+				foreach (string name in new[] { "comboBox_polyphony", "comboBox_srate" })
+				{
+					var combo = (ComboBox)typeof(AdpcmEncodeEditor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+					combo.SelectedIndex = name == "comboBox_srate" ? 1 : 11;
+					typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+				}
+				Assert.Equal(new object[] { 12u, 1, bank.GetSamplingRate(1) }, new object[] { bank.Polyphony, bank.SelectedResamplingRateIndex, Sources()[0].ReSamplingRate });
+			}
+		}
+
+		[Fact]
 		public void J2_14_ValidationRefusesTakenNameAndIdWithItsMessage()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);

@@ -50,7 +50,7 @@ namespace VellaNia.DradaVan.Controls
 
 			#region comboBox_srate データバインド
             this.comboBox_srate.DataBindings.Add( "SelectedValue", this, "SelectedResamplingIndex", false,
-				DataSourceUpdateMode.OnPropertyChanged );
+				DataSourceUpdateMode.Never );
 			#endregion
 
 			#region numericUpDown_maxmumPlaybackLength データバインド
@@ -65,7 +65,7 @@ namespace VellaNia.DradaVan.Controls
 
 			#region comboBox_polyphony データバインド
 			this.comboBox_polyphony.DataBindings.Add( "SelectedValue", this, "Polyphony", false,
-				DataSourceUpdateMode.OnPropertyChanged );
+				DataSourceUpdateMode.Never );
 			#endregion
 
 			comboBox_loopInterpretation.DataBindings.Add("SelectedValue", this, "SelectedLoopInterpretation", false,
@@ -262,8 +262,8 @@ namespace VellaNia.DradaVan.Controls
 				return selectedResamplingIndex;
 			}
 			set {
-				// The equality guard stops the data binding's write-back of an unchanged value
-				// from raising the event again.
+				// The equality guard stops a set of an unchanged value from raising the event
+				// again. The combo's binding never writes back; its handler sets the field.
 				if ( value != selectedResamplingIndex ) {
 					selectedResamplingIndex = value;
 					OnSelectedResamplingIndexChanged( EventArgs.Empty );

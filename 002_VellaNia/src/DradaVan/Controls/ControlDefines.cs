@@ -71,7 +71,6 @@ namespace VellaNia.DradaVan.Controls
 		PlaybackLength,
 		SoundBufferSize,
 		Polyphony,
-		BufferLength,
 	}
 
 	public delegate void ItemPropertyChangedEventHandler(object sender, ItemPropertyChangedEventArgs e);

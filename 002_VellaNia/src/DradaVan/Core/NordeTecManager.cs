@@ -4033,10 +4033,10 @@ namespace VellaNia.DradaVan.Core
                 // 属しているサウンドバンクの場合
                 if(src.BankId == bank.BankId)
                 {
-                    // Only a buffer-length edit moves the bank's sources back to the bank rate.
+                    // Only a resampling edit moves the bank's sources to the bank rate.
                     // This applies to sources in auto mode, or to all of them when allAutoMode is
                     // set.
-                    if (e.EditType == EditTypes.BufferLength)
+                    if (e.EditType == EditTypes.Resampling)
                     {
                         if (allAutoMode || src.AutoEditMode)
                         {

@@ -198,6 +198,7 @@ namespace VellaNia.DradaVan.Forms
 			postProsessSetting1.DataBindings.Add("ShowToolWindow", this, "PostProcessShowToolWindow", true, DataSourceUpdateMode.OnPropertyChanged);
 			postProsessSetting1.DataBindings.Add("Option", this, "PostProcessOption", true, DataSourceUpdateMode.OnPropertyChanged);
 			postProsessSetting1.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e) { postProsessSetting1.DataBindings[e.PropertyName].WriteValue(); };
+			this.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e) { if (e.PropertyName == "AwbFilePath") postProsessSetting1.DataBindings["OutputAwbPath"].ReadValue(); };
 			checkBox_settingPostProcess.DataBindings.Add("Checked", this, "UsePostProsessSetting", true, DataSourceUpdateMode.OnPropertyChanged);
 			#endregion
 
