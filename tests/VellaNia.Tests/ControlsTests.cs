@@ -241,6 +241,52 @@ namespace VellaNia.Tests
             Assert.Equal(new[] { "RowClick a", "CellClick a 0", "RowClick t", "CellClick t 1" }, log);
         }
 
+        /// <summary>Keeps the location each cell label is drawn at.</summary>
+        class LabelTableView : TableView
+        {
+            public readonly Dictionary<TableViewRow.TableViewCell, Point> Drawn = new Dictionary<TableViewRow.TableViewCell, Point>();
+
+            protected override void DrawCellLabel(Graphics g, Point location, TableColumnHeader column, TableViewRow.TableViewCell cell)
+            {
+                Drawn[cell] = location;
+                base.DrawCellLabel(g, location, column, cell);
+            }
+        }
+
+        [Fact]
+        public void TableView_ScrolledHorizontallyDrawsCellsInTheirBounds()
+        {
+            var view = new LabelTableView();
+            using (Show(view))
+            {
+                for (int i = 0; i < 6; i++)
+                    view.Columns.Add(new TableTextBoxColumnHeader { Text = "C" + i, Width = 130 });
+                var row = new TableViewRow(new object[] { "a", "b", "c", "d", "e", "f" });
+                view.Rows.Add(row);
+                view.HScrollValue = 150;
+                view.Refresh();
+                Assert.Equal(150, view.HScrollValue);
+                Assert.True(view.GetCellBounds(row, 2).Contains(view.Drawn[row.Cells[2]]));
+            }
+        }
+
+        [Fact]
+        public void TableView_PaintRaisesDrawRowBackground()
+        {
+            var view = new TableView();
+            var log = new List<string>();
+            using (Show(view))
+            {
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                view.Rows.Add(new TableViewRow(new object[] { "a" }));
+                view.Rows.Add(new TableViewRow(new object[] { "b" }));
+                view.DrawRowBackground += (s, e) => { log.Add(e.Row.Text + " " + e.VisibleIndex); e.DrawDefault = true; };
+                view.Refresh();
+                Assert.Contains("a 0", log);
+                Assert.Contains("b 1", log);
+            }
+        }
+
         [Fact]
         public void RichScrollBar_FlatPaintsAndScrolls()
         {

@@ -164,6 +164,7 @@ namespace VellaNia.BrireRen.Controls
                 stateImageRects.Clear();
 
                 Region previousClip = g.Clip;
+                DrawTableViewBackgroundEventArgs drawArgs = (this.DrawRowBackgroundEvent != null) ? new DrawTableViewBackgroundEventArgs(g, null, Rectangle.Empty, 0) : null;
 
                 //Iterator Variables
                 int lineWidth = 0;
@@ -188,11 +189,25 @@ namespace VellaNia.BrireRen.Controls
                             width = this.Columns[0].Width - 2;
 
                         Rectangle r2 = new Rectangle(rowsX, rowY + (rowHeight * rowCount), width, rowHeight);
-                        DrawSelectedRowBackground(g, r1, r2, true);
+                        if (drawArgs != null)
+                        {
+                            drawArgs.SetBoundsInternal(r2);
+                            drawArgs.SetRowInternal(r1);
+                            drawArgs.SetVisibleIndexInternal(rowCount);
+                            drawArgs.DrawDefault = false;
+                            drawArgs.DrawDefaultHighlight = true;
+                            drawArgs.DrawDefaultFocused = true;
+                            this.OnDrawRowBackground(drawArgs);
+                        }
+                        if (drawArgs == null || drawArgs.DrawDefault)
+                        {
+                            DrawSelectedRowBackground(g, r1, r2, drawArgs == null || drawArgs.DrawDefaultHighlight);
+                        }
 
                         if (this.FocusedRow == r1)
                         {
                             focusedRow = r2;
+                            this.drawDefaultFocused = drawArgs == null || drawArgs.DrawDefaultFocused;
                         }
 
                         g.Clip = previousClip;
@@ -288,7 +303,7 @@ namespace VellaNia.BrireRen.Controls
                                     {
                                         g.Clip = clip;
 
-                                        DrawCellLabel(g, new Point(rowX + xo + 2 - x,
+                                        DrawCellLabel(g, new Point(rowX + xo + 2,
                                                                     rowY + (rowHeight * rowCount)),
                                                         column, r1.Cells[column.Index]);
 
