@@ -199,10 +199,7 @@ namespace VellaNia.BrireRen.Controls
                             drawArgs.DrawDefaultFocused = true;
                             this.OnDrawRowBackground(drawArgs);
                         }
-                        if (drawArgs == null || drawArgs.DrawDefault)
-                        {
-                            DrawSelectedRowBackground(g, r1, r2, drawArgs == null || drawArgs.DrawDefaultHighlight);
-                        }
+                        DrawSelectedRowBackground(g, r1, r2, drawArgs == null || drawArgs.DrawDefaultHighlight);
 
                         if (this.FocusedRow == r1)
                         {
