@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using VellaNia.BrireRen.Controls;
 using Xunit;
 
+// The windows of all test classes share Mono's one WinForms driver, so the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VellaNia.Tests
 {
     /// <summary>The controls in a window (run under Xvfb), driven with the mouse and keyboard messages WinForms would deliver.</summary>
