@@ -14,13 +14,13 @@ namespace VellaNia.Tests
     /// <summary>The controls in a window (run under Xvfb), driven with the mouse and keyboard messages WinForms would deliver.</summary>
     public class ControlsTests
     {
-        static void Call(Control c, string method, object args)
+        internal static void Call(Control c, string method, object args)
         {
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(c, new[] { args });
         }
 
         /// <summary>A left click as WinForms routes it: capture while pressed, then release.</summary>
-        static void Click(Control c, int x, int y)
+        internal static void Click(Control c, int x, int y)
         {
             c.Capture = true;
             Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));

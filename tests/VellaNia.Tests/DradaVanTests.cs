@@ -215,11 +215,7 @@ namespace VellaNia.Tests
 				var outline = (OutlineView)typeof(SoundSourceView).GetField("outlineView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(View());
 				Rectangle cell = outline.GetCellBounds(outline.Rows[0], (int)SourceListItem.StreamType);
 				foreach (int i in new[] { 0, 1 })
-				{
-					typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outline, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) });
-					typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(outline, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) });
-					Application.DoEvents();
-				}
+					ControlsTests.Click(outline, cell.X + 5, cell.Y + 5);
 				var menu = (ContextMenuStrip)typeof(TableMenuSelectColumnHeader).GetField("contextMenuStrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(outline.Columns[(int)SourceListItem.StreamType]);
 				Assert.Equal(new[] { "None", "Memory", "Stream", "Zero-Latency Stream" }, menu.Items.Cast<ToolStripItem>().Select(item => item.Text).ToArray());
 				menu.Items[1].PerformClick();
@@ -247,7 +243,7 @@ namespace VellaNia.Tests
 				{
 					var combo = (ComboBox)typeof(AdpcmEncodeEditor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
 					combo.SelectedIndex = name == "comboBox_srate" ? 1 : 11;
-					typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+					ControlsTests.Call(combo, "OnSelectionChangeCommitted", EventArgs.Empty);
 				}
 				Assert.Equal(new object[] { 12u, 1, bank.GetSamplingRate(1) }, new object[] { bank.Polyphony, bank.SelectedResamplingRateIndex, Sources()[0].ReSamplingRate });
 			}
