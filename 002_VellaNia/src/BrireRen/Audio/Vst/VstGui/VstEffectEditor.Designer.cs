@@ -24,6 +24,7 @@ namespace VellaNia.BrireRen.Audio.Vst.VstGui
 			this.panel_params.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
 				| System.Windows.Forms.AnchorStyles.Left)
 				| System.Windows.Forms.AnchorStyles.Right)));
+			this.panel_params.AutoScroll = true;
 			this.panel_params.Location = new System.Drawing.Point(5, 31);
 			this.panel_params.Name = "panel_params";
 			this.panel_params.Size = new System.Drawing.Size(422, 275);
