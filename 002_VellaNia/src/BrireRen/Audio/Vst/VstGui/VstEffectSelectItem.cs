@@ -213,7 +213,10 @@ namespace VellaNia.BrireRen.Audio.Vst.VstGui
     {
       this.CloseEditor();
       // The slot keeps the same VstHost instance and only closes its effect.
-      this.vstHost.CloseEffect();
+      if (this.vstHost != null)
+      {
+        this.vstHost.CloseEffect();
+      }
       this.checkBox_bypass.Text = ((ToolStripMenuItem)sender).Text;
 
       this.OnVstHostChanged(EventArgs.Empty);
@@ -310,7 +313,7 @@ namespace VellaNia.BrireRen.Audio.Vst.VstGui
     {
       if (e.Button == System.Windows.Forms.MouseButtons.Right)
       {
-        if (this.vstHost.Handle != IntPtr.Zero)
+        if (this.vstHost != null && this.vstHost.Handle != IntPtr.Zero)
         {
           this.ShowEditor();
         }
