@@ -169,11 +169,11 @@ namespace VellaNia.BrireRen.Controls {
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void Dispose() {
-			if(this.backBrush != null) {
+			if(this.backBrush != null && !object.ReferenceEquals(this.backBrush, Brushes.Silver)) {
 				this.backBrush.Dispose();
 			}
 
-			if(this.borderPen != null) {
+			if(this.borderPen != null && !object.ReferenceEquals(this.borderPen, Pens.Black)) {
 				this.borderPen.Dispose();
 			}
 		}
