@@ -749,17 +749,17 @@ namespace VellaNia.BrireRen.Controls
         public void Dispose()
         {
             // Releases the drawing objects held by this appearance.
-            if (backBrush != null)
+            if (backBrush != null && backBrush != Brushes.Silver)
             {
                 backBrush.Dispose();
             }
 
-            if (selectedBackBrush != null)
+            if (selectedBackBrush != null && selectedBackBrush != SystemBrushes.Highlight)
             {
                 selectedBackBrush.Dispose();
             }
 
-            if (borderPen != null)
+            if (borderPen != null && borderPen != Pens.Black)
             {
                 borderPen.Dispose();
             }
