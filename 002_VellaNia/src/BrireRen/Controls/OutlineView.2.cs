@@ -121,7 +121,9 @@ namespace VellaNia.BrireRen.Controls.OutlineViewInternal
 					if(string.IsNullOrEmpty(format)) {
 						format = GenerateFormatText(((Array)value).Length);
 					}
-					retValue = string.Format(format, (object[])value);
+					object[] args = new object[((Array)value).Length];
+					((Array)value).CopyTo(args, 0);
+					retValue = string.Format(format, args);
 				}
 				else if(value is string) {
 					retValue = (string.IsNullOrEmpty(format)
@@ -167,14 +169,14 @@ namespace VellaNia.BrireRen.Controls.OutlineViewInternal
 					object[] values = new object[ ((Array)targets).Length ];
 					int i = 0;
 					foreach(object o in (Array)targets) {
-						values[i++] = Activator.CreateInstance(o.GetType());
+						values[i++] = o is string ? (object)string.Empty : Activator.CreateInstance(o.GetType());
 					}
 					Scanf.Scan(text, format, values);
 					newValue = values;
 				}
 				else if (!string.IsNullOrEmpty(format)) {
 					/* format で指定されている */
-					object[] values = new object[]{ Activator.CreateInstance(targets.GetType()) };
+					object[] values = new object[]{ targets is string ? (object)string.Empty : Activator.CreateInstance(targets.GetType()) };
 					Scanf.Scan(text, format, values);
 					if(values != null && values.Length > 0) {
 						newValue = values[0];
@@ -246,7 +248,7 @@ namespace VellaNia.BrireRen.Controls.OutlineViewInternal
 						formatText = tmpFormat.Substring(i);
 						int ii = formatText.IndexOfAny(sign);
 						if(ii-1 > 1) {
-							string tmp = format.Substring(1, ii-1);
+							string tmp = formatText.Substring(1, ii-1);
 							int.TryParse(tmp, out targetIndex);
 						}
 						else {
@@ -263,7 +265,7 @@ namespace VellaNia.BrireRen.Controls.OutlineViewInternal
 						formatText = tmpFormat.Substring(i);
 						int ii = formatText.IndexOfAny(sign);
 						if(ii-1 > 1) {
-							string tmp = format.Substring(1, ii-1);
+							string tmp = formatText.Substring(1, ii-1);
 							int.TryParse(tmp, out targetIndex);
 						}
 						else {
