@@ -2576,6 +2576,10 @@ namespace VellaNia.BrireRen.Controls
             List<OutlineViewRow> rows = new List<OutlineViewRow>();
             for (int i = 0; i < this.rows.Count; i++)
             {
+                if (this.rows[i].Checked)
+                {
+                    rows.Add(this.rows[i]);
+                }
                 this.GetCheckedRows(this.rows[i], true, rows);
             }
             return rows;
@@ -4022,10 +4026,7 @@ namespace VellaNia.BrireRen.Controls
             for (int i = 0; i < row.Rows.Count; i++)
             {
                 OutlineViewRow childRow = row.Rows[i];
-                if (childRow.Rows.Count > 0)
-                {
-                    this.RefreshSelectedCells(childRow);
-                }
+                this.RefreshSelectedCells(childRow);
             }
         }
 
