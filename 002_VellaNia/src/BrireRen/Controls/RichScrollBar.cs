@@ -270,7 +270,6 @@ namespace VellaNia.BrireRen.Controls {
 						this.value = value;
 						base.Value = value;
 						this.UpdateScrollInfo();
-						this.OnValueChanged(EventArgs.Empty);
 					}
 				}
 				else {
@@ -579,7 +578,7 @@ namespace VellaNia.BrireRen.Controls {
 				case wmLButtonDown:
 				case wmLButtonUp:
 				case wmLButtonDblClk:
-					int result = m.LParam.ToInt32();
+					int result = unchecked((int)m.LParam.ToInt64());
 					// The low word is X and the high word is Y. Casting to short keeps negative
 					// coordinates while the mouse is captured and outside the control to the left
 					// or above.
