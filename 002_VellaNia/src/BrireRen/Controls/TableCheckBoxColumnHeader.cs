@@ -502,7 +502,7 @@ namespace VellaNia.BrireRen.Controls
                     }
                     DrawImageButton(g, bounds, drawImage, state);
                 }
-                else if (checkedImageIndex > -1 || unCheckedImageIndex > -1 || stateImageList != null)
+                else if (checkedImageIndex > -1 && unCheckedImageIndex > -1 && stateImageList != null)
                 {
                     Image img = stateImageList.Images[checkedValue ? checkedImageIndex : unCheckedImageIndex];
                     DrawImageButton(g, bounds, img, state);
@@ -574,7 +574,7 @@ namespace VellaNia.BrireRen.Controls
                 }
                 imgSize = img.Size;
             }
-            else if (checkedImageIndex > -1 || unCheckedImageIndex > -1 || stateImageList != null)
+            else if (checkedImageIndex > -1 && unCheckedImageIndex > -1 && stateImageList != null)
             {
                 Image img = stateImageList.Images[Checked ? checkedImageIndex : unCheckedImageIndex];
                 imgSize = img.Size;
