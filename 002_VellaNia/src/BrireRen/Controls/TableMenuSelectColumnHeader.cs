@@ -457,7 +457,7 @@ namespace VellaNia.BrireRen.Controls
 			// Commits the current choice before moving to the neighbouring cell.
 			TableViewRow oldranRow = this.editRow;
 			this.EditEnd(this, new CancelEventArgs());
-			if (!View.StanderdTab && this.EditState != EditStates.Edit)
+			if (!View.StanderdTab && this.EditState == EditStates.Edit)
 			{
 				if ((object)oldranRow is OutlineViewRow)
 				{
