@@ -1186,30 +1186,14 @@ namespace VellaNia.BrireRen.Controls
 								if (1 >= column.Width)
 								{
 									var cursor = System.Windows.Forms.Cursor.Current;
-									try
-									{
-										if (object.Equals(cursor, System.Windows.Forms.Cursors.SizeWE) == false)
-											System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.SizeWE;
-									}
-									finally
-									{
-										if (cursor != null)
-											cursor.Dispose();
-									}
+									if (object.Equals(cursor, System.Windows.Forms.Cursors.SizeWE) == false)
+										System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.SizeWE;
 								}
 								else
 								{
 									var cursor = System.Windows.Forms.Cursor.Current;
-									try
-									{
-										if (object.Equals(cursor, System.Windows.Forms.Cursors.VSplit) == false)
-											System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.VSplit;
-									}
-									finally
-									{
-										if (cursor != null)
-											cursor.Dispose();
-									}
+									if (object.Equals(cursor, System.Windows.Forms.Cursors.VSplit) == false)
+										System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.VSplit;
 								}
 							}
 							// A grip hit below the header ends the handling here, so no row hover
