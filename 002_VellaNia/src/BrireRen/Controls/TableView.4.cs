@@ -1179,7 +1179,7 @@ namespace VellaNia.BrireRen.Controls
                     springWidth -= col.Width;
 
                 }
-                else
+                else if (col.Visible)
                 {
                     //SpringWidth領域のカウント
                     springCount++;
@@ -1522,7 +1522,7 @@ namespace VellaNia.BrireRen.Controls
 
                 int imageMargin = 0;
                 //Cellの始点座標
-                if (row.Cells[columnIndex].ImageIndex != -1)
+                if (columnIndex < row.Cells.Count && row.Cells[columnIndex].ImageIndex != -1)
                 {
                     imageMargin += CheckBoxesIconWidth + 0;
                 }
