@@ -355,8 +355,6 @@ namespace VellaNia.BrireRen.Controls
 
 			if (colScalePos != 0 && columns[scaledCol].WidthResizable)
 			{
-				columns[scaledCol].Width = Math.Max( colScalePos + colScaleWidth, 1);
-
 				cwce = new ColumnWidthChangingEventArgs ( scaledCol, colScalePos + colScaleWidth <= 0 ? 1 : colScalePos + colScaleWidth);
 				OnColumnWidthChanging( cwce);
 				// Handlers may change NewWidth or cancel. The layout is rebuilt only when the
@@ -605,7 +603,7 @@ namespace VellaNia.BrireRen.Controls
 							Rectangle rc = GetLabelCellBounds(mouseRow, lastFocusedColumnIndex);
 							// A press on a cell image raises its event instead of starting an
 							// edit.
-							if (stateRow == null && HasCellImageOnMouse(mouseRow.Cells[lastFocusedColumnIndex], rc, e))
+							if (stateRow == null && lastFocusedColumnIndex >= 0 && HasCellImageOnMouse(mouseRow.Cells[lastFocusedColumnIndex], rc, e))
 							{
 								// セルイメージがある場合は編集処理にいかない
 								this.OnCellImageMouseDown(new TableViewMouseEventArgs(e, mouseRow, lastFocusedColumnIndex));
@@ -689,7 +687,7 @@ namespace VellaNia.BrireRen.Controls
 			}
 
 			TableViewRow mouseRowMouseUp = this.GetRowAt(e.Location);
-			if (mouseRowMouseUp != null)
+			if (mouseRowMouseUp != null && lastFocusedColumnIndex >= 0)
 			{
 				// セルボタンイベント
 				Rectangle rc = GetLabelCellBounds(mouseRowMouseUp, lastFocusedColumnIndex);
@@ -1294,7 +1292,7 @@ namespace VellaNia.BrireRen.Controls
 			EndUpdateColumns();
 
 			base.Invalidate(column.Bounds);
-			needRefreshSelectedRows = needRefreshRows;
+			needRefreshSelectedColumnHeaders = needRefreshRows;
 
 			OnSelectedColumnHeadersChanged( EventArgs.Empty);
 		}
