@@ -59,7 +59,7 @@ namespace VellaNia.BrireRen.Controls
 					items.Remove(tmp[i]);
 				this.SelectedColumnHeaders.AddRange(items);
 			}
-			this.needRefreshSelectedRows = tmpNeedRefreshSelectedColumnHeaders;
+			this.needRefreshSelectedColumnHeaders = tmpNeedRefreshSelectedColumnHeaders;
 		}
 		/// <summary>
 		/// 行が選択され行の選択変更をできるように行を設定します。
@@ -441,7 +441,7 @@ namespace VellaNia.BrireRen.Controls
 		{
 			TableViewRow row = this.GetRowAt(x, y);
 			int colIndex = this.GetColumnIndexAtInternal(new Point(x, y));
-			return new TableViewHitTestInfo(row, row != null ? row.Cells[colIndex] : null, TableViewHitTestLocations.Label);
+			return new TableViewHitTestInfo(row, row != null && colIndex >= 0 ? row.Cells[colIndex] : null, TableViewHitTestLocations.Label);
 		}
 		#endregion
 
@@ -667,7 +667,7 @@ namespace VellaNia.BrireRen.Controls
 					{
 						x = realRowsRect.X + xoffset + col.Width - horzPos;
 						x += this.RowHeaderStyle != ColumnHeaderStyle.None ? this.RowHeaderWidth : 0;
-						if (x < this.RowsRect.X && x < this.RowsRect.Right)
+						if (x >= this.RowsRect.X && x < this.RowsRect.Right)
 						{
 							if (x >= clipRect.Right) break;
 							if (x >= this.RowsRect.Right) break;
