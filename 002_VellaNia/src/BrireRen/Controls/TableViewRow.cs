@@ -437,7 +437,9 @@ namespace VellaNia.BrireRen.Controls
                         {
                             if (!string.IsNullOrEmpty(format))
                             {
-                                Scanf.Scan(value, format, new object[] { this.value });
+                                object[] results = new object[] { this.value };
+                                Scanf.Scan(value, format, results);
+                                Value = results[0];
                             }
                             else
                             {
@@ -746,9 +748,9 @@ namespace VellaNia.BrireRen.Controls
             public object Clone()
             {
                 TableViewCell clone = new TableViewCell();
-                clone.backcolor = Color.FromArgb(this.backcolor.ToArgb());
+                clone.backcolor = this.backcolor;
                 clone.font = (this.font == null ? null : (Font)this.font.Clone());
-                clone.forecolor = Color.FromArgb(this.forecolor.ToArgb());
+                clone.forecolor = this.forecolor;
                 clone.imageindex = this.imageindex;
                 clone.ItemControl = null;
                 // The clone has no owner and no value yet, so assigning Text stores the formatted
@@ -1895,11 +1897,15 @@ namespace VellaNia.BrireRen.Controls
                     ++count;
                 }
 
+                int start = Count;
                 base.AddRange(collection);
 
 
-                // One ItemsChanged event covers the whole range and names only the last index.
-                this.OnItemsChanged(new RowsChangedEventArgs(Count - 1));
+                // One ItemsChanged event is raised for each added cell.
+                for (int i = start; i < Count; i++)
+                {
+                    this.OnItemsChanged(new RowsChangedEventArgs(i));
+                }
 
             }// AddRange
 
@@ -2198,7 +2204,7 @@ namespace VellaNia.BrireRen.Controls
         /// チェックアイコンを表示するかどうかを示します。
         /// </summary>
         [Category("動作"),
-        DefaultValue(false),
+        DefaultValue(true),
         Description("チェックアイコンを表示するかどうかを示します。")]
         public bool CheckedVisible
         {
@@ -2216,7 +2222,7 @@ namespace VellaNia.BrireRen.Controls
         /// チェックアイコンを無効状態にするかどうかを示します。
         /// </summary>
         [Category("動作"),
-        DefaultValue(false),
+        DefaultValue(true),
         Description("チェックアイコンを無効状態にするかどうかを示します。")]
         public bool CheckedEnable
         {
@@ -2634,7 +2640,12 @@ namespace VellaNia.BrireRen.Controls
                 {
                     if (!string.IsNullOrEmpty(format))
                     {
-                        Scanf.Scan(value, format, new object[] { this.value });
+                        object[] results = new object[] { this.value };
+                        Scanf.Scan(value, format, results);
+                        if (!(this.value is Array))
+                        {
+                            Value = results[0];
+                        }
                     }
                     else if (this.value is Array)
                     {
@@ -3109,7 +3120,7 @@ namespace VellaNia.BrireRen.Controls
                 components.Dispose();
             }// if
             
-			if(cells.Count > 0)
+			if(cells != null && cells.Count > 0)
 			{
                 for(int i = 0; i < cells.Count; i++)
                 {
