@@ -48,11 +48,22 @@ namespace VellaNia.BrireRen.Controls
         {
             set
             {
-                // Assigning through the indexer only hooks MouseDown. It does not run CheckAdd,
-                // set the owner or raise RowsAdded.
+                // Assigning through the indexer detaches the old row, attaches the new row and
+                // raises RowsAdded.
+                TableViewRow old = base[index];
+                if (!ReferenceEquals(old, value)) CheckAdd(value);
+                if (old != null)
+                {
+                    old.MouseDown -= new MouseEventHandler(OnMouseDown);
+                    if (Relationalable) old.SetOwnerInternal(null);
+                }
+
                 base[index] = value;
 
                 base[index].MouseDown += new MouseEventHandler(OnMouseDown);
+                if (Relationalable) value.SetOwnerInternal(view);
+
+                OnRowsAddedInternal(EventArgs.Empty);
             }
             get
             {
@@ -105,10 +116,9 @@ namespace VellaNia.BrireRen.Controls
         /// </param>
         public void Add(string value)
         {
-            // This overload goes straight to the base list. The row gets no owner, no MouseDown
-            // hook and no RowsAdded notification.
+            // This overload creates a row from the string and adds it through Add(TableViewRow).
             TableViewRow row = new TableViewRow((object)value);
-            base.Add(row);
+            Add(row);
         }
 
         /// <summary>
@@ -268,8 +278,8 @@ namespace VellaNia.BrireRen.Controls
         /// </param>
         public void RemoveRange(int index, int count)
         {
-            // With index 2 and count 3 on 10 rows, the focus check looks at row 5. On 5 rows it
-            // looks at row 1 instead.
+            // With index 2 and count 3 on 10 rows, focus in the range moves to row 5. On 5 rows it
+            // moves to row 1 instead.
             RemoveRangeInternal(index, count);
             base.RemoveRange(index, count);
 
@@ -423,15 +433,21 @@ namespace VellaNia.BrireRen.Controls
                 View.CancelEdit();
             }
 
-            if (index + count < this.Count)
+            bool focusedInRange = false;
+            for (int i = index; i < index + count; i++)
+            {
+                if (this[i].Focused) focusedInRange = true;
+            }
+
+            if (focusedInRange && index + count < this.Count)
             {
                 // Of the rows next to the range, the one after it is preferred. The one before is
                 // used when the range runs to the end.
-                OnBeforeRemoveFocusedChanging(this[index + count]);
+                this[index + count].Focused = true;
             }
-            else
+            else if (focusedInRange)
             {
-                if (index > 0) OnBeforeRemoveFocusedChanging(this[index - 1]);
+                if (index > 0) this[index - 1].Focused = true;
             }
 
             // Rows are detached here and the base list removes them afterwards, so indexes
@@ -478,10 +494,10 @@ namespace VellaNia.BrireRen.Controls
         {
             if (!Relationalable) return;
 
-            // Throws when the row already reports this collection's view as its TableView.
-            if (view == row.TableView)
+            // Throws when the row already reports a TableView as its owner.
+            if (row.TableView != null)
             {
-                // 同じ場所に追加が行われた場合
+                // 既に別の場所に追加されている場合
                 throw new ArgumentException("複数の場所にアイテム" + row.Text + "を追加または挿入することはできません。最初に現在の場所から削除するか、複数を作成しなければなりません。");
             }
         }
