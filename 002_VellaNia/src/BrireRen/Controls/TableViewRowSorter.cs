@@ -104,8 +104,9 @@ namespace VellaNia.BrireRen.Controls
         {
             int result = 0;
 
-            // A per-column mode overrides Mode and is written back into it, so Mode afterwards
-            // reports the last column's mode. Columns past the array's end keep the current Mode.
+            // A per-column mode overrides Mode for this comparison only; Mode itself is not
+            // changed. Columns past the array's end use the current Mode.
+            ComparerMode mode = this.mode;
             if (columnModes != null && columnModes.Length > column) mode = columnModes[column];
 
             switch (mode)
