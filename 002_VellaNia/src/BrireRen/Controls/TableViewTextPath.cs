@@ -186,12 +186,13 @@ namespace VellaNia.BrireRen.Controls
             {
                 if (this.isEditing)
                 {
+                    bool wasVisible = base.Visible;
                     this.isEditing = false;
                     if (this.EditEnd != null)
                     {
                         this.EditEnd(this, e);
                     }
-                    this.isEditing = true;
+                    this.isEditing = !wasVisible || base.Visible;
                 }
             }
         }
@@ -206,12 +207,13 @@ namespace VellaNia.BrireRen.Controls
         {
             if (this.isEditing)
             {
+                bool wasVisible = base.Visible;
                 this.isEditing = false;
                 if (this.CancelEdit != null)
                 {
                     this.CancelEdit(this, e);
                 }
-                this.isEditing = true;
+                this.isEditing = !wasVisible || base.Visible;
             }
         }
 
@@ -319,6 +321,17 @@ namespace VellaNia.BrireRen.Controls
             }
         }
 
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            // Showing the editor again, also through a Control reference, allows EditEnd and
+            // CancelEdit again.
+            if (base.Visible)
+            {
+                this.isEditing = true;
+            }
+            base.OnVisibleChanged(e);
+        }
+
         private void textBox_EndEdit(object sender, CancelEventArgs e)
         {
             if (!this.button.Focused)
@@ -359,10 +372,16 @@ namespace VellaNia.BrireRen.Controls
                     // "C:\work\a.txt" gives "C:\work". A bare file name gives an empty string and
                     // a root gives null, and Directory.Exists is false for both. Invalid path
                     // characters make this throw ArgumentException on .NET Framework 4.0.
-                    string directoryName = Path.GetDirectoryName(this.TextPath);
-                    if (Directory.Exists(directoryName))
+                    try
                     {
-                        str = directoryName;
+                        string directoryName = Path.GetDirectoryName(this.TextPath);
+                        if (Directory.Exists(directoryName))
+                        {
+                            str = directoryName;
+                        }
+                    }
+                    catch (ArgumentException)
+                    {
                     }
                 }
             }
