@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace VellaNia.BrireRen.Converters
 {
@@ -47,9 +48,9 @@ namespace VellaNia.BrireRen.Converters
         {
             get
             {
-                string libName = String.Empty;
-                srcGetLibraryName(ref libName);
-                return libName;
+                StringBuilder libName = new StringBuilder(1024);
+                srcGetLibraryName(libName);
+                return libName.ToString();
             }
         }
 
@@ -60,9 +61,9 @@ namespace VellaNia.BrireRen.Converters
         {
             get
             {
-                string libVersion = String.Empty;
-                srcGetLibraryVersion(ref libVersion);
-                return libVersion;
+                StringBuilder libVersion = new StringBuilder(1024);
+                srcGetLibraryVersion(libVersion);
+                return libVersion.ToString();
             }
         }
         #endregion
@@ -70,11 +71,11 @@ namespace VellaNia.BrireRen.Converters
         #region [DllImport]
         //extern "C" int srcGetLibraryName(char *libName);
         [DllImport("CriSamplingRateConverter.dll", SetLastError = false)]
-        private static extern int srcGetLibraryName(ref String libName);
+        private static extern int srcGetLibraryName(StringBuilder libName);
 
         //extern "C" int srcGetLibraryVersion(char *libVersion);
         [DllImport("CriSamplingRateConverter.dll", SetLastError = false)]
-        private static extern int srcGetLibraryVersion(ref String libVersion);
+        private static extern int srcGetLibraryVersion(StringBuilder libVersion);
 
         //extern "C" int srcInitialize(void);
         [DllImport("CriSamplingRateConverter.dll", SetLastError = false)]
