@@ -1126,6 +1126,10 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
                     reader.Dispose();
                     reader = null;
                 }
+                else
+                {
+                    return true;
+                }
 
 
 
@@ -1932,8 +1936,16 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
                 AudioFileInfo ai = new AudioFileInfo(tempFileName);
                 if (ai.LoopType == EnumLoopType.DoLooping && GetLoopAdjustRatio(ai.LoopStart, ai.LoopEnd, HCAMX_LOOP_BLOCK_BOUNDARY) != 1.0)
                 {
-                    string temp2 = GetTempFileName(0);
+                    string temp2 = GetTempFileName(1);
                     var result = CreateTempAdustLoopFile(tempFileName, temp2, HCAMX_LOOP_BLOCK_BOUNDARY);
+                    if (result != ProcessEncoder.ProcessEncoderResult.Success)
+                    {
+                        encodingStatus = EncodeState.FailedExecutionExternalEncoder;
+                        OnEncodeError(new AtomEncodeErrorEventArgs(encodingStatus, sourceFilePath, outputFilePath, string.Format("Failed loop adjust. ({0})", LoopAduster)));
+                        DeleteTempFile(tempFileName);
+                        DeleteTempFile(temp2);
+                        return encodedFileSize;
+                    }
                     DeleteTempFile(tempFileName);
                     tempFileName = temp2;
                 }
@@ -2526,6 +2538,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
                         // The loop start is converted to the output rate before the 8-sample
                         // alignment, so alignment applies to output frames.
                         loopStart = conv.ConvertPosition((uint)loopStart);
+                        loopEnd = conv.ConvertPosition((uint)loopEnd);
 
                         if (loopStart > 0)
                         {
@@ -2533,6 +2546,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
                             if (r > 0)
                             {
                                 loopStart += 8 - r;
+                                loopEnd += 8 - r;
 
                                 for (int i = 0; i < samples.Length; i++)
                                 {
