@@ -496,6 +496,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 				if (isTreadStop)
 				{
 					isTreadStop = false;
+					stopTreadRequest = false;
 					thread = new Thread(EncodingProc);
 					thread.Priority = ThreadPriority.Normal;
 					thread.Start();
@@ -584,6 +585,8 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 			}
 
 			//処理を終える
+			stopTreadRequest					= false;
+			isTreadStop							= true;
 			isEncoding							= false;
 		}
 
