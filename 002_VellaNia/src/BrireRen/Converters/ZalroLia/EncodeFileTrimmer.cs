@@ -92,6 +92,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 			}
 			catch( Exception )
 			{
+				err											= EnumTrimFileError.FailedToTrim;
 			}
 			finally
 			{
@@ -116,6 +117,8 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 			NoError = 0,
 			/// <summary>エンコードされたファイルサイズがトリミング位置より小さい</summary>
 			TrimPositionIsBiggerThanFileSize = -1,
+			/// <summary>トリミング中にエラーが発生した</summary>
+			FailedToTrim = -2,
 		}
 	}
 }
