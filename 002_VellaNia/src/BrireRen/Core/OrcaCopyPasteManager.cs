@@ -65,12 +65,11 @@ namespace VellaNia.BrireRen.Core
             // バッファの末尾に追加
             OrcaObject copiedOrcaObject = OrcaInternalUtilities.DuplicateObjectWithSubObject ( property.Obj );
             // The stored entry is a duplicate, so later edits to the source object do not reach
-            // the buffer. bufferIndex moves up by one from wherever pops left it, so it names the
-            // new entry only if no pop has happened since the last reset.
+            // the buffer. bufferIndex is then moved to the new entry at the end of the buffer.
             cpBuffer.Add ( new OrcaCopyPasteStruct ( property.Parent, copiedOrcaObject ) );
 
-            // オフセットを1増加
-            ++bufferIndex;
+            // オフセットを末尾に設定
+            ResetStack ( );
         }
 
         /// <summary>
