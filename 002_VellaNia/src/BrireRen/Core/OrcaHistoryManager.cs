@@ -882,6 +882,7 @@ internal class OrcaHistoryManager
             if (latest != null && latest.HistoryType == EnumHistoryType.HistoryTag && this.EnableHistoryManager)
             {
                 this.DeleteLatestHistoryObject();
+                this.inTag = !this.inTag;
                 this.historyTagEntryCount--;
             }
             else
