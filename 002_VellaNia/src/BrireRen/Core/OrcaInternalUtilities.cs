@@ -564,18 +564,12 @@ namespace VellaNia.BrireRen.Core {
 					return null;
 				}
 
-				if(obj.Parent != null)
+				for(OrcaObject sib = obj; sib != null; sib = sib.Next)
 				{
-					if(obj.Parent.Next == null)
+					if(true == sib.EnableUpdateEvent)
 					{
-						return null;
+						return sib;
 					}
-					obj = obj.Parent.Next;
-				}
-
-				if(true == obj.EnableUpdateEvent)
-				{
-					return obj;
 				}
 			}
 		}
