@@ -417,13 +417,13 @@ namespace VellaNia.BrireRen.Core
 		public override bool Equals(object obj)
 		{
 			// Equality is reference identity, so same names or links never make two nodes equal;
-			// keeping the base hash stays consistent with that.
+			// an identity-based hash stays consistent with that.
 			return ( obj == (object)this );
 		}
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode( this );
 		}
 
 		public object Clone()
