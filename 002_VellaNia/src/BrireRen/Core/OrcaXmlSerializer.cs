@@ -202,7 +202,9 @@ namespace VellaNia.BrireRen.Core
 						if ( !SerializeSubObjects( rootObj ) ) {
 							// The stream is closed before the partial file is deleted. The caller
 							// sees false, with the reason in ErrorMessage if the delete failed.
+							xmlWriter.Close();
 							stream.Close();
+							fs.Close();
 							DeleteFile( saveFname );
 							return false;
 						}
@@ -286,6 +288,7 @@ namespace VellaNia.BrireRen.Core
 					//	オブジェクトリストの書き込み
 					//	書き込みに失敗した場合は、ファイルを削除して終了する
 					if ( !SerializeSubObjects(rootObj) ) {
+						xmlWriter.Close();
 						fileStream.Close();
 						DeleteFile( randomFileName );
 						return null;
@@ -388,13 +391,24 @@ namespace VellaNia.BrireRen.Core
 				if (!IsSerializeable(targetObj)) {
 					// A skipped object's whole subtree is skipped. Its already-open element is
 					// reused for the next sibling.
-					targetObj = targetObj.Next;
+					targetObj = object.ReferenceEquals(targetObj, rootObj) ? null : targetObj.Next;
 					if (targetObj != null) continue;
 
 					if (enumStack.Count > 0) {
-						targetObj = enumStack.Pop();
+						xmlWriter.WriteEndElement();
+						while (enumStack.Count > 0) {
+							targetObj = enumStack.Pop();
+							xmlWriter.WriteEndElement();
+							if (object.ReferenceEquals(targetObj, rootObj))
+								return true;
+							if (targetObj.Next != null)
+								break;
+						}
+						if (targetObj.Next == null)
+							return true;
+						xmlWriter.WriteStartElement(ConstXmlOrca);
 						targetObj = targetObj.Next;
-						if (targetObj == null) break;
+						continue;
 					}
 					throw new InvalidOperationException(
 						"Cannot write a root object which marked as OrcaSerializeable(false).");
@@ -419,7 +433,7 @@ namespace VellaNia.BrireRen.Core
 					// When the last sibling is reached, this element is closed and the walk
 					// unwinds. Each pop closes one ancestor, until an ancestor with a next sibling
 					// is found or the stack empties.
-					if (targetObj.Next == null) {
+					if (targetObj.Next == null || object.ReferenceEquals(targetObj, rootObj)) {
 						xmlWriter.WriteEndElement();
 						while (true) {
 							if (enumStack.Count <= 0)
