@@ -213,7 +213,7 @@ namespace VellaNia.BrireRen.Utilities
             {
                 // Always returns the first line, whether or not HasHeaders is set. The file must
                 // have at least one line, since ReadLine returns null at end of stream.
-                csv = stream.ReadLine().Split(SeparateChar);
+                csv = SplitCsvLine(stream.ReadLine());
                 for (int i = 0; i < csv.Length; i++)
                 {
                     if (csv[i] != null)
@@ -241,16 +241,15 @@ namespace VellaNia.BrireRen.Utilities
             int i = 0;
             while (stream.Peek() != -1)
             {
-                // Every separator splits the line, even one inside a quoted field; quotes are only
-                // trimmed from each piece afterwards. So "a,b" in one quoted field becomes the two
-                // columns "a and b".
-                string[] csv = stream.ReadLine().Split(SeparateChar);
+                // A separator inside a quoted field does not split it. Quotes are trimmed from
+                // each piece afterwards.
+                string[] csv = SplitCsvLine(stream.ReadLine());
                 if (i == 0 && this.HasHeaders)
                 {
                     i++;
                     continue;
                 }
-                // String.Split always returns at least one element, so a blank line still adds an
+                // The split always returns at least one element, so a blank line still adds an
                 // instance with every property left at its default.
                 if (csv != null && csv.Length > 0)
                 {
@@ -271,10 +270,13 @@ namespace VellaNia.BrireRen.Utilities
 
                         // 前後の" を削除
                         valueText = valueText.Trim();
+                        bool quoted = valueText.StartsWith(Tag);
                         if (valueText.StartsWith(Tag))
                             valueText = valueText.Substring(1, valueText.Length - 1);
                         if (valueText.EndsWith(Tag))
                             valueText = valueText.Substring(0, valueText.Length - 1);
+                        if (quoted)
+                            valueText = valueText.Replace(Tag + Tag, Tag);
 
                         // A field holding only quotes is empty after trimming and is skipped like
                         // an empty field.
@@ -340,6 +342,47 @@ namespace VellaNia.BrireRen.Utilities
 
             return list;
         }
+
+        private string[] SplitCsvLine(string line)
+        {
+            List<string> fields = new List<string>();
+            StringBuilder field = new StringBuilder();
+            bool inQuotes = false;
+            int pos = 0;
+            while (pos < line.Length)
+            {
+                char c = line[pos++];
+                if (c == '"')
+                {
+                    if (inQuotes)
+                    {
+                        if (pos < line.Length && line[pos] == '"')
+                        {
+                            field.Append("\"\"");
+                            pos++;
+                            continue;
+                        }
+                        inQuotes = false;
+                    }
+                    else if (field.ToString().Trim().Length == 0)
+                    {
+                        inQuotes = true;
+                    }
+                    field.Append(c);
+                }
+                else if (c == separateChar && !inQuotes)
+                {
+                    fields.Add(field.ToString());
+                    field.Length = 0;
+                }
+                else
+                {
+                    field.Append(c);
+                }
+            }
+            fields.Add(field.ToString());
+            return fields.ToArray();
+        }
         /// <summary>
         /// 指定した値を指定した型に変換して返す
         /// </summary>
@@ -348,6 +391,10 @@ namespace VellaNia.BrireRen.Utilities
         /// <returns>変換後のオブジェクト</returns>
         static private Object ChangeType(Object value, Type conversionType)
         {
+            Type underlyingType = Nullable.GetUnderlyingType(conversionType);
+            if (underlyingType != null)
+                conversionType = underlyingType;
+
             // string 型はそのまま返す
             if (conversionType == typeof(string))
             {
@@ -423,10 +470,14 @@ namespace VellaNia.BrireRen.Utilities
                 if (propertyInfo != null)
                 {
                     object result = propertyInfo.GetValue(item, null);
-                    // Values are written with ToString and no quoting or escaping, so a value
-                    // containing a comma or quote does not read back as one field. A null value
-                    // writes nothing between the separators.
-                    line.Append(result);
+                    // Values are written with ToString; a value containing the separator or a quote
+                    // is quoted with inner quotes doubled, so it reads back as one field. A null
+                    // value writes nothing between the separators.
+                    string text = result == null ? string.Empty : result.ToString();
+                    if ((!string.IsNullOrEmpty(separatedCharctor) && text.Contains(separatedCharctor))
+                        || text.Contains(Tag))
+                        text = Tag + text.Replace(Tag, Tag + Tag) + Tag;
+                    line.Append(text);
                     line.Append(separatedCharctor);
                 }
                 else
