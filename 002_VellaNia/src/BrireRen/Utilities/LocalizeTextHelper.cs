@@ -38,9 +38,10 @@ namespace VellaNia.BrireRen.Utilities
 
 			Type enumType = enumValue.GetType();
 			string enumValueName = Enum.GetName(enumType, enumValue);
-			// With no LocalizeTextAttribute the looked-up text is null, and string.Format then
-			// throws ArgumentNullException instead of returning null.
-			return string.Format(GetText(enumValueName, enumType), args);
+			// With no LocalizeTextAttribute the looked-up text is null, and null is then
+			// returned without formatting.
+			string text = GetText(enumValueName, enumType);
+			return (text == null) ? null : string.Format(text, args);
 		}
 
 		private static string GetText(string enumValueName, Type enumType) {
