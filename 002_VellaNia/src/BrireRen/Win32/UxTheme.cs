@@ -37,7 +37,12 @@ namespace VellaNia.BrireRen.Win32
         [DllImport("uxtheme.dll", CharSet=CharSet.Unicode, EntryPoint="DrawThemeParentBackground")]
         public static extern bool DrawThemeParentBackground(IntPtr hwnd, IntPtr hdc);
         [DllImport("uxtheme.dll", CharSet=CharSet.Unicode, EntryPoint="DrawThemeParentBackground")]
-        public static extern bool DrawThemeParentBackground(IntPtr hwnd, IntPtr hdc, int ox, int oy, int dx, int dy);
+        private static extern bool DrawThemeParentBackground(IntPtr hwnd, IntPtr hdc, ref RECT prc);
+        public static bool DrawThemeParentBackground(IntPtr hwnd, IntPtr hdc, int ox, int oy, int dx, int dy)
+        {
+            RECT clip = new RECT(ox, oy, ox + dx, oy + dy);
+            return DrawThemeParentBackground(hwnd, hdc, ref clip);
+        }
         [DllImport("uxtheme.dll", CharSet=CharSet.Unicode, EntryPoint="GetTextColor")]
         public static extern bool GetTextColor(string name, string part, string state, out int r, out int g, out int b);
     }
