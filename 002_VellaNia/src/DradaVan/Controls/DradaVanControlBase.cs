@@ -407,6 +407,8 @@ namespace VellaNia.DradaVan.Controls
             // finalizer with disposing false.
             if (disposing)
             {
+                this.DettachCoreManagerEvents(this.aeComponentManager);
+
                 if (components != null)
                 {
                     components.Dispose();
