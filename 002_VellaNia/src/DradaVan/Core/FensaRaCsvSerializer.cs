@@ -256,7 +256,7 @@ namespace VellaNia.DradaVan.Core
 									object item = null;
 									// A type that does not fit the current section leaves item
 									// null, so the row is skipped.
-									if (type == null || (expectedType != null && expectedType.IsAssignableFrom(type)))
+									if (type != null && expectedType != null && expectedType.IsAssignableFrom(type))
 									{
 										item = CsvSerializer.CretateInstance(type, kvp);
 									}
