@@ -946,6 +946,11 @@ namespace VellaNia.DradaVan.Encode
                         break;
                 }
 			}
+
+			lock(lockObject)
+			{
+				this.isTreadStop = true;
+			}
 		}
 
 		/// <summary>
@@ -1015,9 +1020,11 @@ namespace VellaNia.DradaVan.Encode
                     OnEncodeProgressChanged(encEvent);
                 }
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
 				//  エラーが発生した場合は全体の進捗率を加算しないで抜ける。
+				this.encoder_EncodeError(this, new AtomEncodeErrorEventArgs(EncodeState.EncodeError, string.Empty, acbFilePath, ex.Message, null, ex));
+				return false;
             }
 			finally
 			{
