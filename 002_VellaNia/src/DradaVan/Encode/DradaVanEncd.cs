@@ -965,6 +965,7 @@ namespace VellaNia.DradaVan.Encode
             catch (Exception e )
             {
                 Debug.Write(e.ToString());
+                return false;
             }
             return true; // Successed
         }
@@ -1603,13 +1604,13 @@ namespace VellaNia.DradaVan.Encode
                 string message = string.Empty;
                 FensaRaAdpcmBank bank = (FensaRaAdpcmBank)encoderComponent.SelectedSoundBank;
                 FensaRaSoundSource maxLenSoundSource = encoderComponent.MaximumLengthSoundSource;
-                bool isError = InitializeDsAdpcmCodec(encoder, bank, maxLenSoundSource, ref message);
+                bool isError = !InitializeDsAdpcmCodec(encoder, bank, maxLenSoundSource, ref message);
                 if (!string.IsNullOrEmpty(message))
                 {
                     if (isError)
                     {
                         ShowError(message);
-
+                        return false;
                     }
                     else
                     {
