@@ -51,7 +51,7 @@ namespace VellaNia.DradaVan.Objects
             {
                 // Integer math with truncation: 14000 stereo frames give 56000 × 16 / 56 = 16000,
                 // plus 80 gives 16080.
-                fileSize = ((sampleFrames * soundSource.Channels * 2) * 16 / 56) + 48 + 32;
+                fileSize = (int)((((long)sampleFrames * soundSource.Channels * 2) * 16 / 56) + 48 + 32);
                 // A trailing partial group of 28 frames adds another 16 bytes.
                 if (sampleFrames % 28 > 0)
                 {
