@@ -737,7 +737,7 @@ namespace VellaNia.DradaVan.Objects
 		{
 			get
 			{
-				uint encodedSampleFrames = (uint)AtomEncoder.ConvertPosition(this.SampleFrames, this.SamplingRate, (uint)this.ReSamplingRate);
+				uint encodedSampleFrames = (uint)AtomEncoder.ConvertPosition(this.SampleFrames, this.SamplingRate, (uint)this.EncodingSamplingRate);
 				return encodedSampleFrames;
 			}
 		}
