@@ -308,6 +308,11 @@ namespace VellaNia.DradaVan.Objects {
 				// An Id of -1 means no ID is assigned yet.
 				if (soundSource.Id == -1) { soundSource.Id = this.GetMaxId() + 1; }
 				err = this.SetSoundSourceId(soundSource.Id, soundSource);
+				if (err != EnumAtomEncoderError.NoError) {
+					this.OnLocalFileAddedError(new LocalFileAddedErrorEventArgs(
+						new AddedFileObject[] { new AddedFileObject( path, err ) } ));
+					return false;
+				}
 				orcaManager.Add(this, soundSource);
 				// The added event is raised only when isUpdate is true. The error event is raised
 				// regardless.
