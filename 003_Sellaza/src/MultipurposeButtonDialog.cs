@@ -279,7 +279,7 @@ namespace Sellaza
                                         NextSlideRadioButton.Checked = true;
                                         // This writes to the shape during Load, so the change
                                         // stays on the shape even if the dialog is then cancelled.
-                                        SellazaShape.AddAttributeParam("PAGE", "transition", "next", ref tmpshp);
+                                        SellazaShape.AddAttributeParam("PAGE", "dst", "next", ref tmpshp);
                                     }
                                     break;
                             }
@@ -575,7 +575,7 @@ namespace Sellaza
         private void SlideTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // The root node carries no NodeDataPack and must not reach the cast below.
-            if (SlideTreeView.SelectedNode.Equals(SlideTreeView.TopNode))
+            if (SlideTreeView.SelectedNode.Equals(SlideTreeView.Nodes[0]))
             {
                 return;
             }
