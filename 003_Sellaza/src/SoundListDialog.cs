@@ -173,7 +173,7 @@ namespace Sellaza
             {
                 // XMLファイルのパース
                 System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
-                foreach (Microsoft.Office.Core.CustomXMLPart part in Globals.Main.Application.ActivePresentation.CustomXMLParts)
+                foreach (Microsoft.Office.Core.CustomXMLPart part in Globals.Main.Application.ActivePresentation.CustomXMLParts.Cast<Microsoft.Office.Core.CustomXMLPart>().ToList())
                 {
                     // One XmlDocument is reused, and LoadXml replaces its whole content on each
                     // part.
