@@ -410,6 +410,7 @@ namespace VellaNia.Adx2.CodeGenerator
             if (!tomCueSheet.ReferConfigFlag)
             {
                 tomCueSheet.AcfMd5Hash = new byte[16];
+                mainHeader.AcfMd5Hash = tomCueSheet.AcfMd5Hash;
             }
 
             // The cue-limit work area is reserved only when NumCueLimitListWorks is positive, so
@@ -605,7 +606,7 @@ namespace VellaNia.Adx2.CodeGenerator
 			AcCdgnStreamAwbHeaderTable cdgTable = new AcCdgnStreamAwbHeaderTable();
 
 			// AFS2処理
-			FileStream fs = new FileStream(tomStreamAwb.Path, FileMode.Open);
+			FileStream fs = new FileStream(tomStreamAwb.Path, FileMode.Open, FileAccess.Read);
 			byte[] tmpByte4 = new byte[4];
 			byte[] tmpNumFiles = new byte[4];
 			byte[] tmpVersion = new byte[1];
