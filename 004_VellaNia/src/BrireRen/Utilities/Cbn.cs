@@ -175,7 +175,7 @@ namespace VellaNia.BrireRen.Utilities
                         {
                             throw new Exception("CBN：サポートされていない型の値がフィールド定義に使用されていますr\n" + t1.FieldType);
                         }
-                        if (cfmd.ftype == t1.FieldType)
+                        if (cfmd.ftno == fi[index].ftno)
                         {
                             if (fi[index].defval_flag)
                             {
@@ -203,7 +203,7 @@ namespace VellaNia.BrireRen.Utilities
                         {
                             throw new Exception("CBN：サポートされていない型の値がプロパティ定義に使用されていますr\n" + i.PropertyType);
                         }
-                        if (cfmd.ftype == i.PropertyType)
+                        if (cfmd.ftno == pi[index].ftno)
                         {
                             if (pi[index].defval_flag)
                             {
@@ -403,10 +403,10 @@ namespace VellaNia.BrireRen.Utilities
                     if (recordCompress)
                     {
                         defval_flag = true;
-                        defval = subject.InvokeMember(fi[u].Name, BindingFlags.GetProperty, null, tbl[0], null);
+                        defval = subject.InvokeMember(fi[u].Name, BindingFlags.GetField, null, tbl[0], null);
                         for (int i = 1; i < tbl.Count; i++)
                         {
-                            object p = subject.InvokeMember(fi[u].Name, BindingFlags.GetProperty, null, tbl[i], null);
+                            object p = subject.InvokeMember(fi[u].Name, BindingFlags.GetField, null, tbl[i], null);
                             if (defval != null)
                             {
                                 if (defval.Equals(p))
