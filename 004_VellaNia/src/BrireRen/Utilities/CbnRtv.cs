@@ -109,7 +109,7 @@ namespace VellaNia.BrireRen.Utilities
 			case Cbn.CbnFieldTypeNo.CBN_FTYPE_String:
 			{
 				uint num2 = strings_area + Uty.LoadBeUint32(cbn_data, num);
-				uint num3 = cbn_size - num2;
+				uint num3 = (num2 < cbn_ofst + cbn_size) ? cbn_ofst + cbn_size - num2 : 0u;
 				uint num4;
 				for (num4 = 0u; num4 < num3; num4 += 1u)
 				{
