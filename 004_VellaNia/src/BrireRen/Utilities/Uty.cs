@@ -19,7 +19,7 @@ public class Uty {
 		FileStream	fs;
 		Byte[]		data;
 		
-		fs = new FileStream(file_path, FileMode.Open);
+		fs = new FileStream(file_path, FileMode.Open, FileAccess.Read);
 		data = new Byte[fs.Length];
 		fs.Read(data, 0, (Int32)fs.Length);
 		fs.Close();
