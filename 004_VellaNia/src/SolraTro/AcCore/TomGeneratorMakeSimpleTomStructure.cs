@@ -96,7 +96,7 @@ namespace VellaNia.SolraTro.AcCore
 
                 string errorLevel = string.Empty;
 
-                // A false result from GenerateBinary is the only path that returns false.
+                // A false result from GenerateBinary, or an exception while generating, returns false.
                 if (!codeGen.GenerateBinary(tomRoot, enumCodeGenType.final, Afs2Mode, null, ref errorLevel))
                 {
                     return false;
@@ -104,9 +104,11 @@ namespace VellaNia.SolraTro.AcCore
             }
             catch (OutOfMemoryException)
             {
+                return false;
             }
             catch (Exception)
             {
+                return false;
             }
 
             return true;
