@@ -631,8 +631,14 @@ namespace StradaEmb
             // The byte cast keeps the low 8 bits, so indices must stay below 256; 256 would go out
             // as 0.
             _command[1] = (byte)GetParamNum(ParamList.SelectedItem.ToString());
-            // byte.Parse accepts only whole numbers from 0 to 255.
-            _command[2] = byte.Parse(ParamParam.Text.ToString());
+            // byte.TryParse accepts only whole numbers from 0 to 255.
+            byte value;
+            if (!byte.TryParse(ParamParam.Text.ToString(), out value))
+            {
+                MessageBox.Show("値は0から255の整数で入力してください。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            _command[2] = value;
             _SaveCommand();
             _TransferFile(GetOutputDir() + _sendfile);
 
@@ -767,7 +773,13 @@ namespace StradaEmb
             _ClearCommand();
             _command[0] = _CMD_NUMBER;
             _command[1] = (byte)GetNumberNum(NumList.SelectedItem.ToString());
-            _command[2] = byte.Parse(NumParam.Text.ToString());
+            byte value;
+            if (!byte.TryParse(NumParam.Text.ToString(), out value))
+            {
+                MessageBox.Show("値は0から255の整数で入力してください。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            _command[2] = value;
             _SaveCommand();
             _TransferFile(GetOutputDir() + _sendfile);
         }
