@@ -157,6 +157,14 @@ namespace StradaEmb.Tests
                 string[] line = device.Next().Split(' ');
                 Assert.Equal("command parameter 4 value", string.Join(" ", line.Take(4)));
                 Assert.InRange(int.Parse(line[4]), 5, 20);
+                // A value that is not a whole number from 0 to 255 is refused with a message; nothing goes out.
+                Device.Find<TextBox>(form, "ParamParam").Text = "1.5";
+                EventHandler idle = null;
+                idle = (s, e) => { foreach (Form f in Application.OpenForms) if (f != form) { Application.Idle -= idle; f.Close(); return; } };
+                Application.Idle += idle;
+                Device.Click(form, "ParamSet");
+                Application.Idle -= idle;
+                Assert.True(device.Quiet());
             }
         }
 
