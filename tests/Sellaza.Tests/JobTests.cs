@@ -93,6 +93,8 @@ namespace Sellaza.Tests
             Host.Get<CheckBox>(dlg, "PageTransitionCheckBox").Checked = true;
             Host.Get<RadioButton>(dlg, "SpecifiedSlideRadioButton").Checked = true;
             TreeView tree = Host.Get<TreeView>(dlg, "SlideTreeView");
+            // Scrolled so that the chosen slide is the top visible node; the choice still counts.
+            tree.TopNode = tree.Nodes[0].Nodes[2];
             tree.SelectedNode = tree.Nodes[0].Nodes[2];
             Host.Call(dlg, "SlideTreeView_AfterSelect", new TreeViewEventArgs(tree.SelectedNode));
             Host.Get<CheckBox>(dlg, "SECheckBox").Checked = true;
@@ -119,6 +121,13 @@ namespace Sellaza.Tests
             Assert.True(Host.Get<RadioButton>(dlg, "SpecifiedSlideRadioButton").Checked);
             Assert.Equal("go", Host.Get<TextBox>(dlg, "NameTextBox").Text);
             Assert.Equal("10", Host.Get<TextBox>(dlg, "ParamTextBox1").Text);
+
+            // With the target slide gone the dialog falls back to "next", and so does the shape.
+            p.Slides[3].Delete();
+            dlg = new MultipurposeButtonDialog();
+            Host.Call(dlg, "MultipurposeButtonDialog_Load");
+            Assert.True(Host.Get<RadioButton>(dlg, "NextSlideRadioButton").Checked);
+            Assert.Equal("next", SellazaShape.GetAttributeParam("PAGE", "dst", ref shp));
         }
 
         [Fact]
