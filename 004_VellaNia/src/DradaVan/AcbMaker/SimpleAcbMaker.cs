@@ -233,7 +233,10 @@ namespace VellaNia.DradaVan.AcbMaker
 
 			// Acb作成実施
 			// 指定されていなくてもawbディレクトリにAwbファイルが存在すればAcbにひもづける
-			generator.MakeAcb(cueSheet, outputFilePath, generator.TomStreamAwb, awbFilePathForMemory, target, codecType);
+			if (!generator.MakeAcb(cueSheet, outputFilePath, generator.TomStreamAwb, awbFilePathForMemory, target, codecType))
+			{
+				throw new InvalidOperationException(string.Format("Failed to make Acb File[{0}]", outputFilePath));
+			}
 
 		} // MakeAcb
 
