@@ -100,6 +100,8 @@ namespace VelriRex.Tests
 			Assert.Contains("usage:", output);
 			Assert.Equal(1, Run(dir, out output, "cues.csv", "other.acb", "", "missing.awb"));
 			Assert.Contains("other.acb", output);
+			// The out.acb left by the first run does not turn a failed build into a success.
+			Assert.Equal(1, Run(dir, out output, "cues.csv", "out.acb", "", "missing.awb"));
 		}
 	}
 }
