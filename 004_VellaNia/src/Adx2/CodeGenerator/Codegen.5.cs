@@ -24,7 +24,7 @@ namespace VellaNia.Adx2.CodeGenerator {
             AcCdgnAwbTable awb = new AcCdgnAwbTable();
             // Reads the whole AWB file into memory. FileMode.Open throws if the file does not
             // exist.
-            FileStream fs = new FileStream(tomCueSheet.AwbFilePath, FileMode.Open);
+            FileStream fs = new FileStream(tomCueSheet.AwbFilePath, FileMode.Open, FileAccess.Read);
             byte[] data = new byte[fs.Length];
             fs.Read(data, 0, (int)fs.Length);
             fs.Close();
