@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 
 namespace Sellaza
@@ -560,7 +561,7 @@ namespace Sellaza
             {
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
 
-                foreach (Microsoft.Office.Core.CustomXMLPart part in ppt.CustomXMLParts)
+                foreach (Microsoft.Office.Core.CustomXMLPart part in ppt.CustomXMLParts.Cast<Microsoft.Office.Core.CustomXMLPart>().ToList())
                 {                    
                     doc.LoadXml(part.XML);
                     if (doc.DocumentElement.Name == "SellazaData")
