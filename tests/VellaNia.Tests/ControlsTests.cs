@@ -111,6 +111,7 @@ namespace VellaNia.Tests
                 Click(view, b.Bounds.X + 8, b.Bounds.Y + 9);
                 Assert.True(b.Checked);
                 Assert.Contains("RowChecked b", log);
+                Assert.Equal(new[] { b }, view.GetCheckedRows());
 
                 // Press on b and move, captured, one row down: WinForms delivers the move as WM_MOUSEMOVE.
                 Point from = Center(view.GetCellBounds(b, 0));
@@ -131,6 +132,34 @@ namespace VellaNia.Tests
                 view.Refresh();
                 Assert.Contains("DrawColumnHeader", log);
                 Assert.Contains("DrawRowBackground", log);
+
+                view.CellSelectAll(true);
+                Assert.Contains(c.Cells[0], view.SelectedCells);
+            }
+        }
+
+        [Fact]
+        public void OutlineView_ArrayCellShowsAndEditsItsElements()
+        {
+            var view = new OutlineView { CellEdit = true };
+            using (Show(view))
+            {
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Values", Width = 300 });
+                var ints = new OutlineViewRow(new object[] { new[] { 1, 2 } });
+                var row = new OutlineViewRow(new object[] { new object[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 } });
+                row.Cells[0].Format = "{0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10}";
+                view.Rows.Add(ints);
+                view.Rows.Add(row);
+                string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+                Assert.Equal("1" + sep + "2", ints.Cells[0].Text);
+
+                // Click the last element, "10", and type a new value for it; the editor reads the cursor.
+                Rectangle cell = view.GetCellBounds(row, 0);
+                Point last = new Point(cell.X + TextRenderer.MeasureText(row.Cells[0].Text, view.Font).Width - 4, cell.Y + cell.Height / 2);
+                Cursor.Position = view.PointToScreen(last);
+                Click(view, last.X, last.Y);
+                TypeInEditor(view, "42");
+                Assert.Equal(new object[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 42 }, (object[])row.Cells[0].Value);
             }
         }
 
@@ -308,6 +337,7 @@ namespace VellaNia.Tests
                 Click(bar, 150, 8);
                 Assert.Equal(11, bar.Value);
                 Assert.NotEqual(0, changes);
+                Assert.Equal(2, changes);
 
                 using (var bmp = new Bitmap(200, 17))
                 using (var g = Graphics.FromImage(bmp))
