@@ -61,7 +61,7 @@ namespace VellaNia.Tests
             {
                 view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
                 view.Columns.Add(new TableTextBoxColumnHeader { Text = "Value", Width = 80 });
-                view.Columns.Add(new TableCheckBoxColumnHeader { Text = "Flag", Width = 60 });
+                view.Columns.Add(new TableCheckBoxColumnHeader { Text = "Flag", Width = 60, StateImageList = new ImageList() });
                 var button = new TableButtonColumnHeader { Text = "Go", Width = 40 };
                 view.Columns.Add(button);
                 var a = new OutlineViewRow(new object[] { "a", "3", false, "" });
