@@ -264,7 +264,8 @@ namespace VellaNia.BrireRen.Controls
                 object[] paramArray = null;
                 if (isEditedText)
                 {
-                    paramArray = (object[])cell.Value;
+                    paramArray = new object[((Array)cell.Value).Length];
+                    ((Array)cell.Value).CopyTo(paramArray, 0);
                 }
                 else
                 {
@@ -365,7 +366,8 @@ namespace VellaNia.BrireRen.Controls
             object[] paramArray = null;
             if (isArray)
             {
-                paramArray = (object[])cell.Value;
+                paramArray = new object[((Array)cell.Value).Length];
+                ((Array)cell.Value).CopyTo(paramArray, 0);
             }
             else
             {
