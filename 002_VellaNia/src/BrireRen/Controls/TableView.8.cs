@@ -331,7 +331,7 @@ namespace VellaNia.BrireRen.Controls
     {
       if (disposing)
       {
-        if (this.dropLineBrush != null)
+        if (this.dropLineBrush != null && this.dropLineBrush != System.Drawing.Brushes.DarkGray)
         {
           this.dropLineBrush.Dispose();
           this.dropLineBrush = null;
