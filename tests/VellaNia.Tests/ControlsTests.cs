@@ -160,6 +160,12 @@ namespace VellaNia.Tests
                 Click(view, last.X, last.Y);
                 TypeInEditor(view, "42");
                 Assert.Equal(new object[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 42 }, (object[])row.Cells[0].Value);
+                // Clicking the int[] cell opens the editor on one of its elements.
+                Rectangle first = view.GetCellBounds(ints, 0);
+                Point two = new Point(first.X + TextRenderer.MeasureText(ints.Cells[0].Text, view.Font).Width - 4, first.Y + first.Height / 2);
+                Cursor.Position = view.PointToScreen(two);
+                Click(view, two.X, two.Y);
+                Assert.True(view.Controls[0].Visible);
             }
         }
 
