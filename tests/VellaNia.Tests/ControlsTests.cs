@@ -309,6 +309,61 @@ namespace VellaNia.Tests
         }
 
         [Fact]
+        public void TableView_ClickPastLastColumnAndCancelledResize()
+        {
+            var view = new TableView();
+            using (Show(view))
+            {
+                var col = new TableTextBoxColumnHeader { Text = "Name", Width = 120 };
+                view.Columns.Add(col);
+                var row = new TableViewRow(new object[] { "a" });
+                view.Rows.Add(row);
+                view.Refresh();
+                // A click in the empty part of the row, right of the only column.
+                Point p = Center(view.GetCellBounds(row, 0));
+                Click(view, 300, p.Y);
+                Assert.Null(view.HitTest(300, p.Y).Cell);
+
+                view.ColumnWidthChanging += (s, e) => e.Cancel = true;
+                Rectangle h = col.Bounds;
+                view.Capture = true;
+                Call(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, h.Right - 3, h.Y + h.Height / 2, 0));
+                Call(view, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, h.Right + 40, h.Y + h.Height / 2, 0));
+                Call(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, h.Right + 40, h.Y + h.Height / 2, 0));
+                view.Capture = false;
+                Assert.Equal(120, col.Width);
+            }
+        }
+
+        [Fact]
+        public void TableView_RemoveRangeHandsOnFocus()
+        {
+            var view = new TableView();
+            using (Show(view))
+            {
+                view.Columns.Add(new TableTextBoxColumnHeader { Text = "Name", Width = 120 });
+                foreach (string s in new[] { "a", "b", "c", "d" })
+                    view.Rows.Add(s);
+                var rows = view.Rows.ToArray();
+                rows[1].Focused = true;
+                view.Rows.RemoveRange(1, 2);
+                Assert.Same(rows[3], view.FocusedRow);
+            }
+        }
+
+        [Fact]
+        public void TableView_RowTextAndClone()
+        {
+            var row = new TableViewRow(new object[] { "a", 5 });
+            row.Cells[1].Format = "{0} ms";
+            row.Cells[1].Text = "7 ms";
+            Assert.Equal(7, row.Cells[1].Value);
+            // A copy keeps unset cell colours unset, so its text shows in the row's colour.
+            var copy = (TableViewRow)row.Clone();
+            Assert.Equal(row.Cells[1].ForeColor.ToArgb(), copy.Cells[1].ForeColor.ToArgb());
+        }
+
+        [Fact]
         public void TableView_PaintRaisesDrawRowBackground()
         {
             var view = new TableView();
@@ -434,6 +489,12 @@ namespace VellaNia.Tests
             sorter.Order = SortOrder.Ascending;
             sorter.Mode = ComparerMode.DateTime;
             Assert.Throws<FormatException>(() => sorter.Compare(rows[2], rows[1]));
+            // A per-column mode applies to its column only and leaves Mode as it was.
+            sorter.Mode = ComparerMode.String;
+            sorter.ColumnModes = new[] { ComparerMode.Integer };
+            Assert.True(sorter.Compare(rows[0], rows[1]) > 0);
+            sorter.ColumnModes = new ComparerMode[0];
+            Assert.True(sorter.Compare(rows[0], rows[1]) < 0);
         }
     }
 }
