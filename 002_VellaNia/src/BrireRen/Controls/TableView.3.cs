@@ -965,7 +965,7 @@ namespace VellaNia.BrireRen.Controls
 					}
 					else
 					{
-						var coordinates = m.LParam.ToInt32();
+						var coordinates = unchecked((int)m.LParam.ToInt64());
 						int mouseX = unchecked(coordinates & 0xffff);
 						int mouseY = unchecked((coordinates >> 16) & 0xffff);
 
