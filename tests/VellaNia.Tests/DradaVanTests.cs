@@ -419,6 +419,42 @@ namespace VellaNia.Tests
 			Assert.False(File.Exists(Path.Combine(outDir, "se.awb")));
 		}
 
+		// An encoder that has built once builds again when started again.
+		[Fact]
+		public void J2_18_SameEncoderBuildsAgain()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
+			string awb = Path.Combine(this.dir, "se.awb");
+			using (EncodeBinaryWindow window = Build(awb))
+			{
+				var encoder = (VellaNia.DradaVan.Encode.AtmEnc)typeof(EncodeBinaryWindow).GetField("encoder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+				File.Delete(awb);
+				encoder.StartEncode();
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while ((encoder.BuildStatus == VellaNia.DradaVan.Encode.BuildState.Ready && DateTime.Now < end) || encoder.Encoding)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				encoder.WaitForThread();
+			}
+			Assert.True(File.Exists(awb));
+		}
+
+		// The ACB maker's list gives the source's frame count when the source is not resampled.
+		[Fact]
+		public void J2_18_AcbListKeepsTheFramesOfASourceNotResampled()
+		{
+			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 4410), this.M.SelectedSoundBank);
+			Sources()[0].ReSamplingRate = FensaRaSoundSource.NoResample;
+			string csv = Path.Combine(this.dir, "acb.csv");
+			using (var encoder = new VellaNia.DradaVan.Encode.AtmEnc { EncoderComponentManager = this.M })
+			{
+				Assert.True(encoder.GenarateAcbCsv(csv));
+			}
+			Assert.Equal("4410", File.ReadAllLines(csv)[0].Split(',')[7]);
+		}
+
 		[Fact]
 		public void J2_18_FailedSourceShowsItsError()
 		{
@@ -505,6 +541,26 @@ namespace VellaNia.Tests
 			foreach (string f in new[] { "se.acb", "se_acb.h", "se_log.ateproj" })
 			{
 				Assert.True(File.Exists(Path.Combine(this.dir, "out", f)), f);
+			}
+		}
+
+		// A settings file next to the program makes DS the target, so the sources take the ADPCM bank.
+		[Fact]
+		public void CommandLineEncoderRefusesAnAdpcmBufferTooSmall()
+		{
+			string cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FensaRaSetting.cfg");
+			File.WriteAllText(cfg, "<FensaRaSoundSettings><TargetType>DS</TargetType><Version>1</Version></FensaRaSoundSettings>");
+			try
+			{
+				Directory.CreateDirectory(Path.Combine(this.dir, "in"));
+				Wav(Path.Combine("in", "a.wav"), 1, 44100, 44100);
+				var encoder = new VellaNia.DradaVan.Encode.DradaVanEncd(new[] { Path.Combine(this.dir, "in"), Path.Combine(this.dir, "o.awb"), "-bufsize=512" });
+				Assert.True(encoder.Initialize());
+				Assert.False(encoder.PrepairEncode());
+			}
+			finally
+			{
+				File.Delete(cfg);
 			}
 		}
 
