@@ -50,7 +50,7 @@ namespace VellaNia.DradaVan.Objects
             {
                 // For example, 28000 mono frames give 28000 × 2 × 16 / 56 = 16000, and adding 48
                 // and 32 gives 16080.
-                fileSize = ((sampleFrames * soundSource.Channels * 2) * 16 / 56) + 48 + 32;
+                fileSize = (int)((((long)sampleFrames * soundSource.Channels * 2) * 16 / 56) + 48 + 32);
                 // A frame count that is not a multiple of 28 adds 16 more bytes; 28001 frames
                 // would do so.
                 if (sampleFrames % 28 > 0)
