@@ -18,10 +18,8 @@ typedef struct {
 	int32_t ocap;
 } srconv;
 
-static char *dup_string(const char *s) { char *d = malloc(strlen(s) + 1); strcpy(d, s); return d; }
-
-int srcGetLibraryName(char **name) { *name = dup_string("CriSamplingRateConverter (stand-in, linear)"); return 0; }
-int srcGetLibraryVersion(char **version) { *version = dup_string("1.0.0"); return 0; }
+int srcGetLibraryName(char *name) { strcpy(name, "CriSamplingRateConverter (stand-in, linear)"); return 0; }
+int srcGetLibraryVersion(char *version) { strcpy(version, "1.0.0"); return 0; }
 int srcInitialize(void) { return 0; }
 int srcFinalize(void) { return 0; }
 
