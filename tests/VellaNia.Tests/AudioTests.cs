@@ -197,6 +197,12 @@ namespace VellaNia.Tests
 				Assert.Equal(first, br.ReadBytes(first.Length));
 				Assert.InRange(offsets[1] - offsets[0] - first.Length, 0, 31);
 			}
+
+			// The same manager packs again on a second start.
+			completed = false;
+			manager.StartEncoding();
+			manager.WaitForThread();
+			Assert.True(completed);
 		}
 
 		// Error events: a missing source stops the single encode and the batch, and no AWB is written.
@@ -228,6 +234,12 @@ namespace VellaNia.Tests
 			new AtomEncoder().Encode(source, hca, EnumEncodeCodecs.HCA, Rate, null);
 			Assert.Equal(EncodeFileTrimmer.EnumTrimFileError.NoError, EncodeFileTrimmer.Trim(hca, trimmed, 100));
 			Assert.Equal(40 + 4410 * 2 * 2, new FileInfo(trimmed).Length);
+			// A file that can't be read is reported, not trimmed.
+			Assert.NotEqual(EncodeFileTrimmer.EnumTrimFileError.NoError, EncodeFileTrimmer.Trim(Path.Combine(dir, "none.hca"), trimmed, 100));
+			// Removing an ADX footer leaves a file of another format as it is.
+			byte[] wav = File.ReadAllBytes(source);
+			Assert.True(new AtomEncoder().RemoveAdxFooter(source));
+			Assert.Equal(wav, File.ReadAllBytes(source));
 
 			using (var converter = new SamplingRateConverterEx())
 			{
