@@ -20,6 +20,11 @@ namespace VellaNia.Tests
 		public int Number { get; set; }
 	}
 
+	[OrcaSerializeable(false)]
+	public class OrcaScratch : OrcaObject
+	{
+	}
+
 	public class OrcaTests
 	{
 		// The tree as DradaVanEncd sets it up: a plain root with a "Workspace" object under it.
@@ -73,7 +78,12 @@ namespace VellaNia.Tests
 			var track = m.Create<OrcaTrack>(bank, "track");
 			track.Number = 3;
 			m.Create<OrcaBank>(track, "inner");
+			// An unsaved last child of bank; bank's sibling "loud" is still saved after it.
+			m.Create<OrcaScratch>(bank, "scratch");
 			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			// A cancelled save returns false and leaves no file.
+			Assert.False(m.Serialize(path, (n, max, u) => n < 2, null));
+			Assert.False(File.Exists(path));
 			Assert.True(m.Serialize(path));
 			Assert.DoesNotContain("Volume=\"100\"", File.ReadAllText(path));
 
@@ -121,6 +131,14 @@ namespace VellaNia.Tests
 			Assert.Equal(5, find().Volume);
 			m.Redo();
 			Assert.Null(find());
+
+			// An empty group does not keep the history from being trimmed to its limit.
+			m = NewTree(out work);
+			m.MaxHistoryCount = 2;
+			m.BeginUndoGroup();
+			m.EndUndoGroup();
+			for (int i = 0; i < 4; i++) m.Create<OrcaBank>(work, "n" + i);
+			Assert.Equal(2, m.UndoCount);
 		}
 
 		[Fact]
@@ -149,6 +167,14 @@ namespace VellaNia.Tests
 			Assert.Equal("dest", Names(work));
 			Assert.Equal(1, ((OrcaBank)m.Paste(dest)).Volume);
 			Assert.Equal("a,a,a", Names(dest));
+
+			// After a paste, the next copy is the latest entry.
+			m.BeginCutCopy();
+			m.Copy(new OrcaCopyPasteStruct(dest, p1));
+			m.Copy(new OrcaCopyPasteStruct(dest, p2));
+			m.Paste(work);
+			m.Copy(new OrcaCopyPasteStruct(work, dest));
+			Assert.Equal("dest", m.PeekLatestCopiedObject().Obj.OrcaName);
 		}
 	}
 }
