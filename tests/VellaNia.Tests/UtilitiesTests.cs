@@ -46,6 +46,11 @@ namespace VellaNia.Tests
 			Assert.Equal(StreamKind.ShiftJis, first.Kind);
 			Assert.Equal(0.5, first.Rate);
 			Assert.Equal(-1, ((CsvRow)rows[1]).Id);
+			// A value holding the separator or a quote reads back as one field.
+			serializer.Serialize(path, new[] { new CsvRow { Name = "a, \"b\"", Id = 4 } });
+			var quoted = (CsvRow)serializer.Deserialize(path)[0];
+			Assert.Equal("a, \"b\"", quoted.Name);
+			Assert.Equal(4, quoted.Id);
 
 			// A value that does not convert throws, or is reported and can cancel the read.
 			File.WriteAllText(path, "x,not a number,Memory,1\r\n");
