@@ -198,10 +198,17 @@ namespace VellaNia.Tests
 				Assert.InRange(offsets[1] - offsets[0] - first.Length, 0, 31);
 			}
 
-			// The same manager packs again on a second start.
+			// The same manager packs again on a second start, and, run as the build window runs it, after a run stopped midway.
 			completed = false;
 			manager.StartEncoding();
 			manager.WaitForThread();
+			Assert.True(completed);
+			AtomEncodeProgressChangedEventHandler stop = (s, e) => manager.StopForThread();
+			manager.EncodeProgressChanged += stop;
+			manager.EncodingProc();
+			manager.EncodeProgressChanged -= stop;
+			completed = false;
+			manager.EncodingProc();
 			Assert.True(completed);
 		}
 
