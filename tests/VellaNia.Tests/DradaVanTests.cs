@@ -362,6 +362,13 @@ namespace VellaNia.Tests
 			return BitConverter.ToUInt32(b, 4);
 		}
 
+		/// <summary>Waits for the build thread while serving the window's Invoke calls from it.</summary>
+		static void WaitForThread(VellaNia.DradaVan.Encode.AtmEnc encoder)
+		{
+			var wait = System.Threading.Tasks.Task.Run(() => encoder.WaitForThread());
+			while (!wait.Wait(20)) Application.DoEvents();
+		}
+
 		// Runs the build window as a user does: set the output, click Encode, wait for the end.
 		EncodeBinaryWindow Build(string awb, bool stopAtOnce = false)
 		{
@@ -383,7 +390,7 @@ namespace VellaNia.Tests
 				Application.DoEvents();
 				System.Threading.Thread.Sleep(20);
 			}
-			encoder.WaitForThread();
+			WaitForThread(encoder);
 			Application.DoEvents();
 			return window;
 		}
@@ -436,7 +443,7 @@ namespace VellaNia.Tests
 					Application.DoEvents();
 					System.Threading.Thread.Sleep(20);
 				}
-				encoder.WaitForThread();
+				WaitForThread(encoder);
 			}
 			Assert.True(File.Exists(awb));
 		}
