@@ -170,7 +170,7 @@ namespace VellaNia.BrireRen.Controls
 		private TableViewSetValueCallback setValueCallback;
 		private PropertyChangedEventHandler propertyChangedHandler;
 
-		// The names that the raising code in TableView3.cs uses for the events above and in TableView.2.cs.
+		// The names that the raising code in TableView.EventsAndProperties.cs uses for the events above and in TableView.CellAndRowEvents.cs.
 		private EventHandler SelectedCellsChangedEvent => selectedCellsChangedHandler;
 		private EventHandler SelectedIndexChangedEvent => selectedIndexChangedHandler;
 		private EventHandler<TableViewDataErrorEventArgs> DataErrorEvent => dataErrorHandler;
