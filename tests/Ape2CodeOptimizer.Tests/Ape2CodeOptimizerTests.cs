@@ -59,7 +59,7 @@ namespace Ape2CodeOptimizer.Tests
         }
 
         [Fact]
-        public void J1_1_OneArgumentWritesTheAebAndDeletesTheCode()
+        public void OneArgumentWritesTheAebAndDeletesTheCode()
         {
             string ape = CopyData();
             Run(RootBin, ape, "");
@@ -110,7 +110,7 @@ namespace Ape2CodeOptimizer.Tests
         }
 
         [Fact]
-        public void J1_2_EachOptionKeepsOnlyItsOutputs()
+        public void EachOptionKeepsOnlyItsOutputs()
         {
             string ape = CopyData();
             Run(RootBin, ape, "/code");
@@ -130,7 +130,7 @@ namespace Ape2CodeOptimizer.Tests
         }
 
         [Fact]
-        public void J1_3_XlsxListsWhatTheDeviceCanBeTold()
+        public void XlsxListsWhatTheDeviceCanBeTold()
         {
             string ape = CopyData();
             Run(RootBin, ape, "/xlsx");
@@ -153,7 +153,7 @@ namespace Ape2CodeOptimizer.Tests
         }
 
         [Fact]
-        public async Task J1_4_TransSendsTheAebThroughStradaEmb()
+        public async Task TransSendsTheAebThroughStradaEmb()
         {
             string ape = CopyData();
             // A copy of bin/ whose StradaEmb setting points at this test's listener.
@@ -199,7 +199,7 @@ namespace Ape2CodeOptimizer.Tests
         }
 
         [Fact]
-        public void J1_5_AnApeDroppedOnTheWindowIsBuilt()
+        public void AnApeDroppedOnTheWindowIsBuilt()
         {
             string ape = CopyData();
             using (var form = new DropMain())

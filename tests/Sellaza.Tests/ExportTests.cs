@@ -68,7 +68,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_8_ExportWritesTheApeWithImagesSoundsAndCollisionMap()
+        public void ExportWritesTheApeWithImagesSoundsAndCollisionMap()
         {
             string dir = Path.Combine(Host.Home, "deck");
             PowerPointApplication app = Deck(dir);
@@ -108,7 +108,7 @@ namespace Sellaza.Tests
         }
     
         [Fact]
-        public void J3_9_ConvertMakesTheAfcAndAfbAndShowsACompilerError()
+        public void ConvertMakesTheAfcAndAfbAndShowsACompilerError()
         {
             string dir = Path.Combine(Host.Home, "conv");
             PowerPointApplication app = Deck(dir);
@@ -130,7 +130,7 @@ namespace Sellaza.Tests
         }
     
         [Fact]
-        public void J3_10_Ape2CodeOptimizerBuildsTheAebFromTheExport()
+        public void Ape2CodeOptimizerBuildsTheAebFromTheExport()
         {
             PowerPointApplication app = Deck(Path.Combine(Host.Home, "chain"));
             Sellaza.ExportPresentation(true);

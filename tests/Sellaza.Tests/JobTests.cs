@@ -12,7 +12,7 @@ namespace Sellaza.Tests
     public class JobTests
     {
         [Fact]
-        public void J3_1_AreaMarksTheSelectedShapesAndClearRemovesIt()
+        public void AreaMarksTheSelectedShapesAndClearRemovesIt()
         {
             PowerPointApplication app = Host.Start();
             Host.Shape(app, 1, 1).Select(MsoTriState.msoTrue);
@@ -37,7 +37,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_2_CommentKeepsLineBreaks()
+        public void CommentKeepsLineBreaks()
         {
             PowerPointApplication app = Host.Start();
             Host.Shape(app, 1, 1).Select(MsoTriState.msoTrue);
@@ -52,7 +52,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_3_GraphOnTheSelectedShapeOrOnANewShape()
+        public void GraphOnTheSelectedShapeOrOnANewShape()
         {
             PowerPointApplication app = Host.Start();
             GraphDialog dlg = new GraphDialog();
@@ -80,7 +80,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_4_MultipurposeButtonMessageTransitionSoundAndSignal()
+        public void MultipurposeButtonMessageTransitionSoundAndSignal()
         {
             PowerPointApplication app = Host.Start();
             Presentation p = app.ActivePresentation;
@@ -131,7 +131,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_5_SoundListStoresTheFilesInThePresentation()
+        public void SoundListStoresTheFilesInThePresentation()
         {
             PowerPointApplication app = Host.Start();
             string bell = Host.Wav("bell.wav");
@@ -158,7 +158,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_6_AddTargetLocalWithSizeAndRemote()
+        public void AddTargetLocalWithSizeAndRemote()
         {
             PowerPointApplication app = Host.Start();
             File.Delete(Path.Combine(Utility.GetOutputDir(), "PrinoNix.ini"));
@@ -190,7 +190,7 @@ namespace Sellaza.Tests
         }
 
         [Fact]
-        public void J3_7_SettingsFileCreatedAtStartAndReadBack()
+        public void SettingsFileCreatedAtStartAndReadBack()
         {
             File.Delete(Path.Combine(Utility.GetOutputDir(), "PrinoNix.ini"));
             Host.Start();

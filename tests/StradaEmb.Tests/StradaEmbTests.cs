@@ -25,7 +25,6 @@ namespace StradaEmb.Tests
             return (int)Device.Call(typeof(StradaEmb).Assembly.GetType("StradaEmb.StradaProgram"), "Main", new object[] { args });
         }
 
-        // J5.1
         [Fact]
         public void AebArgumentIsSentWithoutWindowAndApeArgumentOpensIt()
         {
@@ -52,7 +51,7 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.2: the lists show the first standard slide's items, even with a background slide before it.
+        // The lists show the first standard slide's items, even with a background slide before it.
         [Fact]
         public void WindowListsStandardSlidesAndTheSelectedSlidesItems()
         {
@@ -66,7 +65,7 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.2, J5.8: files dropped on the panel
+        // Files dropped on the panel
         [Fact]
         public void DroppedApeIsLoadedAndDroppedAebIsSent()
         {
@@ -82,7 +81,6 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.3
         [Fact]
         public void ConnectSucceedsWithTheDeviceAndFailsWithout()
         {
@@ -104,7 +102,7 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.4: each command is saved to send.cmd, then sent.
+        // Each command is saved to send.cmd, then sent.
         [Fact]
         public void CameraOnAndOff()
         {
@@ -121,7 +119,7 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.5: the slide index goes out, and the lists follow the slide.
+        // The slide index goes out, and the lists follow the slide.
         [Fact]
         public void ChangeSlide()
         {
@@ -136,7 +134,7 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.6: on the second slide the device gets the document-wide index (4) for Door.
+        // On the second slide the device gets the document-wide index (4) for Door.
         [Fact]
         public void ParameterSetByTextAndTrackBarAndRandom()
         {
@@ -168,7 +166,6 @@ namespace StradaEmb.Tests
             }
         }
 
-        // J5.7
         [Fact]
         public void NumberSetAndRandom()
         {

@@ -54,7 +54,7 @@ namespace VellaNia.Tests
 			return path;
 		}
 
-		// J2.7: each codec path writes a file whose frames follow the input (padding to the codec's block aside).
+		// Each codec path writes a file whose frames follow the input (padding to the codec's block aside).
 		[Theory]
 		[InlineData(EnumEncodeCodecs.WAV, 2, null)]
 		[InlineData(EnumEncodeCodecs.ADX, 2, null)]
@@ -89,7 +89,7 @@ namespace VellaNia.Tests
 			Assert.InRange(info.SampleFrames, expected, expected + 128);
 		}
 
-		// J2.7 rules: the temp WAV keeps the loop (resampled), the float writer's header, the raw writer's byte order.
+		// Rules: the temp WAV keeps the loop (resampled), the float writer's header, the raw writer's byte order.
 		[Fact]
 		public void WaveAndRawOutputsKeepLoopAndFormat()
 		{
@@ -163,7 +163,7 @@ namespace VellaNia.Tests
 			Assert.Equal((stereo[0][0] + stereo[1][0]) * 0.7071 * 0.5, mono[0][0], 6);
 		}
 
-		// J2.8: sources encoded on the worker thread and packed; the AWB holds the ids and aligned offsets of the files.
+		// Sources encoded on the worker thread and packed; the AWB holds the ids and aligned offsets of the files.
 		[Fact]
 		public void AwbMakerManagerEncodesAndPacks()
 		{
@@ -233,7 +233,7 @@ namespace VellaNia.Tests
 			Assert.False(File.Exists(manager.AwbFilePath));
 		}
 
-		// J2.9: trimming an encoded file cuts it at the requested time; the converter's output length follows the rates.
+		// Trimming an encoded file cuts it at the requested time; the converter's output length follows the rates.
 		[Fact]
 		public void TrimAndResample()
 		{
@@ -260,7 +260,7 @@ namespace VellaNia.Tests
 			}
 		}
 
-		// J2.10: choosing a plug-in opens its editor window with one slider per parameter; moving one sets the parameter.
+		// Choosing a plug-in opens its editor window with one slider per parameter; moving one sets the parameter.
 		[Fact]
 		public void EffectWindowsShowAndChangeParameters()
 		{

@@ -102,7 +102,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_11_ProjectNewSaveCloseOpen()
+		public void ProjectNewSaveCloseOpen()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 4410), this.M.SelectedSoundBank);
 			string file = Path.Combine(this.dir, "p.ateproj");
@@ -117,7 +117,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_12_SourcesFromFilesAndFoldersShowTheirFormat()
+		public void SourcesFromFilesAndFoldersShowTheirFormat()
 		{
 			string sub = Path.Combine(this.dir, "sub");
 			Directory.CreateDirectory(sub);
@@ -135,7 +135,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_13_RemoveMoveRenumberAndSourceSettings()
+		public void RemoveMoveRenumberAndSourceSettings()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441), Wav("c.wav", 1, 32000, 320) }, this.M.SelectedSoundBank);
 			string c = Path.Combine(this.dir, "c.wav");
@@ -156,7 +156,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_13_IdsTakenAfterMoveAndRenumberAreRefused()
+		public void IdsTakenAfterMoveAndRenumberAreRefused()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441), Wav("c.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
 			this.M.MoveSoundSource(new[] { Sources()[2] }, this.M.GetSoundSourceAt(0), 0, null);
@@ -172,7 +172,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_14_EditIsUndoneAndRedone()
+		public void EditIsUndoneAndRedone()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
 			FensaRaSoundSource a = Sources()[0];
@@ -186,7 +186,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_14_ShowingABankAgainKeepsItsRates()
+		public void ShowingABankAgainKeepsItsRates()
 		{
 			using (var form = new Form())
 			{
@@ -204,7 +204,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_14_StreamTypeMenuListsEveryTypeAndSetsTheChoice()
+		public void StreamTypeMenuListsEveryTypeAndSetsTheChoice()
 		{
 			using (var form = new Form { Width = 1200, Height = 400 })
 			{
@@ -225,7 +225,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_14_AdpcmEditorPolyphonyAndRateChoicesReachTheBankAndSources()
+		public void AdpcmEditorPolyphonyAndRateChoicesReachTheBankAndSources()
 		{
 			string cfg = Path.Combine(this.dir, "FensaRaSetting.cfg");
 			File.WriteAllText(cfg, "<FensaRaSoundSettings><TargetType>DS</TargetType><Version>1</Version></FensaRaSoundSettings>");
@@ -250,7 +250,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_14_ValidationRefusesTakenNameAndIdWithItsMessage()
+		public void ValidationRefusesTakenNameAndIdWithItsMessage()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
 			FensaRaSoundSource b = Sources()[1];
@@ -265,7 +265,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_15_TargetDownMixAndFilter()
+		public void TargetDownMixAndFilter()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("s.wav", 2, 44100, 441), Wav("m.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
 			this.M.TargetType = TargetType.PS4;
@@ -281,7 +281,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_16_CsvExportAndImportRoundTrip()
+		public void CsvExportAndImportRoundTrip()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 2, 48000, 480) }, this.M.SelectedSoundBank);
 			Sources()[1].Volume = 0.5f;
@@ -301,7 +301,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_17_DialogsOpenAndKeyCodeIsChecked()
+		public void DialogsOpenAndKeyCodeIsChecked()
 		{
 			using (var settings = new EncoderToolSettings { NordeTecManager = this.M })
 			{
@@ -343,7 +343,7 @@ namespace VellaNia.Tests
 			File.WriteAllText(missing, "not xml");
 			Assert.Equal(TargetType.ADX2, FensaRaSoundSettings.LoadSoundSetting(missing).TargetType);
 		}
-			// --- Build (issue 8) ---
+			// --- Build ---
 
 		static string RepoBin
 		{
@@ -396,7 +396,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_18_BuildWindowMakesAwbAcbHeaderAndLog()
+		public void BuildWindowMakesAwbAcbHeaderAndLog()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 4410), Wav("b.wav", 2, 32000, 3200, 10, 3000) }, this.M.SelectedSoundBank);
 			string outDir = Path.Combine(this.dir, "out");
@@ -413,7 +413,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_18_BuildStopsWhenAborted()
+		public void BuildStopsWhenAborted()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441000), this.M.SelectedSoundBank);
 			string outDir = Path.Combine(this.dir, "out");
@@ -428,7 +428,7 @@ namespace VellaNia.Tests
 
 		// An encoder that has built once builds again when started again.
 		[Fact]
-		public void J2_18_SameEncoderBuildsAgain()
+		public void SameEncoderBuildsAgain()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
 			string awb = Path.Combine(this.dir, "se.awb");
@@ -450,7 +450,7 @@ namespace VellaNia.Tests
 
 		// The ACB maker's list gives the source's frame count when the source is not resampled.
 		[Fact]
-		public void J2_18_AcbListKeepsTheFramesOfASourceNotResampled()
+		public void AcbListKeepsTheFramesOfASourceNotResampled()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 4410), this.M.SelectedSoundBank);
 			Sources()[0].ReSamplingRate = FensaRaSoundSource.NoResample;
@@ -463,7 +463,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_18_FailedSourceShowsItsError()
+		public void FailedSourceShowsItsError()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
 			File.WriteAllText(Path.Combine(this.dir, "a.wav"), "not a wave file");
@@ -479,7 +479,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_19_TestEncodeWritesEachSource()
+		public void TestEncodeWritesEachSource()
 		{
 			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
 			this.M.Project.AwbFilePath = Path.Combine(this.dir, "t.awb");
@@ -492,7 +492,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_19_TestEncodeShowsAPostProcessThatCannotStart()
+		public void TestEncodeShowsAPostProcessThatCannotStart()
 		{
 			this.M.AddSoundSource(Wav("a.wav", 1, 44100, 441), this.M.SelectedSoundBank);
 			FensaRaProject p = this.M.Project;
@@ -506,7 +506,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_20_PostProcessRunsTheCommandOnTheAwb()
+		public void PostProcessRunsTheCommandOnTheAwb()
 		{
 			string awb = Path.Combine(this.dir, "a.awb"), copy = Path.Combine(this.dir, "copy");
 			File.WriteAllText(awb, "awb");
@@ -537,7 +537,7 @@ namespace VellaNia.Tests
 		}
 
 		[Fact]
-		public void J2_21_CommandLineEncoderMakesAwbAndAcb()
+		public void CommandLineEncoderMakesAwbAndAcb()
 		{
 			Wav("a.wav", 1, 44100, 4410);
 			Wav("b.wav", 2, 44100, 4410);

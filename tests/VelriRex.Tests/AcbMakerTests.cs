@@ -62,7 +62,7 @@ namespace VelriRex.Tests
 		}
 
 		[Fact]
-		public void J4_1_MakesAcbAndHeaderFromAtmEncCsv()
+		public void MakesAcbAndHeaderFromAtmEncCsv()
 		{
 			// The CSV as AtmEnc.GenarateAcbCsv writes it: no header, a trailing comma.
 			File.WriteAllText(Path.Combine(dir, "cues.csv"),

@@ -57,7 +57,7 @@ namespace VelriRex.Tests
 		}
 
 		/// <summary>
-		/// J4.2 and the command encoding: the Update table carries a synth's command binary.
+		/// The command encoding: the Update table carries a synth's command binary.
 		/// </summary>
 		[Fact]
 		public void AcbUpdateBinaryEncodesTheSynthCommands()
@@ -82,7 +82,7 @@ namespace VelriRex.Tests
 		}
 
 		/// <summary>
-		/// J4.2: config binary written through the MD5 compare-and-replace, its hash and update binary.
+		/// Config binary written through the MD5 compare-and-replace, its hash and update binary.
 		/// </summary>
 		[Fact]
 		public void ConfigBinaryIsReplacedOnlyWhenItsContentChanges()
