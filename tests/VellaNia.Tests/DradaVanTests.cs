@@ -437,12 +437,6 @@ namespace VellaNia.Tests
 				var encoder = (VellaNia.DradaVan.Encode.AtmEnc)typeof(EncodeBinaryWindow).GetField("encoder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
 				File.Delete(awb);
 				encoder.StartEncode();
-				DateTime end = DateTime.Now.AddSeconds(60);
-				while ((encoder.BuildStatus == VellaNia.DradaVan.Encode.BuildState.Ready && DateTime.Now < end) || encoder.Encoding)
-				{
-					Application.DoEvents();
-					System.Threading.Thread.Sleep(20);
-				}
 				WaitForThread(encoder);
 			}
 			Assert.True(File.Exists(awb));
