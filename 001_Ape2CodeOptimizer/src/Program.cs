@@ -126,14 +126,14 @@ namespace Ape2CodeOptimizer
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    Console.Error.WriteLine(ex.Message);
+                    return 1;
                 }
                 finally
                 {
-                    // The form is disposed on every path, including after an exception the empty
-                    // catch swallowed.
+                    // The form is disposed on every path, including after an exception.
                     if (frmApe2Code != null)
                     {
                         frmApe2Code.Dispose();

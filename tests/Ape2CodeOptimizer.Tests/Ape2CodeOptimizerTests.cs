@@ -33,8 +33,8 @@ namespace Ape2CodeOptimizer.Tests
             return Path.Combine(dir, "menu.ape");
         }
 
-        /// <summary>Runs "mono bin/Ape2CodeOptimizer.exe menu.ape OPTIONS" in the .ape's folder, with bin/ on PATH.</summary>
-        static void Run(string bin, string ape, string options)
+        /// <summary>Runs "mono bin/Ape2CodeOptimizer.exe menu.ape OPTIONS" in the .ape's folder, with bin/ on PATH; returns its exit code.</summary>
+        static int Run(string bin, string ape, string options)
         {
             var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "Ape2CodeOptimizer.exe") + "\" menu.ape " + options)
             {
@@ -45,6 +45,7 @@ namespace Ape2CodeOptimizer.Tests
             using (var p = Process.Start(psi))
             {
                 Assert.True(p.WaitForExit(60000));
+                return p.ExitCode;
             }
         }
 
@@ -127,6 +128,10 @@ namespace Ape2CodeOptimizer.Tests
             Run(RootBin, ape, "/aeb /code");
             Assert.True(File.Exists(Out(ape, ".aeb")) && File.Exists(Out(ape, ".c")) && File.Exists(Out(ape, ".h")));
             Assert.Contains("(" + new FileInfo(Out(ape, ".aeb")).Length + ")", File.ReadAllText(Out(ape, ".h")));
+
+            // A build that fails (here: no .ape) tells its caller by the exit code.
+            File.Delete(ape);
+            Assert.Equal(1, Run(RootBin, ape, "/aeb"));
         }
 
         [Fact]
