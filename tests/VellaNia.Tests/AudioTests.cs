@@ -231,6 +231,19 @@ namespace VellaNia.Tests
 			manager.WaitForThread();
 			Assert.True(batchErrors > 0);
 			Assert.False(File.Exists(manager.AwbFilePath));
+
+			// Packing fails when the AWB's folder is missing: an error, and no completion.
+			manager = new AwbMakerManager { AwbFilePath = Path.Combine(dir, "none", "y.awb") };
+			manager.EncodeSources.Add(new ZalroLiaEncodeSource("y", source, source,
+				EnumEncodeCodecs.HCA, EnumQualityResampling.MinimumQuality, Rate, LoopInterpretation.UseAllMarkers));
+			bool completed = false;
+			batchErrors = 0;
+			manager.EncodeCompleted += (s, e) => completed = true;
+			manager.EncodeError += (s, e) => batchErrors++;
+			manager.EncodingProc();
+			Assert.Equal(1, batchErrors);
+			Assert.False(completed);
+			Assert.NotEqual(EncodeState.Complited, manager.EncodingStatus);
 		}
 
 		// Trimming an encoded file cuts it at the requested time; the converter's output length follows the rates.

@@ -575,13 +575,16 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 				//エンコードであとにCPK化を行う
 				if (isMakeAwb)
 				{
-					// The return value is not checked. When packing fails, EncodeError is raised
-					// inside MakeCpkFile and EncodeCompleted is still raised afterwards.
-					MakeCpkFile();
+					// When packing fails, EncodeError is raised inside MakeCpkFile and
+					// EncodeCompleted is not raised.
+					result						= MakeCpkFile();
 				}
 
 				//エンコードの一連の工程が終了したイベントを発生させる
-				OnEncodeCompleted( new AtomEncodeCompletedEventArgs() );
+				if( result )
+				{
+					OnEncodeCompleted( new AtomEncodeCompletedEventArgs() );
+				}
 			}
 
 			//処理を終える
@@ -848,6 +851,7 @@ namespace VellaNia.BrireRen.Converters.ZalroLia
 					{
 						case CriCpkMaker.Status.Error		:
 							result						= false;
+							this.OnEncodeError( new AtomEncodeErrorEventArgs( EncodeState.FilWriteError , string.Empty , AwbFilePath , "Failed write file. " + AwbFilePath ) ) ;
 							break;
 						case CriCpkMaker.Status.Configing	:
 							break;
