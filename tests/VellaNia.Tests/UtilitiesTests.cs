@@ -51,6 +51,11 @@ namespace VellaNia.Tests
 			var quoted = (CsvRow)serializer.Deserialize(path)[0];
 			Assert.Equal("a, \"b\"", quoted.Name);
 			Assert.Equal(4, quoted.Id);
+			// With headers, the names are written first and every row reads back.
+			var withHeaders = new CsvSerializer(typeof(CsvRow), Columns, true);
+			withHeaders.Serialize(path, new[] { new CsvRow { Name = "se", Id = 5 } });
+			Assert.Equal(5, ((CsvRow)Assert.Single(withHeaders.Deserialize(path))).Id);
+			Assert.Equal(Columns, withHeaders.GetHeaderCsv(path));
 
 			// A value that does not convert throws, or is reported and can cancel the read.
 			File.WriteAllText(path, "x,not a number,Memory,1\r\n");

@@ -429,8 +429,7 @@ namespace VellaNia.BrireRen.Utilities
         #region Serialize:シリアル化（エクスポート）
 
         /// <summary>
-        /// No header row is written even when HasHeaders is true, so reading the output back with
-        /// headers drops the first object.
+        /// With HasHeaders, the property names are written first as the header row.
         /// </summary>
         public void Serialize(string path, System.Collections.IEnumerable array)
         {
@@ -443,6 +442,8 @@ namespace VellaNia.BrireRen.Utilities
 
         public void Serialize(System.IO.StreamWriter sw, System.Collections.IEnumerable array)
         {
+            if (this.HasHeaders)
+                sw.WriteLine(string.Join(",", properties));
             foreach (Object item in array)
             {
                 // Only items whose runtime type is exactly ClassType are written; derived types
