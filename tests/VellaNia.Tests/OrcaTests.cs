@@ -93,6 +93,7 @@ namespace VellaNia.Tests
 				if (e.UpdateType == OrcaEventArgs.EnumUpdateType.Create) created.Add(e.UpdatedOrcaObject.OrcaName);
 			};
 			Assert.True(loaded.DeSerialize(path, typeof(OrcaTests).Assembly));
+			Assert.True(new OrcaManager().DeSerialize(path, new[] { typeof(OrcaBank), typeof(OrcaTrack) }));
 			File.Delete(path);
 			var bank2 = loaded.SearchByName<OrcaBank>(loaded.RootObject, "bank", true);
 			Assert.Equal(100, bank2.Volume);
