@@ -171,6 +171,16 @@ namespace VellaNia.Tests
 			}
 		}
 
+		// Removing a source frees its own ID only; the other sources keep theirs.
+		[Fact]
+		public void RemovingASourceFreesItsOwnId()
+		{
+			this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441), Wav("c.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+			FensaRaSoundSource gone = Sources().First(s => s.Id != this.M.SelectedSoundBank.BankId);
+			this.M.RemoveSoundSources(new[] { gone });
+			Assert.Equal(Sources().Select(s => s.Id).OrderBy(i => i), this.M.Project.SoundSourceFolder.IdTables.Keys.Cast<int>().OrderBy(i => i));
+		}
+
 		[Fact]
 		public void EditIsUndoneAndRedone()
 		{

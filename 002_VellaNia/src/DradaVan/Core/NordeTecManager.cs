@@ -1614,7 +1614,7 @@ namespace VellaNia.DradaVan.Core
                   if (ret == true)
                   {
                       soundSource.BankObject = null;
-                      folder.RemoveSoundSourceId(soundSource.BankId);
+                      folder.RemoveSoundSourceId(soundSource.Id);
                       args.Add(data);
                   }
               }
