@@ -181,6 +181,21 @@ namespace VellaNia.Tests
 			Assert.Equal(Sources().Select(s => s.Id).OrderBy(i => i), this.M.Project.SoundSourceFolder.IdTables.Keys.Cast<int>().OrderBy(i => i));
 		}
 
+		// The send menu's entry moves the selected sources to the bank of that entry's type.
+		[Fact]
+		public void SendMenuMovesSourcesToTheChosenBank()
+		{
+			using (var form = new Form())
+			{
+				form.Controls.Add(this.tec);
+				form.Show();
+				this.M.AddRangeSoundSource(new[] { Wav("a.wav", 1, 44100, 441), Wav("b.wav", 1, 44100, 441) }, this.M.SelectedSoundBank);
+				View().SelectAllSources();
+				((ToolStripMenuItem)typeof(SoundSourceView).GetField("toolStripMenuItem_hca", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(View())).PerformClick();
+				Assert.Equal(new[] { EnumEncodeCodecs.HCA, EnumEncodeCodecs.HCA }, Sources().Select(s => s.Codec).ToArray());
+			}
+		}
+
 		[Fact]
 		public void EditIsUndoneAndRedone()
 		{

@@ -1423,7 +1423,8 @@ namespace VellaNia.DradaVan.Controls {
         /// </summary>
         /// <param name="insertRow">挿入ポジション（この位置に挿入する）。</param>
         /// <param name="rows">移動するソース。</param>
-        public void MoveSources(OutlineViewRow insertRow, OutlineViewRow[] rows) {
+        /// <param name="soundBank">The bank the sources are sent to; null means the selected bank.</param>
+        public void MoveSources(OutlineViewRow insertRow, OutlineViewRow[] rows, FensaRaSoundBank soundBank = null) {
             List<FensaRaSoundSource> soundSoruces = new List<FensaRaSoundSource>();
             // A drop below the last row gives a null target. Rows whose Tag is not a source are
             // left out of the move.
@@ -1434,7 +1435,7 @@ namespace VellaNia.DradaVan.Controls {
                     soundSoruces.Add((FensaRaSoundSource)row.Tag);
                 }
             }
-            this.AeComponentManager.MoveSoundSource(soundSoruces.ToArray(), targetSource, -1, this.SelectedSoundBank);
+            this.AeComponentManager.MoveSoundSource(soundSoruces.ToArray(), targetSource, -1, soundBank ?? this.SelectedSoundBank);
         }
 
         private void outlineView1_ColumnClick(object sender, ColumnClickEventArgs e) {
@@ -1747,8 +1748,15 @@ namespace VellaNia.DradaVan.Controls {
         }
 
         private void toolStripMenuItem_Click(object sender, EventArgs e) {
-            // Every send entry shares this handler, and it passes no target row.
-            this.MoveSources(null, outlineView1.SelectedRows.ToArray());
+            // Every send entry shares this handler; it sends the selected sources to the first bank
+            // of the clicked entry's type.
+            foreach (FensaRaSoundBank bank in this.AeComponentManager.Project.SoundBankFolder.SoundBanks) {
+                if ((sender == toolStripMenuItem_adpcm && bank is FensaRaAdpcmBank) || (sender == toolStripMenuItem_adx && bank is FensaRaAdxBank)
+                    || (sender == toolStripMenuItem_ahx && bank is FensaRaAhxBank) || (sender == toolStripMenuItem_hca && bank is FensaRaHcaBank)) {
+                    this.MoveSources(null, outlineView1.SelectedRows.ToArray(), bank);
+                    return;
+                }
+            }
         }
 
         #region コンポーネント デザイナーで生成されたコード
