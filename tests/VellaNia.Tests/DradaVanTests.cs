@@ -541,6 +541,20 @@ namespace VellaNia.Tests
 			Assert.Equal("awb", File.ReadAllText(copy));
 		}
 
+		// A quoted executable path that holds a space is run as one path.
+		[Fact]
+		public void TargetCommandRunsAQuotedPathWithASpace()
+		{
+			string tool = Path.Combine(this.dir, "my tools", "cp"), a = Path.Combine(this.dir, "a"), copy = Path.Combine(this.dir, "copy");
+			Directory.CreateDirectory(Path.GetDirectoryName(tool));
+			File.Copy("/bin/cp", tool);
+			File.WriteAllText(a, "a");
+			bool ok = false;
+			RunClosingMessageBox(() => ok = this.M.DoPreviewPostEvent("\"" + tool + "\" " + a + " " + copy));
+			Assert.True(ok);
+			Assert.Equal("a", File.ReadAllText(copy));
+		}
+
 		static string RunEncoder(string workDir, params string[] args)
 		{
 			var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(RepoBin, "CRI", "tools", "criatomex", "criatomencd.exe") + "\" " + string.Join(" ", args))

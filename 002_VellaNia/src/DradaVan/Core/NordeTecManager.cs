@@ -3012,7 +3012,8 @@ namespace VellaNia.DradaVan.Core
 
 			// The command is split on single spaces. The first token is the executable, and the
 			// rest are rejoined with a leading space. For example, "tool.exe -a b" gives exe
-			// "tool.exe" and args " -a b".
+			// "tool.exe" and args " -a b". A quoted executable is rejoined up to its closing quote
+			// and used without the quotes.
 			string[] tokens = commandLine.Split(new char[] { ' ' });
 			int tokenIndex = 0;
 
@@ -3027,7 +3028,7 @@ namespace VellaNia.DradaVan.Core
 			{
 				int quoteIndex = exe.IndexOf('"');
 				if (quoteIndex == -1
-					|| quoteIndex != exe.Length - exe.LastIndexOf('"')
+					|| quoteIndex != exe.LastIndexOf('"')
 					|| tokenIndex >= tokens.Length
 					)
 				{
@@ -3049,7 +3050,7 @@ namespace VellaNia.DradaVan.Core
 
 			string assemblyDir = AtomEncoder.GetAssemblyDirectory();
 
-			exe = exe.Replace('/', Path.DirectorySeparatorChar);
+			exe = exe.Trim('"').Replace('/', Path.DirectorySeparatorChar);
 			// The executable is resolved against the assembly folder after slashes are turned into
 			// the system's separator.
 			exe = FileUtility.GetAbsolutePath(assemblyDir, exe);
