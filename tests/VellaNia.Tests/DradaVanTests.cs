@@ -555,6 +555,16 @@ namespace VellaNia.Tests
 			Assert.Equal("a", File.ReadAllText(copy));
 		}
 
+		// A save that fails throws and leaves no partly written file.
+		[Fact]
+		public void FailedXmlSaveThrowsAndLeavesNoFile()
+		{
+			string path = Path.Combine(this.dir, "s.xml");
+			File.WriteAllText(path, "old");
+			Assert.ThrowsAny<Exception>(() => FensaRaObjectUtility.XmlSerialize(path, new System.Collections.Hashtable()));
+			Assert.False(File.Exists(path));
+		}
+
 		static string RunEncoder(string workDir, params string[] args)
 		{
 			var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(RepoBin, "CRI", "tools", "criatomex", "criatomencd.exe") + "\" " + string.Join(" ", args))

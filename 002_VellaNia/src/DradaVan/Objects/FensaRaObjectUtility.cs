@@ -2021,15 +2021,19 @@ namespace VellaNia.DradaVan.Objects
 			FileStream stream = null;
 
 			try {
-				// FileMode.Create truncates an existing file before serialising starts. Every
-				// failure is swallowed, so the file can be left empty or partly written and the
-				// caller gets no signal. A null serializeObject fails after the file is created.
+				// FileMode.Create truncates an existing file before serialising starts. On a
+				// failure the partly written file is removed and the error passes to the caller.
+				// A null serializeObject fails after the file is created.
 				stream = new FileStream(outPath, FileMode.Create);
 				XmlSerializer serializer = new XmlSerializer(serializeObject.GetType());
 				serializer.Serialize(stream, serializeObject);
 
 			} catch (Exception) {
-
+				if (stream != null) {
+					stream.Close();
+					File.Delete(outPath);
+				}
+				throw;
 			} finally {
 				if (stream != null) {
 					stream.Close();
