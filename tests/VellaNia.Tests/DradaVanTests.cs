@@ -565,6 +565,22 @@ namespace VellaNia.Tests
 			Assert.False(File.Exists(path));
 		}
 
+		// A project saved as CSV loads back with its sources.
+		[Fact]
+		public void ProjectCsvKeepsItsSources()
+		{
+			string csv = Path.Combine(this.dir, "p.csv");
+			string[] wavs = { Wav("a.wav", 1, 44100, 441) };
+			this.M.AddRangeSoundSource(wavs, this.M.SelectedSoundBank);
+			Sources()[0].ReSamplingRate = 32000;
+			new FensaRaCsvSerializer().Serialize(csv, this.M.Project);
+			this.M.CloseProject();
+			var proj = (FensaRaProject)new FensaRaCsvSerializer().DeSerialize(csv, this.orca.RootObject.Child);
+			FensaRaSoundSource[] loaded = proj.SoundSourceFolder.ChildOrcaObjects.Cast<FensaRaSoundSource>().ToArray();
+			Assert.Equal(wavs, loaded.Select(s => s.SourceFilePath));
+			Assert.Equal(32000, loaded[0].ReSamplingRate);
+		}
+
 		static string RunEncoder(string workDir, params string[] args)
 		{
 			var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(RepoBin, "CRI", "tools", "criatomex", "criatomencd.exe") + "\" " + string.Join(" ", args))

@@ -464,6 +464,7 @@ namespace VellaNia.DradaVan.Objects
 		/// <summary>
 		/// 再サンプリングする周波数を取得する
 		/// </summary>
+		[CsvSerializable]
 		public int ReSamplingRate
 		{
 			get
