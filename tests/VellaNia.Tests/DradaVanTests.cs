@@ -565,12 +565,12 @@ namespace VellaNia.Tests
 			Assert.False(File.Exists(path));
 		}
 
-		// A project saved as CSV loads back with its sources.
+		// A project saved as CSV loads back with its sources, also one whose path holds a comma.
 		[Fact]
 		public void ProjectCsvKeepsItsSources()
 		{
 			string csv = Path.Combine(this.dir, "p.csv");
-			string[] wavs = { Wav("a.wav", 1, 44100, 441) };
+			string[] wavs = { Wav("a.wav", 1, 44100, 441), Wav("b,c.wav", 1, 44100, 441) };
 			this.M.AddRangeSoundSource(wavs, this.M.SelectedSoundBank);
 			Sources()[0].ReSamplingRate = 32000;
 			new FensaRaCsvSerializer().Serialize(csv, this.M.Project);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using VellaNia.BrireRen.Utilities;
 using System.Windows.Forms;
@@ -167,9 +168,17 @@ namespace VellaNia.DradaVan.Core
 				while (sr.Peek() != -1)
 				{
 					string line = sr.ReadLine();
-					// This splits on ',' directly instead of using SeparatedCharctor. The two must
-					// stay equal or saved files will not load.
-					string[] row = line.Split(',');
+					// This splits on ',' outside quotes directly instead of using SeparatedCharctor.
+					// The two must stay equal or saved files will not load. A quoted field loses
+					// its quotes, and doubled quotes inside it become one.
+					string[] row = Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
+					for (int i = 0; i < row.Length; i++)
+					{
+						if (row[i].StartsWith("\""))
+						{
+							row[i] = row[i].Substring(1, row[i].Length - 2).Replace("\"\"", "\"");
+						}
+					}
 
 					if (row != null && row.Length > 0)
 					{
@@ -378,7 +387,13 @@ namespace VellaNia.DradaVan.Core
 						{
 							if (attr is CsvSerializableAttribute)
 							{
-								var val = prop.GetValue(item, null);
+								// A value holding the separator or a quote is quoted with inner
+								// quotes doubled, so it reads back as one field.
+								var val = Convert.ToString(prop.GetValue(item, null));
+								if (val.Contains(separatedCharctor) || val.Contains("\""))
+								{
+									val = "\"" + val.Replace("\"", "\"\"") + "\"";
+								}
 								sb.Append(val);
 								sb.Append(separatedCharctor);
 							}
