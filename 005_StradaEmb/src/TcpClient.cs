@@ -49,11 +49,11 @@ namespace StradaEmb
         public void Close()
         {
             Debug.WriteLine( " [TcpC]Close." );
-            if( _tout != null )
-            {
-                _tout.Dispose();
-                _tout = null;
-            }
+            // Only the first call, from whichever thread, takes _tout; a later Close or Dispose
+            // does nothing and raises no second OnDisconnected.
+            ManualResetEvent tout = Interlocked.Exchange( ref _tout , null );
+            if( tout == null ) return;
+            tout.Dispose();
             // Under _lock, so a pending receive callback waits and then sees IsClosed instead of
             // calling EndReceive on the closed socket.
             bool lockTaken = false;
@@ -83,7 +83,7 @@ namespace StradaEmb
             }
 
             //全部終わったあとに通知.
-            this.OnDisconnected( this , new EventArgs() );
+            if( this.OnDisconnected != null ) this.OnDisconnected( this , new EventArgs() );
         }
         /// <summary>
         /// Sending, receiving and re-arming the receive all stop once this is true.

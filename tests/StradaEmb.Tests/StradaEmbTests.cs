@@ -227,6 +227,19 @@ namespace StradaEmb.Tests
             Assert.Equal(new[] { "3;a.txt\r\n", "b\r\nc\r\n" }, got);
         }
 
+        // Close needs no handler, and Dispose after Close does not notify again.
+        [Fact]
+        public void DisconnectIsRaisedOnceAndNeedsNoHandler()
+        {
+            new TcpClient().Close();
+            int count = 0;
+            TcpClient client = new TcpClient();
+            client.OnDisconnected += (s, e) => count++;
+            client.Close();
+            client.Dispose();
+            Assert.Equal(1, count);
+        }
+
         [Fact]
         public void ParameterAndNumberIndicesCountTheWholeDocument()
         {
