@@ -259,10 +259,10 @@ namespace StradaEmb
             {
                 if( lockTaken ) Monitor.Exit( _lock );
             }
-            // Also covers -1, left when the early IsClosed return skipped EndReceive.
             if( size <= 0 )
             {
-                // 0 は切断されたので次の受信は開始しない.
+                // 0 は切断されたので次の受信は開始しない. Close so the owner gets OnDisconnected.
+                Close();
                 return;
             }
 

@@ -240,6 +240,23 @@ namespace StradaEmb.Tests
             Assert.Equal(1, count);
         }
 
+        // A server that closes the link closes the client and raises OnDisconnected.
+        [Fact]
+        public void ServerClosingClosesTheClient()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            ManualResetEvent disconnected = new ManualResetEvent(false);
+            TcpClient client = new TcpClient();
+            client.OnConnected += e => { };
+            client.OnDisconnected += (s, e) => disconnected.Set();
+            client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            listener.AcceptSocket().Close();
+            listener.Stop();
+            Assert.True(disconnected.WaitOne(5000));
+            Assert.True(client.IsClosed);
+        }
+
         [Fact]
         public void ParameterAndNumberIndicesCountTheWholeDocument()
         {
