@@ -291,7 +291,7 @@ namespace StradaEmb
                     // Starts an empty buffer for the next message.
                     _stream = new MemoryStream();
 
-                    this.OnReceiveData( this , strInput );
+                    if( this.OnReceiveData != null ) this.OnReceiveData( this , strInput );
                 }
                 else
                 {

@@ -240,7 +240,8 @@ namespace StradaEmb.Tests
             Assert.Equal(1, count);
         }
 
-        // A server that closes the link closes the client and raises OnDisconnected.
+        // A server that sends a line (no OnReceiveData handler here) and closes the link closes the
+        // client and raises OnDisconnected.
         [Fact]
         public void ServerClosingClosesTheClient()
         {
@@ -251,7 +252,8 @@ namespace StradaEmb.Tests
             client.OnConnected += e => { };
             client.OnDisconnected += (s, e) => disconnected.Set();
             client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-            listener.AcceptSocket().Close();
+            using (Socket server = listener.AcceptSocket())
+                server.Send(Encoding.UTF8.GetBytes("x\r\n"));
             listener.Stop();
             Assert.True(disconnected.WaitOne(5000));
             Assert.True(client.IsClosed);
