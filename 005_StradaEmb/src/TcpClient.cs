@@ -255,6 +255,10 @@ namespace StradaEmb
                 // (4) 非同期通信 受信終了
                 size = _socket.EndReceive( ar );
             }
+            catch( SocketException )
+            {
+                // The peer reset the link: size stays -1 and the link is closed below like a 0.
+            }
             finally
             {
                 if( lockTaken ) Monitor.Exit( _lock );

@@ -240,10 +240,12 @@ namespace StradaEmb.Tests
             Assert.Equal(1, count);
         }
 
-        // A server that sends a line (no OnReceiveData handler here) and closes the link closes the
-        // client and raises OnDisconnected.
-        [Fact]
-        public void ServerClosingClosesTheClient()
+        // A server that sends a line (no OnReceiveData handler here) and closes the link, normally or
+        // by reset, closes the client and raises OnDisconnected.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ServerClosingClosesTheClient(bool reset)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -253,7 +255,10 @@ namespace StradaEmb.Tests
             client.OnDisconnected += (s, e) => disconnected.Set();
             client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
             using (Socket server = listener.AcceptSocket())
+            {
                 server.Send(Encoding.UTF8.GetBytes("x\r\n"));
+                if (reset) server.LingerState = new LingerOption(true, 0);
+            }
             listener.Stop();
             Assert.True(disconnected.WaitOne(5000));
             Assert.True(client.IsClosed);
