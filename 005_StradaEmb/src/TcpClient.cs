@@ -29,8 +29,8 @@ namespace StradaEmb
         //接続待ち用.
         private ManualResetEvent _tout = null;
         /// <summary>
-        /// Set by either callback, so Connect can tell whether the attempt was answered before its
-        /// 1000 ms wait ends.
+        /// Set once ConnectCallback has connected and started the receive (or by a receive), so
+        /// Connect can tell whether the connection was made before its 1000 ms wait ends.
         /// </summary>
         private bool _check = false;
 
@@ -104,7 +104,7 @@ namespace StradaEmb
             _tout.Reset();
             _check = false;
             _socket.BeginConnect( ip , new AsyncCallback( ConnectCallback ) , _socket );
-            // Throws after 1000 ms only if ConnectCallback has not run yet.
+            // Throws after 1000 ms unless ConnectCallback has connected and started the receive.
             if( !_tout.WaitOne( 1000 ) )
             {
                 if( !_check )
@@ -115,23 +115,22 @@ namespace StradaEmb
         }
         private void ConnectCallback( IAsyncResult ar )
         {
-            // Marks the attempt as answered even when EndConnect then fails.
-            _check = true;
             Debug.WriteLine( " [TcpC]Connected." );
             Socket s;
             try
             {
                 // (2)非同期通信 終了処理 
                 s = (Socket)ar.AsyncState;
-                // Rethrows a connect failure. The catch below then skips OnConnected and the
-                // receive loop.
+                // Rethrows a connect failure. The catch below then skips OnConnected, the
+                // receive loop and _check, so Connect throws.
                 s.EndConnect( ar );
 
                 //OK.
-                this.OnConnected( new EventArgs() );
+                if( this.OnConnected != null ) this.OnConnected( new EventArgs() );
 
                 // (3)受信処理開始　（サーバーから）
                 StartReceive();
+                _check = true;
             }
             catch( Exception e )
             {

@@ -227,6 +227,28 @@ namespace StradaEmb.Tests
             Assert.Equal(new[] { "3;a.txt\r\n", "b\r\nc\r\n" }, got);
         }
 
+        // A refused connection makes Connect throw; without an OnConnected handler the receive still starts.
+        [Fact]
+        public void ConnectThrowsWhenRefusedAndNeedsNoConnectedHandler()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            string got = null;
+            TcpClient client = new TcpClient();
+            client.OnReceiveData += (s, e) => got = e;
+            client.Connect("127.0.0.1", port);
+            using (Socket server = listener.AcceptSocket())
+            {
+                server.Send(Encoding.UTF8.GetBytes("x\r\n"));
+                Thread.Sleep(300);
+                client.Close();
+            }
+            listener.Stop();
+            Assert.Equal("x\r\n", got);
+            Assert.Throws<SocketException>(() => new TcpClient().Connect("127.0.0.1", port));
+        }
+
         // Close needs no handler, and Dispose after Close does not notify again.
         [Fact]
         public void DisconnectIsRaisedOnceAndNeedsNoHandler()
@@ -251,7 +273,6 @@ namespace StradaEmb.Tests
             listener.Start();
             ManualResetEvent disconnected = new ManualResetEvent(false);
             TcpClient client = new TcpClient();
-            client.OnConnected += e => { };
             client.OnDisconnected += (s, e) => disconnected.Set();
             client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
             using (Socket server = listener.AcceptSocket())
