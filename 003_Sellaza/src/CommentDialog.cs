@@ -17,9 +17,9 @@ namespace Sellaza
 
             // Only the first selected shape's note is loaded for editing, although OK writes to
             // every selected shape. ShapeRange is 1-based.
-            Shape sp = sel.ShapeRange[1];
             try
             {
+                Shape sp = sel.ShapeRange[1];
                 string value = SellazaShape.GetAttributeParam("SHAPE", "comment", ref sp);
                 if (!string.IsNullOrEmpty(value))
                 {

@@ -49,6 +49,11 @@ namespace Sellaza.Tests
             dlg = new CommentDialog();
             Host.Call(dlg, "CommentDialog_Load");
             Assert.Equal("first\r\nsecond", Host.Get<TextBox>(dlg, "CommentTextBox").Text);
+
+            // With no shape selected, Load shows a caution instead of throwing.
+            app.ActivePresentation.Windows[1].Selection.Unselect();
+            Host.Call(new CommentDialog(), "CommentDialog_Load");
+            Assert.Equal("Sellaza:操作を続行できません;", Host.Shown);
         }
 
         [Fact]
