@@ -396,9 +396,10 @@ namespace Sellaza
             }
             catch (Exception ex)
             {
-                // Every failure during loading, including parse errors from shape data, ends up
-                // here.
-                Utility.ThrowError("ダイアログ生成中にエラーが発生しました。", ex);
+                // Every failure during loading, including parse errors from shape data and no
+                // shape selected, ends up here: it is shown and the dialog is not opened.
+                Utility.DispError(ex, "ダイアログ生成中にエラーが発生しました。");
+                Close();
             }
         }
 

@@ -133,6 +133,11 @@ namespace Sellaza.Tests
             Host.Call(dlg, "MultipurposeButtonDialog_Load");
             Assert.True(Host.Get<RadioButton>(dlg, "NextSlideRadioButton").Checked);
             Assert.Equal("next", SellazaShape.GetAttributeParam("PAGE", "dst", ref shp));
+
+            // With no shape selected, Load shows the error instead of throwing.
+            p.Windows[1].Selection.Unselect();
+            Host.Call(new MultipurposeButtonDialog(), "MultipurposeButtonDialog_Load");
+            Assert.Equal("Sellaza:エラーが発生しました;", Host.Shown);
         }
 
         [Fact]
