@@ -2431,7 +2431,7 @@ namespace Sellaza
 				long cr = 0xFF000000 + texframe.TextRange.Font.Color.RGB;
 
 				res = "<TEXT "
-						+ "text=\"" + text + "\" "
+						+ "text=\"" + System.Security.SecurityElement.Escape(text) + "\" "
 						+ "font=\"" + texframe.TextRange.Font.Name + "\" "
 						+ "size=\"" + texframe.TextRange.Font.Size + "\" "
 						+ "colorbgr" + "=\"0x" + Convert.ToString(cr, 16) + "\" "

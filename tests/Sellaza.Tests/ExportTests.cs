@@ -172,8 +172,10 @@ namespace Sellaza.Tests
             Rect(s, 0, 0, "SHAPE", "type", "background");
             Rect(s, 0, 0, "SHAPE", "type", "area", "AREA", "name", "a");
             Rect(s, 0, 0);
+            Host.Shape(app, 1, 2).TextFrame.TextRange.Text = "Tom & \"Jerry\" <3";
             XmlDocument doc = ExportAll(app, "cat");
             Assert.Equal("shape,text", Types(doc, 1));
+            Assert.Equal("Tom & \"Jerry\" <3", ((XmlElement)doc.SelectSingleNode("//TEXT")).GetAttribute("text"));
             Assert.Equal("picture,linked_picture,area,shape", Types(doc, 2));
             Assert.Equal("..\\cat.png", ((XmlElement)doc.SelectSingleNode("//LINKED_PICTURE")).GetAttribute("file"));
         }
