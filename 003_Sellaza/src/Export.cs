@@ -985,7 +985,7 @@ namespace Sellaza
 						if (bool.Parse(opt.LinkBackground))
 							return;
 
-						break;
+						goto default;
 						
 					#endregion
 					#region else if category == "ExternalData" (外部データのとき)

@@ -178,6 +178,15 @@ namespace Sellaza.Tests
             Assert.Equal("Tom & \"Jerry\" <3", ((XmlElement)doc.SelectSingleNode("//TEXT")).GetAttribute("text"));
             Assert.Equal("picture,linked_picture,area,shape", Types(doc, 2));
             Assert.Equal("..\\cat.png", ((XmlElement)doc.SelectSingleNode("//LINKED_PICTURE")).GetAttribute("file"));
+
+            // Without background linking the background shape is exported as a picture.
+            OptionParam opt = SellazaIni.GetExportOptionFromFile();
+            opt.LinkBackground = "False";
+            SellazaIni.SetExportOptionToFile(opt);
+            try { doc = ExportAll(app, "cat"); }
+            finally { opt.LinkBackground = "True"; SellazaIni.SetExportOptionToFile(opt); }
+            Assert.Equal("picture,linked_picture,background,area,shape", Types(doc, 2));
+            Assert.NotNull(doc.SelectSingleNode("//SHAPE[@type='background']/PICTURE"));
         }
 
         [Fact]
