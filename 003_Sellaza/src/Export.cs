@@ -1135,7 +1135,8 @@ namespace Sellaza
 						#endregion
 					#region else if category == "TEX_GROUP" (テキスト画像のグループ化）
 					case "tex_group":
-						break;
+						// No handling of its own: exported as a picture, like an unknown shape.
+						goto default;
 						#endregion
 					#region else --> 未知のシェイプは無条件で全部画像化して出力という汎用処理になっています。余計な画像を作っている可能性がある。
 					default:

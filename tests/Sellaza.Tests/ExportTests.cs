@@ -170,13 +170,14 @@ namespace Sellaza.Tests
             Rect(s, 0, 0, "HIDE_SHAPE", "", "");
             Rect(s, 0, 0).Name = "exclude";
             Rect(s, 0, 0, "SHAPE", "type", "background");
+            Rect(s, 0, 0, "SHAPE", "type", "tex_group");
             Rect(s, 0, 0, "SHAPE", "type", "area", "AREA", "name", "a");
             Rect(s, 0, 0);
             Host.Shape(app, 1, 2).TextFrame.TextRange.Text = "Tom & \"Jerry\" <3";
             XmlDocument doc = ExportAll(app, "cat");
             Assert.Equal("shape,text", Types(doc, 1));
             Assert.Equal("Tom & \"Jerry\" <3", ((XmlElement)doc.SelectSingleNode("//TEXT")).GetAttribute("text"));
-            Assert.Equal("picture,linked_picture,area,shape", Types(doc, 2));
+            Assert.Equal("picture,linked_picture,tex_group,area,shape", Types(doc, 2));
             Assert.Equal("..\\cat.png", ((XmlElement)doc.SelectSingleNode("//LINKED_PICTURE")).GetAttribute("file"));
 
             // Without background linking the background shape is exported as a picture.
@@ -185,7 +186,7 @@ namespace Sellaza.Tests
             SellazaIni.SetExportOptionToFile(opt);
             try { doc = ExportAll(app, "cat"); }
             finally { opt.LinkBackground = "True"; SellazaIni.SetExportOptionToFile(opt); }
-            Assert.Equal("picture,linked_picture,background,area,shape", Types(doc, 2));
+            Assert.Equal("picture,linked_picture,background,tex_group,area,shape", Types(doc, 2));
             Assert.NotNull(doc.SelectSingleNode("//SHAPE[@type='background']/PICTURE"));
         }
 
