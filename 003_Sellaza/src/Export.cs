@@ -1226,7 +1226,7 @@ namespace Sellaza
                     string[] name = _file.Split('\\');
                     _file = resource_path + "\\" + name[name.GetLength(0) - 1];
                 }
-                else if (!string.IsNullOrEmpty(Utility.GetAbsolutePath(Sellaza.SellazaPath + "\\Template", _file)))
+                else if (File.Exists(Utility.GetAbsolutePath(Sellaza.SellazaPath + "\\Template", _file)))
                 {
                     _file = Utility.GetAbsolutePath(Sellaza.SellazaPath + @"\Template", _file);
                 }

@@ -174,7 +174,10 @@ namespace Sellaza.Tests
             Rect(s, 0, 0, "SHAPE", "type", "area", "AREA", "name", "a");
             Rect(s, 0, 0);
             Host.Shape(app, 1, 2).TextFrame.TextRange.Text = "Tom & \"Jerry\" <3";
+            Rect(app.ActivePresentation.Slides[3], 0, 0, "SHAPE", "type", "parts", "PARTS_SAMPLE", "file", "part.xml", "PARTS_SAMPLE", "width", "80", "PARTS_SAMPLE", "height", "40");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Host.Home, "cat")).FullName, "part.xml"), "<x/>");
             XmlDocument doc = ExportAll(app, "cat");
+            Assert.Equal("part.xml", ((XmlElement)doc.SelectSingleNode("//PARTS")).GetAttribute("file"));
             Assert.Equal("shape,text", Types(doc, 1));
             Assert.Equal("Tom & \"Jerry\" <3", ((XmlElement)doc.SelectSingleNode("//TEXT")).GetAttribute("text"));
             Assert.Equal("picture,linked_picture,tex_group,area,shape", Types(doc, 2));
