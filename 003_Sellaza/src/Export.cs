@@ -3249,8 +3249,10 @@ namespace Sellaza
 				int b = shpid & 0x000000ff;
 
 				// Text, shadow, outline and 3D are removed and the fill is made solid and opaque,
-				// so every rendered pixel of the shape carries exactly the id colour.
-				shp.TextFrame.DeleteText();
+				// so every rendered pixel of the shape carries exactly the id colour. A group or a
+				// picture has no text frame to empty.
+				if (shp.HasTextFrame == MsoTriState.msoTrue)
+					shp.TextFrame.DeleteText();
 				shp.Shadow.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
 				shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
 				shp.Fill.Solid();
@@ -3364,9 +3366,10 @@ namespace Sellaza
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
-
+				dupsld.Delete();
+				Utility.ThrowError("コリジョンスライド作成中にエラーが発生しました。", e);
 			}
 
 
