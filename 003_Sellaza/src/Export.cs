@@ -595,7 +595,7 @@ namespace Sellaza
 						_ad = dhca;
 					}
 
-					file.WriteLine("\t\t<SOUND_DATA id=\"" + cnt + "\" comment=\"" + _csv + "\" file=\"" + Utility.GetRelativePath(res_path, _ad) + "\" />");
+					file.WriteLine("\t\t<SOUND_DATA id=\"" + cnt + "\" comment=\"" + System.Security.SecurityElement.Escape(_csv) + "\" file=\"" + Utility.GetRelativePath(res_path, _ad) + "\" />");
 				}
 				file.WriteLine("\t</SOUND_LIST>");
 				#endregion
@@ -2085,7 +2085,7 @@ namespace Sellaza
 
 				if(!string.IsNullOrEmpty(comment))
 				{
-					res = res + "\" comment=\"" + comment;
+					res = res + "\" comment=\"" + System.Security.SecurityElement.Escape(comment);
 				}
 
 				res += "\" >";

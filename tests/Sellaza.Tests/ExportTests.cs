@@ -42,7 +42,7 @@ namespace Sellaza.Tests
             Rect(top, 200, 100, "SHAPE", "type", "area", "AREA", "name", "zone");
             Rect(top, 300, 100, "SHAPE", "type", "graph", "GRAPH", "name", "g", "GRAPH", "color1", "255,0,0", "GRAPH", "color2", "0,0,255");
             Rect(top, 400, 100, "SHAPE", "effect", "param_ctrl", "PARAM_CTRL", "name", "p", "PARAM_CTRL", "p_min", "0", "PARAM_CTRL", "p_max", "100", "PARAM_CTRL", "flag", "1", "PARAM_CTRL", "time", "0.5", "PARAM_CTRL", "x_max", "50");
-            Rect(top, 500, 300, "SHAPE", "effect", "button", "MESSAGE", "element", "go", "PAGE", "type", "transition", "PAGE", "dst", "next", "SOUND", "id", "0");
+            Rect(top, 500, 300, "SHAPE", "effect", "button", "MESSAGE", "element", "go", "PAGE", "type", "transition", "PAGE", "dst", "next", "SOUND", "id", "0", "SHAPE", "comment", "a<\"b\"");
             top.Shapes.AddPicture(bell.Replace("bell.wav", "pic.png"), MsoTriState.msoFalse, MsoTriState.msoTrue, 600, 10, 64, 48);
             hidden.SlideShowTransition.Hidden = MsoTriState.msoTrue;
             Rect(end, 10, 10, "SHAPE", "effect", "button", "PAGE", "type", "transition", "PAGE", "dst", top.SlideID.ToString());
@@ -51,7 +51,7 @@ namespace Sellaza.Tests
             for (int i = 0; i < 16; i++)
             {
                 string file = i == 0 ? "bell.wav" : i == 1 ? "beep.wav" : "";
-                p.CustomXMLParts.Add("<SellazaSoundList id=\"" + i + "\" comment=\"c" + i + "\" file=\"" + file + "\" tag=\"" + (i == 0 ? "snd" : "") + "\" />");
+                p.CustomXMLParts.Add("<SellazaSoundList id=\"" + i + "\" comment=\"c&amp;" + i + "\" file=\"" + file + "\" tag=\"" + (i == 0 ? "snd" : "") + "\" />");
             }
             p.SaveAs(Path.Combine(dir, "deck.pptxml"));
             OptionParam opt = SellazaIni.GetExportOptionFromFile();
@@ -94,6 +94,7 @@ namespace Sellaza.Tests
             Assert.Equal(new[] { "999", "599", "162", "82" }, new[] { "x", "y", "width", "height" }.Select(button.GetAttribute));
             Assert.Equal("4", ((XmlElement)button.SelectSingleNode("PAGE")).GetAttribute("dst_id"));
             Assert.Equal("0", ((XmlElement)button.SelectSingleNode("SOUND")).GetAttribute("id"));
+            Assert.Equal(new[] { "a<\"b\"", "c&0" }, new[] { button.GetAttribute("comment"), ((XmlElement)doc.SelectSingleNode("//SOUND_DATA[@id='0']")).GetAttribute("comment") });
             foreach (string tag in new[] { "NUMBER", "AREA", "GRAPH", "PARAMETER_CONTROL", "MESSAGE", "TEXT" })
                 Assert.NotNull(top.SelectSingleNode("SHAPE/" + tag));
             foreach (XmlElement pic in doc.SelectNodes("//PICTURE"))
