@@ -213,7 +213,7 @@ namespace VellaNia.BrireRen.Utilities
             {
                 // Always returns the first line, whether or not HasHeaders is set. The file must
                 // have at least one line, since ReadLine returns null at end of stream.
-                csv = SplitCsvLine(stream.ReadLine());
+                csv = SplitCsvLine(stream.ReadLine(), separateChar);
                 for (int i = 0; i < csv.Length; i++)
                 {
                     if (csv[i] != null)
@@ -243,7 +243,7 @@ namespace VellaNia.BrireRen.Utilities
             {
                 // A separator inside a quoted field does not split it. Quotes are trimmed from
                 // each piece afterwards.
-                string[] csv = SplitCsvLine(stream.ReadLine());
+                string[] csv = SplitCsvLine(stream.ReadLine(), separateChar);
                 if (i == 0 && this.HasHeaders)
                 {
                     i++;
@@ -343,7 +343,7 @@ namespace VellaNia.BrireRen.Utilities
             return list;
         }
 
-        private string[] SplitCsvLine(string line)
+        internal static string[] SplitCsvLine(string line, char separateChar)
         {
             List<string> fields = new List<string>();
             StringBuilder field = new StringBuilder();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Reflection;
 using VellaNia.BrireRen.Utilities;
 using System.Windows.Forms;
@@ -171,7 +170,7 @@ namespace VellaNia.DradaVan.Core
 					// This splits on ',' outside quotes directly instead of using SeparatedCharctor.
 					// The two must stay equal or saved files will not load. A quoted field loses
 					// its quotes, and doubled quotes inside it become one.
-					string[] row = Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
+					string[] row = VellaNia.BrireRen.Utilities.CsvSerializer.SplitCsvLine(line, ',');
 					for (int i = 0; i < row.Length; i++)
 					{
 						if (row[i].StartsWith("\""))
